@@ -3,7 +3,6 @@ using System.Collections;
 using System.Text.RegularExpressions;
 using SimpleJSON;
 
-using TDL;
 
 public class Items : MonoBehaviour
 {
