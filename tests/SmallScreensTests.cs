@@ -37,16 +37,9 @@ public class SmallScreensTests : StandInTest
 	[Fact]
 	public void PowerTestLogsTheSameSumBothWays()
 	{
-		var lines = new System.Collections.Generic.List<string>();
-		Application.LogCallback log = (text, trace, type) => lines.Add(text);
-		Application.logMessageReceived += log;
-		try
-		{
-			new GameObject("p").AddComponent<PowerTest>();
-			Player.Frame();
-		}
-		finally { Application.logMessageReceived -= log; }
-		Assert.Contains("total sum: 63", lines);
-		Assert.Contains("PowerFormula: 63", lines);
+		new GameObject("p").AddComponent<PowerTest>();
+		Player.Frame();
+		Assert.Contains("Log: total sum: 63", Logs);
+		Assert.Contains("Log: PowerFormula: 63", Logs);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -10,6 +11,8 @@ using Xunit;
 public abstract class StandInTest : IDisposable
 {
 	protected readonly string Root = Path.Combine(Path.GetTempPath(), "rennerio-test-" + Guid.NewGuid().ToString("N"));
+	/// <summary>What the app logged, as "Type: text" ("Log: ...", "Error: ...", "Exception: ...").</summary>
+	protected readonly List<string> Logs = new List<string>();
 
 	protected StandInTest()
 	{
@@ -18,10 +21,14 @@ public abstract class StandInTest : IDisposable
 		Settings.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Settings.Hosts.Clear();
 		Player.Reset();
+		Application.logMessageReceived += Log;
 	}
+
+	void Log(string text, string trace, LogType type) { Logs.Add(type + ": " + text); }
 
 	public void Dispose()
 	{
+		Application.logMessageReceived -= Log;
 		try { Directory.Delete(Root, true); } catch (IOException) { }
 	}
 }

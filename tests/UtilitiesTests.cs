@@ -10,12 +10,8 @@ public class UtilitiesTests : StandInTest
 	[Fact]
 	public void LoggerFormatsItsArguments()
 	{
-		string seen = null;
-		Application.LogCallback log = (text, trace, type) => seen = type + " " + text;
-		Application.logMessageReceived += log;
-		try { Logger.error("{0} ms", 5); }
-		finally { Application.logMessageReceived -= log; }
-		Assert.Equal("Error 5 ms", seen);
+		Logger.error("{0} ms", 5);
+		Assert.Equal("Error: 5 ms", Logs[Logs.Count - 1]);
 	}
 
 	[Fact]
