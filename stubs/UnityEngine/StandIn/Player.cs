@@ -165,7 +165,7 @@ namespace UnityEngine.StandIn
 			foreach (GameObject root in s.roots.ToArray()) root.DestroyNow();
 			s.loaded = false;
 			scenes.Remove(s);
-			if (ActiveScene == s) ActiveScene = scenes.Count > 0 ? scenes[0] : new SceneData("");
+			if (ActiveScene == s && scenes.Count > 0) ActiveScene = scenes[0];
 		}
 	}
 }
