@@ -74,6 +74,8 @@ namespace UnityEngine
 			{
 				awoken = true;
 				Message("Awake");
+				// Scripts converted from UnityScript keep their top-level code in Main, which runs with Awake.
+				Message("Main");
 				if (destroyed || !go.activeInHierarchy) return;
 			}
 			if (m_Enabled) CallEnable();
