@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.IO;
-using UnityEngine.Assertions;
-using UnityEngine.Networking;
 
 public class VertexOffset : MonoBehaviour {
 	public static readonly int VertexCount = 8072;

@@ -183,4 +183,6 @@ namespace UnityEngine
 	}
 
 	public enum HideFlags { None = 0, HideAndDontSave = 61 }
+
+	public class ScriptableObject : Object { }
 }

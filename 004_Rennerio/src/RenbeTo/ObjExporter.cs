@@ -7,7 +7,7 @@ using System.IO;
 
 namespace RenbeTo
 {
-	public class ObjExporter : ScriptableObject
+	public partial class ObjExporter : ScriptableObject
 	{
 		/// <summary>
 		/// OBJ indices are 1-based and global to the file, so these counts carry across meshes in

@@ -1,0 +1,73 @@
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// J12, J13: the animation and colour helpers.
+public class AnimationAndColourTests : StandInTest
+{
+	static AnimationClip Clip(string name, float length)
+	{
+		var clip = new AnimationClip { name = name };
+		clip.StandInSetLength(length);
+		return clip;
+	}
+
+	[Fact]
+	public void AnimationLoopReplaysTheClipUntilLoopIsOff()
+	{
+		var anim = new GameObject("figure").AddComponent<Animation>();
+		anim.clip = Clip("idle", 0.1f);
+		var loop = anim.gameObject.AddComponent<RenbeToAnimationLoop>();
+		loop.loop = true;
+		Player.Frames(10);
+		Assert.True(anim.isPlaying);
+		loop.loop = false;
+		Player.Frames(4);
+		Assert.False(anim.isPlaying);
+	}
+
+	[Fact]
+	public void ChangeAnimationStepsThroughTheSixClipsAndWraps()
+	{
+		string[] names = { "M_F_0001", "M_F_5014", "M_F_5015", "M_M_0009", "M_M_0016", "M_M_5008" };
+		foreach (string name in names)
+		{
+			var prefab = new GameObject(name);
+			prefab.AddComponent<Animation>().clip = Clip(name, 1f);
+			Assets.Register("animations/" + name + "prefab", prefab);
+		}
+		var figure = new GameObject("figure");
+		var anim = figure.AddComponent<Animation>();
+		var change = figure.AddComponent<RenbeToChangeAnim>();
+		var other = new GameObject("other");
+		other.AddComponent<Animation>();
+		other.AddComponent<test123>();
+		Player.Frame();
+		Assert.Equal(6, anim.GetClipCount());
+		Assert.Equal("M_F_0001", anim.clip.name);
+		Assert.True(anim.isPlaying);
+		Assert.Equal("M_M_0016", other.GetComponent<Animation>().clip.name);
+		Assert.True(other.GetComponent<Animation>().isPlaying);
+
+		change.ChangeAnimation();
+		Assert.False(anim.isPlaying);
+		Player.Frame();
+		Assert.Equal("M_F_5014", anim.clip.name);
+		Assert.True(anim.isPlaying);
+		for (int i = 0; i < 5; i++) change.ChangeAnimation();
+		Assert.Equal("M_F_0001", anim.clip.name);
+	}
+
+	[Fact]
+	public void MaterialColourCyclesThroughFiveColoursFromWhite()
+	{
+		var adjust = new GameObject("colour").AddComponent<DordaTixAdjustMaterialColor>();
+		adjust.mtr = new Material(Shader.Find("Standard")) { color = Color.gray };
+		Player.Frame();
+		Assert.Equal(Color.white, adjust.mtr.color);
+		adjust.AdjustMaterialColor();
+		Assert.Equal(Color.red, adjust.mtr.color);
+		for (int i = 0; i < 4; i++) adjust.AdjustMaterialColor();
+		Assert.Equal(Color.white, adjust.mtr.color);
+	}
+}
