@@ -1,6 +1,8 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 // J14: the small screens of the core.
@@ -41,5 +43,130 @@ public class SmallScreensTests : StandInTest
 		Player.Frame();
 		Assert.Contains("Log: total sum: 63", Logs);
 		Assert.Contains("Log: PowerFormula: 63", Logs);
+	}
+
+	[Fact]
+	public void ShowInfoShowsTheBuildFile()
+	{
+		var info = new GameObject("info", typeof(Text)).AddComponent<ShowInfo>();
+		Player.Frame();
+		Assert.Equal("Version: 1.0 , Build: 1 , PR: #58 , SHA: c756b49", info.GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void Spe3DPanelsSetTheirAnimatorsAndTurnTheOrbitOff()
+	{
+		var ui = new GameObject("ui").AddComponent<Spe3DUIManager>();
+		ui.toolbarPanel = new GameObject("toolbar", typeof(Animator));
+		ui.skinPanel = new GameObject("skin", typeof(Animator));
+		ui.accessoryPanel = new GameObject("accessory", typeof(Animator));
+		ui.changeAnimPanel = new GameObject("anim");
+		ui.changeFacialPanel = new GameObject("facial");
+		ui.changeHairPanel = new GameObject("hair");
+		ui.changeRightHandPanel = new GameObject("hand");
+		ui.cameraCanvas = new GameObject("cameraCanvas");
+		new GameObject("shutter", typeof(Animator)).transform.SetParent(ui.cameraCanvas.transform);
+		ui.mainCamera = new GameObject("cam", typeof(Camera), typeof(RenbeToMouseOrbit)).GetComponent<Camera>();
+		ui.cameraPlane = new GameObject("plane");
+		Player.Frame();
+		Assert.False(ui.skinPanel.activeSelf);
+
+		ui.ClickChangeAccessaryBtn();
+		Assert.True(ui.accessoryPanel.GetComponent<Animator>().GetBool("show"));
+		Assert.False(ui.toolbarPanel.GetComponent<Animator>().GetBool("show"));
+		Assert.False(ui.mainCamera.GetComponent<RenbeToMouseOrbit>().enabled);
+		ui.ClickHairBtn();
+		Assert.True(ui.changeHairPanel.activeSelf);
+		Assert.False(ui.changeAnimPanel.activeSelf);
+
+		ui.ClickCameraBtn();
+		var shutter = ui.cameraCanvas.GetComponentInChildren<Animator>();
+		Assert.Equal(1, shutter.GetInteger("panelStatus"));
+		ui.ClickCancelCameraBtn();
+		Assert.Equal(2, shutter.GetInteger("panelStatus"));
+		Assert.False(ui.accessoryPanel.GetComponent<Animator>().GetBool("show"));
+		Assert.True(ui.toolbarPanel.GetComponent<Animator>().GetBool("show"));
+		Assert.True(ui.mainCamera.GetComponent<RenbeToMouseOrbit>().enabled);
+		Assert.False(ui.cameraPlane.activeSelf);
+	}
+
+	[Fact]
+	public void StyleViewSwitchesStyleAndMotion()
+	{
+		var view = new GameObject("view").AddComponent<StyleViewController>();
+		view.stylePanel = new GameObject("panel");
+		view.elvisStyle = new GameObject("elvis");
+		view.elvisStyle1 = new GameObject("elvis1");
+		view.swimStyle = new GameObject("swim");
+		view.swimStyle1 = new GameObject("swim1");
+		view.ToggleStylePanel();
+		Assert.False(view.stylePanel.activeSelf);
+
+		view.SwitchToSwim();
+		view.SwitchToMotion1();
+		Assert.True(view.swimStyle1.activeSelf);
+		Assert.False(view.swimStyle.activeSelf || view.elvisStyle.activeSelf || view.elvisStyle1.activeSelf);
+		view.SwitchToElvis();
+		Assert.True(view.elvisStyle.activeSelf);
+		Assert.False(view.swimStyle1.activeSelf);
+		view.SwitchToMotion1();
+		Assert.True(view.elvisStyle1.activeSelf && !view.elvisStyle.activeSelf);
+	}
+
+	[Fact]
+	public void PressedImagesShowOnlyWhileTheButtonIsHeld()
+	{
+		var data = new PointerEventData(null);
+		var go = new GameObject("settings");
+		go.SetActive(false);
+		var settings = go.AddComponent<SettingsButton>();
+		settings.pressedSprite = new GameObject("pressed", typeof(Image)).GetComponent<Image>();
+		go.SetActive(true);
+		Assert.False(settings.pressedSprite.enabled);
+		settings.OnPointerDown(data);
+		Assert.True(settings.pressedSprite.enabled);
+		settings.OnPointerExit(data);
+		Assert.False(settings.pressedSprite.enabled);
+
+		var export = new GameObject("export");
+		new GameObject("RawImage").transform.SetParent(export.transform);
+		export.AddComponent<B_PhotoExport>();
+		GameObject press = export.transform.Find("RawImage").gameObject;
+		press.SetActive(false);
+		var pointer = export.GetComponent<EventTriggerListener>();
+		((IPointerDownHandler)pointer).OnPointerDown(data);
+		Assert.True(press.activeSelf);
+		((IPointerUpHandler)pointer).OnPointerUp(data);
+		Assert.False(press.activeSelf);
+	}
+
+	[Fact]
+	public void SmallPanelsShowAndHideThemselvesAndScrollListsGoBackToTheTop()
+	{
+		var shadow = new GameObject("shadow").AddComponent<UI_TopShadow>();
+		var cameraView = new GameObject("cameraView").AddComponent<UI_V_CameraView>();
+		var left = new GameObject("left").AddComponent<UI_ChangeMotionLeft>();
+		var right = new GameObject("right").AddComponent<UI_ChangeMotionRight>();
+		var styleButton = new GameObject("B_StyleSelect").AddComponent<UI_DressViewButtonCtrl>();
+		var styles = new GameObject("styles", typeof(ScrollRect)).AddComponent<UI_StyleSelect_ScrollRect>();
+		var packs = new GameObject("packs", typeof(ScrollRect)).AddComponent<StyleSelectScrollRect>();
+		Player.Frame();
+		Assert.False(cameraView.gameObject.activeSelf);
+		UI_V_CameraView.Instance.OpenSelf();
+		UI_TopShadow.Instance.CloseSelf();
+		UI_ChangeMotionLeft.Instance.CloseSelf();
+		UI_ChangeMotionRight.Instance.CloseSelf();
+		UI_DressViewButtonCtrl.Instance.CloseB_StyleSelectUI();
+		Assert.True(cameraView.gameObject.activeSelf);
+		Assert.False(shadow.gameObject.activeSelf || left.gameObject.activeSelf || right.gameObject.activeSelf || styleButton.gameObject.activeSelf);
+		UI_ChangeMotionRight.Instance.OpevSelf();
+		Assert.True(right.gameObject.activeSelf);
+
+		styles.GetComponent<ScrollRect>().verticalNormalizedPosition = 0.2f;
+		packs.GetComponent<ScrollRect>().verticalNormalizedPosition = 0.2f;
+		UI_StyleSelect_ScrollRect.Instance.ReLocatePositionValue();
+		packs.ReLocatePositionValue();
+		Assert.Equal(1f, styles.GetComponent<ScrollRect>().verticalNormalizedPosition);
+		Assert.Equal(1f, packs.scrollPositionValue);
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -90,5 +91,24 @@ public class TransformHelpersTests : StandInTest
 		Player.Frame();
 		// 1080 x 1920 is 16:9, which gives 50.
 		Assert.Equal(new Vector3(50, 1, 50), view.transform.localScale);
+	}
+
+	[Fact]
+	public void MoveMenuSlidesTheButtonsOutAndBackOnClick()
+	{
+		var menu = new GameObject("menu").transform;
+		foreach (string n in new[] { "More", "Rate", "About", "Tips" }) new GameObject(n).transform.SetParent(menu);
+		menu.Find("More").gameObject.AddComponent<MoveMenu>();
+		var more = (IPointerClickHandler)menu.Find("More").GetComponent<EventTriggerListener>();
+		Transform about = menu.Find("About");
+
+		more.OnPointerClick(new PointerEventData(null));
+		Player.Frame();
+		Assert.Equal(264f / 15f, about.localPosition.x, 3);
+		Assert.True(Player.RunUntil(() => about.localPosition == new Vector3(410, -500, 0), 20));
+		Assert.Equal(new Vector3(190, -500, 0), menu.Find("Rate").localPosition);
+		more.OnPointerClick(new PointerEventData(null));
+		Assert.True(Player.RunUntil(() => about.localPosition == new Vector3(-300, -500, 0), 20));
+		Assert.Equal(new Vector3(-300, -500, 0), menu.Find("Tips").localPosition);
 	}
 }

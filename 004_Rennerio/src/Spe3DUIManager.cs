@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.VR;
 
 public class Spe3DUIManager : MonoBehaviour {
 
