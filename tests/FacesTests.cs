@@ -43,7 +43,7 @@ public class FacesTests : StandInTest
 				c.Response.Close();
 			});
 			Settings.Hosts["assets.example"] = "127.0.0.1:" + port;
-			smr.gameObject.AddComponent<RenbeToRefInfoImporter>().Main();
+			smr.gameObject.AddComponent<RenbeToRefInfoImporter>();
 			Assert.True(Player.RunUntil(() => smr.sharedMesh != shared, 30));
 		}
 		Vector3[] v = smr.sharedMesh.vertices;

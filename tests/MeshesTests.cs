@@ -25,10 +25,10 @@ public class MeshesTests : StandInTest
 	{
 		var filtered = new GameObject("a");
 		filtered.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new Vector3[4] };
-		filtered.AddComponent<RenbeToMeshInfo>().checkMeshInfo();
+		filtered.AddComponent<RenbeToMeshInfo>();
 		var skinned = new GameObject("b");
 		skinned.AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new Vector3[3] };
-		skinned.AddComponent<RenbeToMeshInfo>().Main();
+		skinned.AddComponent<RenbeToMeshInfo>();
 		Assert.Equal(new[] { "Log: Vertex count:4", "Log: Vertex count:3" }, Logs);
 	}
 
