@@ -20,6 +20,8 @@ public abstract class StandInTest : IDisposable
 		Settings.LogToConsole = false;
 		Settings.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Settings.Hosts.Clear();
+		Device.DialogAnswer = "yes";
+		Device.Picked = Device.Intent = "";
 		Player.Reset();
 		Application.logMessageReceived += Log;
 	}
@@ -29,6 +31,8 @@ public abstract class StandInTest : IDisposable
 	public void Dispose()
 	{
 		Application.logMessageReceived -= Log;
+		// The run quits here, so its PlayerPrefs are saved under its own data root, not the next test's.
+		if (!Player.QuitRequested) Application.Quit();
 		try { Directory.Delete(Root, true); } catch (IOException) { }
 	}
 }

@@ -35,11 +35,11 @@ namespace UnityEngine.SceneManagement
 			Player.QueueSceneLoad(sceneName, mode, op);
 			return op;
 		}
-		public static bool UnloadScene(string sceneName)
+		public static bool UnloadScene(string sceneName) { return UnloadScene(GetSceneByName(sceneName)); }
+		public static bool UnloadScene(Scene scene)
 		{
-			SceneData s = Player.FindScene(sceneName);
-			if (s == null) return false;
-			Player.Unload(s);
+			if (scene.data == null || !scene.data.loaded) return false;
+			Player.Unload(scene.data);
 			return true;
 		}
 		public static Scene GetSceneByName(string name) { return new Scene(Player.FindScene(name)); }

@@ -22,7 +22,7 @@ namespace UnityEngine.StandIn
 		{
 			{ ".txt", ReadText }, { ".json", ReadText }, { ".bytes", ReadText }, { ".yaml", ReadText }, { ".csv", ReadText }, { ".xml", ReadText },
 			{ ".png", ReadImage }, { ".jpg", ReadImage }, { ".jpeg", ReadImage },
-			{ ".prefab", ReadPrefab },
+			{ ".prefab", ReadPrefab }, { ".manifest", AssetBundleManifest.Read },
 		};
 
 		/// <summary>Makes an in-memory object the asset at path (a prefab, model, texture, ...): a test's input.</summary>

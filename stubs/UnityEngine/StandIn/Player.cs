@@ -24,6 +24,7 @@ namespace UnityEngine.StandIn
 		internal static SceneData DontDestroyScene = new SceneData("DontDestroyOnLoad");
 		static readonly List<KeyValuePair<float, Object>> destroyQueue = new List<KeyValuePair<float, Object>>();
 		static readonly List<Action> sceneLoads = new List<Action>();
+		static readonly List<Action> posted = new List<Action>();
 		static bool inFrame;
 
 		public static int FrameCount { get; private set; }
@@ -32,15 +33,21 @@ namespace UnityEngine.StandIn
 
 		static Player() { Reset("Main"); }
 
-		/// <summary>Starts the app afresh: the old run quits, every object goes and one empty scene is loaded.</summary>
+		/// <summary>Starts the app afresh: the old run quits, every object is destroyed and one empty scene is loaded.</summary>
 		public static void Reset(string firstScene = "Main")
 		{
 			if (scenes.Count > 0 && !QuitRequested) Quit();
-			foreach (SceneData s in scenes) s.loaded = false;
+			foreach (SceneData s in scenes.Concat(new[] { DontDestroyScene }).ToArray())
+			{
+				foreach (GameObject root in s.roots.ToArray()) root.DestroyNow();
+				s.loaded = false;
+			}
 			scenes.Clear();
 			DontDestroyScene = new SceneData("DontDestroyOnLoad");
 			destroyQueue.Clear();
 			sceneLoads.Clear();
+			lock (posted) posted.Clear();
+			AssetBundle.UnloadAll();
 			FrameCount = 0;
 			Time.Reset();
 			Input.Reset();
@@ -75,6 +82,9 @@ namespace UnityEngine.StandIn
 				FrameCount++;
 				Time.Step(Settings.FrameSeconds);
 				RunSceneLoads();
+				Action[] callbacks;
+				lock (posted) { callbacks = posted.ToArray(); posted.Clear(); }
+				foreach (Action action in callbacks) action();
 				List<MonoBehaviour> live = Behaviours(true);
 				foreach (MonoBehaviour b in live)
 					if (!b.started && b.isActiveAndEnabled && !b.destroyed) { b.started = true; b.Message("Start"); }
@@ -96,6 +106,9 @@ namespace UnityEngine.StandIn
 			}
 			finally { inFrame = false; }
 		}
+
+		/// <summary>Runs an action at the start of the next frame: a plugin's callback into the game (UnitySendMessage).</summary>
+		public static void Post(Action action) { lock (posted) posted.Add(action); }
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
