@@ -1,6 +1,7 @@
 // Device stand-in: the camera and share hooks (com.Rennerio.hookos.Hooks) and the push helper
 // (com.parse.ParsePushUnityHelper). The camera and the image browser hand back Device.Picked to the
 // named GameObject's OnFinishLoadTexture ("Error" when the user backs out); the rest print.
+// ParsePushUnityHelper.StandInPush is a push reaching the device: the Parse stand-in raises it.
 using UnityEngine.StandIn;
 
 namespace com.Rennerio.hookos
@@ -26,5 +27,7 @@ namespace com.parse
 	public static class ParsePushUnityHelper
 	{
 		public static void handleParsePushNotificationReceived(object activity, string payload) { Device.Show("notification: " + payload); }
+		/// <summary>Stand-in control: a push (a JSON object) reaches the device and is raised in the app at the next frame.</summary>
+		public static void StandInPush(string payload) { Parse.ParsePush.Receive(payload); }
 	}
 }
