@@ -117,7 +117,7 @@ namespace DralaTra
 
         void CheckDefaultMesh(Gender gender)
         {
-            if (gender == Gender.FEMALE)
+            if (gender == Gender.Female)
             {
                 body = "A_Q3_F_S_3001";
                 hair = "H_Q3_F_Hr_7500";
