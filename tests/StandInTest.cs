@@ -20,6 +20,7 @@ public abstract class StandInTest : IDisposable
 		Settings.LogToConsole = false;
 		Settings.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		Settings.Hosts.Clear();
+		Settings.WebCams = Settings.DefaultWebCams;
 		Device.DialogAnswer = "yes";
 		Device.Picked = Device.Intent = "";
 		Player.Reset();

@@ -21,6 +21,7 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, byte[] postData) : this(url, postData, null) { }
+		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
@@ -87,8 +88,11 @@ namespace UnityEngine
 			{
 				var response = e.Response as HttpWebResponse;
 				if (response == null) { m_Error = "Cannot connect to destination host"; return; }
-				using (response) Read(response);
-				m_Error = (int)response.StatusCode + " " + response.StatusDescription;
+				using (response)
+				{
+					Read(response);
+					m_Error = (int)response.StatusCode + " " + response.StatusDescription;
+				}
 			}
 		}
 

@@ -34,6 +34,13 @@ namespace UnityEngine.StandIn
 		/// </summary>
 		public static Dictionary<string, string> Hosts = ParseHosts(Env("UNITY_HOSTS", ""));
 
+		/// <summary>
+		/// UNITY_WEBCAMS: the device's cameras in WebCamTexture.devices order, "name:front|back:RRGGBB;...";
+		/// each camera's frames are of its plain colour. Set empty in code: a device without a camera.
+		/// </summary>
+		public static string WebCams = Env("UNITY_WEBCAMS", DefaultWebCams);
+		public const string DefaultWebCams = "Front Camera:front:C8A08C;Back Camera:back:708090";
+
 		/// <summary>Seconds of game time each frame of the player loop takes.</summary>
 		public static float FrameSeconds = 1f / 30f;
 
