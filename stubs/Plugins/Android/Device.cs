@@ -21,6 +21,9 @@ namespace UnityEngine.StandIn
 		/// <summary>UNITY_DEVICE_INTENT: the file the app was opened with; empty for a plain launch.</summary>
 		public static string Intent = Env("UNITY_DEVICE_INTENT", "");
 
+		/// <summary>Set once standard input has ended while a dialog waited for an answer.</summary>
+		public static bool InputEnded;
+
 		public const string Package = "co.renbeto.paipai_galvorio";
 		/// <summary>The folder of the device's 3D files.</summary>
 		public static string TDFilesFolder { get { return Settings.DevicePath("/sdcard/DCIM/3D"); } }
@@ -36,7 +39,9 @@ namespace UnityEngine.StandIn
 			if (answer == "ask")
 			{
 				Console.Write("[device] answer (y/n): ");
-				answer = Console.ReadLine() ?? "y";
+				answer = Console.ReadLine();
+				InputEnded = answer == null;
+				if (InputEnded) answer = "y";
 			}
 			return !answer.Trim().StartsWith("n", StringComparison.OrdinalIgnoreCase);
 		}

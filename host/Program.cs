@@ -1,0 +1,37 @@
+// The start of the Android version, as Unity starts it: the player loop boots scene "Logo" with the
+// objects LogoController looks up by name ("Controller" carrying LogoController, "MenuBackground",
+// "DressBackground"), then runs frames. What the app logs and the device shows is printed; the
+// device's dialogs are answered from standard input (unless UNITY_DIALOG_ANSWER says otherwise).
+// It ends when the app quits, when input ends, or when the app rests in a scene.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+
+static class Program
+{
+	static int Main()
+	{
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_DIALOG_ANSWER"))) Device.DialogAnswer = "ask";
+		Console.WriteLine("[host] data root " + Settings.DataRoot);
+		Player.Reset("Logo");
+		new GameObject("Controller").AddComponent(Assets.FindType("LogoController"));
+		new GameObject("MenuBackground");
+		new GameObject("DressBackground");
+
+		string scene = null;
+		int still = 0;
+		while (!Player.QuitRequested && !Device.InputEnded && still < 90)
+		{
+			Player.Frame();
+			string now = SceneManager.GetActiveScene().name;
+			bool busy = now == "Logo" || now != scene || SceneManager.GetSceneByName("Loading").isLoaded || SceneManager.GetSceneByName("Saving").isLoaded;
+			still = busy ? 0 : still + 1;
+			scene = now;
+		}
+		// Android saves the app's preferences when it leaves the screen.
+		Player.Pause(true);
+		Console.WriteLine("[host] " + (Player.QuitRequested ? "the app quit" : Device.InputEnded ? "input ended" : "the app rests in scene " + scene));
+		return 0;
+	}
+}
