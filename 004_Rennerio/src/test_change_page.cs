@@ -51,7 +51,7 @@ public class test_change_page : MonoBehaviour {
 			yield return new WaitForEndOfFrame ();
 		}
 
-		PageManager.ChangePage(((GameObject)ChangePage.viewCtrl[ChangePage.DressingviewPage]).name);
+		PageManager.ChangePage(ChangePage.viewCtrl[ChangePage.DressingviewPage].name);
 		UI_Loading.CloseLoadingUI();
 		click_time = 0;
 	}

@@ -108,6 +108,11 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+	}
+
 	public class SkinnedMeshRenderer : Renderer
 	{
 		Transform[] m_Bones = new Transform[0];

@@ -1,6 +1,7 @@
 // Engine stand-in: WWW over file:// and http(s). A request for a host named in the
 // UNITY_HOSTS setting goes to its loopback address; any other host that is not loopback is never
-// contacted and the request fails as an unresolved host.
+// contacted and the request fails as an unresolved host. LoadFromCacheOrDownload keeps what it
+// downloads under the data root (bundlecache), one file per url and version.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +15,7 @@ namespace UnityEngine
 	{
 		readonly Task task;
 		byte[] m_Bytes = new byte[0];
+		AssetBundle m_AssetBundle;
 		string m_Error;
 		Dictionary<string, string> m_Headers = new Dictionary<string, string>();
 
@@ -26,6 +28,26 @@ namespace UnityEngine
 		{
 			this.url = url;
 			task = Task.Run(() => Fetch(url, postData, headers));
+		}
+
+		WWW(string url, string cacheFile)
+		{
+			this.url = url;
+			task = Task.Run(() =>
+			{
+				if (File.Exists(cacheFile)) { m_Bytes = File.ReadAllBytes(cacheFile); return; }
+				Fetch(url, null, null);
+				if (m_Error != null) return;
+				Directory.CreateDirectory(Path.GetDirectoryName(cacheFile));
+				File.WriteAllBytes(cacheFile, m_Bytes);
+			});
+		}
+
+		/// <summary>The bundle at url: from the cache when this url was downloaded at this version, else downloaded and cached.</summary>
+		public static WWW LoadFromCacheOrDownload(string url, int version)
+		{
+			string key = BitConverter.ToString(System.Security.Cryptography.SHA1.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(url))).Replace("-", "");
+			return new WWW(url, Path.Combine(Settings.DataRoot, "bundlecache", key + "." + version));
 		}
 
 		public bool isDone { get { return task.IsCompleted; } }
@@ -42,6 +64,15 @@ namespace UnityEngine
 				var tex = new Texture2D(2, 2);
 				tex.LoadImage(bytes);
 				return tex;
+			}
+		}
+		/// <summary>The downloaded data as a bundle (loaded once), or null when it is none.</summary>
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (m_AssetBundle == null && error == null) m_AssetBundle = AssetBundle.LoadFromMemory(bytes);
+				return m_AssetBundle;
 			}
 		}
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }

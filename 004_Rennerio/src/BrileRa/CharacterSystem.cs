@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System;
 
-using TDL;
 
 namespace BrileRa
 {
