@@ -300,8 +300,8 @@ public class LoadData : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Example: assetID "X1" and bundle "B2" give assetName "X1_T" and bundleName "thumbnail_B2".
-	/// The click handler passes both to CallChangeItem unchanged.
+	/// Example: assetID "X1" and bundle "B2" give the cell name "X1_T" and bundleName "thumbnail_B2".
+	/// The click handler passes "X1" and the bundle name to CallChangeItem.
 	/// </summary>
 	private void CreateFilm(string assetBundleID, string assetID, Film_kind p_type, bool isStyle = false)
 	{
@@ -327,7 +327,7 @@ public class LoadData : MonoBehaviour
 		Pref_FilmButton fb = up.GetComponent<Pref_FilmButton>();	//なう
 		//メガネだったらメガネ情報
 		fb.kind = p_type;
-		fb.assetName = up.name;
+		fb.assetName = assetID;
 		fb.bundleName = bundleName;
 		
 		UnityEngine.UI.Image i = up.transform.FindChild("Image").GetComponent<UnityEngine.UI.Image>();

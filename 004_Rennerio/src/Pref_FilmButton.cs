@@ -28,7 +28,7 @@ public class Pref_FilmButton : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Hair, Glass and Body pass the stored names, which for bundle cells carry the "_T" suffix.
+	/// Hair, Glass and Body pass the stored names, the asset id without the "_T" suffix.
 	/// Cells built from an Item have these names unset. Kinds not listed do nothing on a tap.
 	/// </summary>
 	public void click()

@@ -12,6 +12,17 @@ namespace UnityEngine
 		public float length { get; private set; }
 		/// <summary>Stand-in control: the clip's length in seconds (Unity takes it from the clip's curves).</summary>
 		public void StandInSetLength(float seconds) { length = seconds; }
+
+		/// <summary>Reads a clip placeholder (.anim): a text file holding the clip's length in seconds.</summary>
+		internal static Object Read(string file, Type type)
+		{
+			if (type == typeof(TextAsset)) return new TextAsset(System.IO.File.ReadAllBytes(file));
+			float seconds;
+			float.TryParse(System.IO.File.ReadAllText(file).Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds);
+			var clip = new AnimationClip();
+			clip.StandInSetLength(seconds);
+			return type.IsInstanceOfType(clip) ? clip : null;
+		}
 	}
 
 	[Serializable]

@@ -418,6 +418,8 @@ namespace BrileRa
             // Locate.
             in_item.obj.transform.localScale = m_ObjOriginalBody.transform.lossyScale;
             ModelPath model = in_item.obj.GetComponent<ModelPath>();
+            model.kind = in_item.kind;
+            model.add();
 
             foreach (GameObject f_obj in model.Model_List)
             {

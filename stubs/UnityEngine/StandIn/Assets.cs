@@ -5,7 +5,8 @@
 // node a line, its path below the root ("." for the root itself), then ':' and the component
 // types on it, for example
 //     Hips/Spine/Neck/Head: SkinnedMeshRenderer
-// Lines starting with '#' are comments.
+// Lines starting with '#' are comments. An animation clip placeholder (.anim) holds the clip's
+// length in seconds.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,7 +23,7 @@ namespace UnityEngine.StandIn
 		{
 			{ ".txt", ReadText }, { ".json", ReadText }, { ".bytes", ReadText }, { ".yaml", ReadText }, { ".csv", ReadText }, { ".xml", ReadText },
 			{ ".png", ReadImage }, { ".jpg", ReadImage }, { ".jpeg", ReadImage },
-			{ ".prefab", ReadPrefab }, { ".manifest", AssetBundleManifest.Read },
+			{ ".prefab", ReadPrefab }, { ".manifest", AssetBundleManifest.Read }, { ".anim", AnimationClip.Read },
 		};
 
 		/// <summary>Makes an in-memory object the asset at path (a prefab, model, texture, ...): a test's input.</summary>
@@ -44,6 +45,7 @@ namespace UnityEngine.StandIn
 		public static Object Load(string root, string path, Type type)
 		{
 			Object reg;
+			if (string.IsNullOrEmpty(path)) return null;
 			if (registered.TryGetValue(path, out reg)) return Fit(reg, type);
 			string dir = Path.Combine(root, Path.GetDirectoryName(path) ?? "");
 			if (!Directory.Exists(dir)) return null;
