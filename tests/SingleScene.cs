@@ -58,13 +58,13 @@ static class SingleScene
 	}
 
 	/// <summary>
-	/// The scene, awake: each page and panel has its in-tween [0] and out-tween [1], which start off. The
+	/// The scene, awake (by default with the static state afresh): each page and panel has its in-tween [0] and out-tween [1], which start off. The
 	/// pages tell PageManager when they arrive; the style list and the export panel, once up, raise the
 	/// curtain, whose finish callbacks ChangePage names.
 	/// </summary>
-	public static Transform Build()
+	public static Transform Build(bool fresh = true)
 	{
-		Fresh();
+		if (fresh) Fresh();
 		GameObject scene = Assets.Prefab("scene", Lines);
 		foreach (UTweenPosition tween in scene.GetComponentsInChildren<UTweenPosition>(true)) tween.gameObject.AddComponent<UTweenPosition>();
 		foreach (UTweener tween in scene.GetComponentsInChildren<UTweener>(true)) tween.enabled = false;

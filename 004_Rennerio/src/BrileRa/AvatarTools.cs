@@ -430,7 +430,7 @@ namespace BrileRa
                 }
                 // Layer 8 is shared by every worn piece; RefreshModel uses the same layer.
                 T_obj.layer = 8;
-                T_obj.transform.parent = Target_arr[T_index];
+                T_obj.transform.parent = Target_arr[(int)(in_item.kind == eItemCollation.suit ? Film_kind.Body : in_item.kind == eItemCollation.hair ? Film_kind.Hair : Film_kind.Glass)];
 
 				fix_shader (T_obj);
 

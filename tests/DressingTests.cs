@@ -1,0 +1,106 @@
+using System.Linq;
+using BrileRa;
+using StyleManager = DralaTra.StyleManager;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// J22: dressing the single-scene figure (BrileRa.AvatarTools, ModelPath), its film strips (LoadData,
+// Pref_FilmButton), motions, the style list (UI_StyleSelectList, Pref_StyleSelectButton) and test_change_page.
+public class DressingTests : StandInTest
+{
+	const string Head = "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/";
+
+	static GameObject Piece(string path, params string[] lines)
+	{
+		GameObject prefab = Assets.Prefab(path.Split('/').Last(), lines);
+		Assets.Register(path, prefab);
+		return prefab;
+	}
+
+	[Fact]
+	public void TheFifthTapOnTheLogoDressesANewFigureWhoseStripsChangeIt()
+	{
+		typeof(StyleManager).TypeInitializer.Invoke(null, null);
+		StyleManager.Initial();
+		Transform scene = SingleScene.Build();
+		GameObject suit = Piece("SUIT/Prefab/pref_A_Q3_F_S_3002", "A_Q3_F_S_3002_0: SkinnedMeshRenderer", "Hips/Spine");
+		var skin = suit.transform.GetChild(0).GetComponent<SkinnedMeshRenderer>();
+		skin.rootBone = suit.transform.Find("Hips");
+		skin.bones = new[] { skin.rootBone, suit.transform.Find("Hips/Spine") };
+		skin.sharedMaterials = new[] { new Material(Shader.Find("Standard")) { name = "I_skin" }, new Material(Shader.Find("Standard")) { name = "cloth" } };
+		Piece("SUIT/Prefab/pref_H_Q3_F_Hr_5000", Head + "Hair_5000: MeshRenderer");
+		Piece("SUIT/Prefab/pref_B_Q3_F_Acc_0000", Head + "Glasses_0000: MeshRenderer");
+		Player.Frame();
+
+		GameObject logo = scene.Find("Main Camera/Canvas/Main/Logo").gameObject;
+		for (int i = 0; i < 5; i++) logo.SendMessage("OnMouseDown");
+		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.isDone && PageManager.m_PageManager.nowPage.name == "Dressingview", 100));
+		Transform body = scene.Find("Main Camera/mod/Target").GetChild(0), head = body.Find(Head);
+		Assert.Null(body.Find("Body"));
+		Assert.NotNull(head.Find("Hair_5000"));
+		Assert.NotNull(head.Find("Glasses_0000"));
+		skin = body.Find("A_Q3_F_S_3002_0").GetComponent<SkinnedMeshRenderer>();
+		Assert.Same(body.Find("Hips"), skin.rootBone);
+		Assert.Same(body.Find("Hips/Spine"), skin.bones[1]);
+		Assert.Equal(new[] { "M_F_0000", "M_F_0001" }, AvatarTools.m_NowCharacterMotion.Select(c => c.name));
+		UI_DressView.Instance.ChangeCharacterMotion("left");
+		Assert.Equal("M_F_0001", CharacterSystem.MainCharacter.action);
+
+		// The strips: a blank cell, "none" for hair and glasses, the items, a tail; a colour tints the "I_" materials.
+		Transform films = scene.Find("Main Camera/Canvas/Dressingview/Films");
+		Assert.Equal(10, films.Find("ColorButtonCtrl").childCount);
+		films.Find("ColorButtonCtrl").GetChild(3).GetComponent<Pref_FilmButton>().click();
+		Assert.Equal((Color)AvatarTools.SkinColor[2], skin.materials[0].color);
+		Assert.Equal(Color.white, skin.materials[1].color);
+		Transform hairs = films.Find("HairButtonCtrl");
+		Assert.Equal("H_Q3_Hr_none", hairs.GetChild(1).name);
+		Pref_FilmButton hair = hairs.GetChild(2).GetComponent<Pref_FilmButton>();
+		Assert.Equal(hair.assetName + "_T", hair.name);
+		Piece("SUIT/Prefab/pref_" + hair.assetName, Head + "Hair_new: MeshRenderer");
+		hair.click();
+		Assert.True(Player.RunUntil(() => head.Find("Hair_5000") == null && head.Find("Hair_new") != null, 5));
+		hairs.GetChild(1).GetComponent<Pref_FilmButton>().click();
+		Assert.True(Player.RunUntil(() => head.Find("Hair_new") == null, 5));
+
+		AvatarTools.ChangeEmote(12);
+		Assert.Equal(12, body.Find("Head").GetComponent<Animator>().GetInteger("face"));
+		Assert.Equal(12, CharacterSystem.MainCharacter.emote);
+		Assert.DoesNotContain(Logs, l => l.StartsWith("Exception"));
+	}
+
+	[Fact]
+	public void APickedStyleFillsItsStripAndAnItemReplacesTheWornOneOfItsKind()
+	{
+		Transform scene = SingleScene.Build();
+		SingleScene.WriteOffline();
+		SingleScene.LoadStyles(true);
+		Piece("SUIT/Prefab/pref_A_1", "A_1_0: MeshRenderer");
+		CharacterSystem.CreateCharacter();
+		AvatarTools.OriginalBody(0, "A_1", "H_Q3_Hr_none", "B_Q3_Acc_none", "M_F_0000", Color.white, 0);
+		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.isDone && LoadData.isDone, 30));
+
+		// One style button each, once the database is done; a tap shows the style's items of the figure's gender.
+		Transform buttons = scene.Find("Main Camera/Canvas/Dressingview/StyleSelectScrollList/ScrollBar/ButtonCtrl");
+		Assert.True(Player.RunUntil(() => buttons.childCount == 2, 30));
+		buttons.GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Player.Frame();
+		Assert.Equal("Default", UI_StyleSelectList.now_select_style);
+		Transform strip = scene.Find("Main Camera/Canvas/Dressingview/Films/StyleButtonCtrl");
+		Assert.Equal(new[] { null, "H_F_1", "H_F_2" }, strip.Cast<Transform>().Take(3).Select(c => c.GetComponent<Pref_FilmButton>().m_item)
+			.Select(i => i == null ? null : i.id));
+
+		Transform head = scene.Find("Main Camera/mod/Target").GetChild(0).Find(Head);
+		Item first = StyleDatabase.GetItemById("H_F_1"), second = StyleDatabase.GetItemById("H_F_2");
+		AvatarTools.Instance.CallChangeItem(first);
+		Assert.True(Player.RunUntil(() => head.Find("Hair") != null && !UI_Loading.isBusy, 10));
+		Assert.Equal("H_F_1", CharacterSystem.MainCharacter.hair);
+		AvatarTools.Instance.CallChangeItem("H_F_2", eItemCollation.hair);
+		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.hair == "H_F_2" && !UI_Loading.isBusy, 10));
+		Player.Frame();
+		Assert.Single(head.Cast<Transform>(), t => t.name == "Hair");
+		Assert.Equal(new[] { null, null, "H_F_2", null }, AvatarTools.wear_id_list);
+		Assert.True(first.obj && second.obj);
+		Assert.DoesNotContain(Logs, l => l.StartsWith("Exception") || l.StartsWith("Error"));
+	}
+}
