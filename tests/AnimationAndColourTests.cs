@@ -70,4 +70,57 @@ public class AnimationAndColourTests : StandInTest
 		for (int i = 0; i < 4; i++) adjust.AdjustMaterialColor();
 		Assert.Equal(Color.white, adjust.mtr.color);
 	}
+
+	static UnityEngine.UI.Button Button(Component panel, string name)
+	{
+		var button = new GameObject(name).AddComponent<UnityEngine.UI.Button>();
+		button.transform.SetParent(panel.transform, false);
+		return button;
+	}
+
+	[Fact]
+	public void AnimationButtonsPlayTheClipTheirConfigNames()
+	{
+		Assets.Register("animations/config", new TextAsset("{\"Walk\": \"anims/walk\", \"Run\": \"anims/run\"}"));
+		foreach (string name in new[] { "walk", "run" })
+		{
+			var prefab = new GameObject(name);
+			prefab.AddComponent<Animation>().clip = Clip(name, 1f);
+			Assets.Register("anims/" + name, prefab);
+		}
+		var figure = new GameObject("figure").AddComponent<Animation>();
+		var panel = new GameObject("panel").AddComponent<RenbeToChangeAnimByBtn>();
+		panel.character = figure.gameObject;
+		UnityEngine.UI.Button run = Button(panel, "Run");
+		Button(panel, "Walk");
+		Player.Frame();
+		Assert.Equal(2, figure.GetClipCount());
+		run.onClick.Invoke();
+		Assert.Equal("run", figure.clip.name);
+		Assert.True(figure.isPlaying);
+	}
+
+	[Fact]
+	public void SkinColourButtonsAndSwatchesColourTheHeadAndBody()
+	{
+		Assets.Register("skin/config", new TextAsset("{\"Tan\": [0.8, 0.6, 0.4, 1]}"));
+		Material head = new Material(Shader.Find("Standard")), body = new Material(Shader.Find("Standard"));
+		var panel = new GameObject("panel").AddComponent<RenbeToChangeSkinColorByBtn>();
+		panel.headMtr = head;
+		panel.bodyMtr = body;
+		UnityEngine.UI.Button tan = Button(panel, "Tan");
+		Player.Frame();
+		tan.onClick.Invoke();
+		Assert.Equal(new Color(0.8f, 0.6f, 0.4f, 1), head.color);
+		Assert.Equal(head.color, body.color);
+
+		var swatch = new GameObject("swatch").AddComponent<UnityEngine.UI.Image>();
+		swatch.color = Color.red;
+		var skin = swatch.gameObject.AddComponent<RenbeToSkinColor>();
+		skin.headMtr = head;
+		skin.bodyMtr = body;
+		skin.AdjustSkinColor();
+		Assert.Equal(Color.red, head.color);
+		Assert.Equal(Color.red, body.color);
+	}
 }

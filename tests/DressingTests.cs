@@ -5,8 +5,9 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// J22: dressing the single-scene figure (BrileRa.AvatarTools, ModelPath), its film strips (LoadData,
-// Pref_FilmButton), motions, the style list (UI_StyleSelectList, Pref_StyleSelectButton) and test_change_page.
+// J22: dressing the single-scene figure (BrileRa.AvatarTools, ModelPath, J12's AvatarTest), its film
+// strips (LoadData, Pref_FilmButton), motions, the style list (UI_StyleSelectList, Pref_StyleSelectButton)
+// and test_change_page.
 public class DressingTests : StandInTest
 {
 	const string Head = "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/";
@@ -77,7 +78,7 @@ public class DressingTests : StandInTest
 		SingleScene.LoadStyles(true);
 		Piece("SUIT/Prefab/pref_A_1", "A_1_0: MeshRenderer");
 		CharacterSystem.CreateCharacter();
-		AvatarTools.OriginalBody(0, "A_1", "H_Q3_Hr_none", "B_Q3_Acc_none", "M_F_0000", Color.white, 0);
+		scene.Find("Main Camera/mod").GetComponent<AvatarTest>().OriginalBody(0, "A_1", "H_Q3_Hr_none", "B_Q3_Acc_none", "M_F_0000");
 		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.isDone && LoadData.isDone, 30));
 
 		// One style button each, once the database is done; a tap shows the style's items of the figure's gender.

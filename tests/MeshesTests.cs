@@ -205,4 +205,52 @@ public class MeshesTests : StandInTest
 		Assert.Equal(hand.position, sword.position);
 		Assert.Equal(90f, sword.eulerAngles.y, 3);
 	}
+
+	static UnityEngine.UI.Button Button(Transform panel, string name)
+	{
+		return Child(panel, name).gameObject.AddComponent<UnityEngine.UI.Button>();
+	}
+
+	[Fact]
+	public void FacialButtonsMorphTheirBlendShapeAndClearTheOthers()
+	{
+		Assets.Register("facialExpressions/config", new TextAsset("{}"));
+		var face = new GameObject("face").AddComponent<SkinnedMeshRenderer>();
+		face.sharedMesh = Triangle(Vector3.zero, Vector3.up, Vector3.right);
+		var panel = new GameObject("panel").AddComponent<RenbeToChangeFacialByBtn>();
+		panel.sourceSMR = face;
+		panel.loop = false;
+		UnityEngine.UI.Button fear = Button(panel.transform, "Fear"), smile = Button(panel.transform, "Smile");
+		Player.Frame();
+		fear.onClick.Invoke();
+		Player.Frames(40);
+		Assert.Equal(100f, face.GetBlendShapeWeight(9), 0);
+		smile.onClick.Invoke();
+		Player.Frames(15);
+		Assert.Equal(0f, face.GetBlendShapeWeight(9));
+		Assert.Equal(50f, face.GetBlendShapeWeight(6), 0);
+	}
+
+	[Fact]
+	public void PropButtonsHangTheirPropOnItsBoneAndAnEmptyOneTakesItOff()
+	{
+		Assets.Register("props/config", new TextAsset("{\"item\": {\"Hat\": {\"path\": \"props/hat\", \"node\": \"Head\"}, \"None\": {}}}"));
+		GameObject hat = Assets.Prefab("hat", new[] { "." });
+		hat.transform.localPosition = new Vector3(0, 0.2f, 0);
+		Assets.Register("props/hat", hat);
+		var body = new GameObject("body").AddComponent<SkinnedMeshRenderer>();
+		Transform hips = Child(body.transform, "Hips"), head = Child(hips, "Head");
+		body.bones = new[] { hips, head };
+		var panel = new GameObject("panel").AddComponent<RenbeToChangePropByBtn>();
+		panel.ResourceFolder = "props";
+		panel.attachModel = body;
+		UnityEngine.UI.Button wear = Button(panel.transform, "Hat"), none = Button(panel.transform, "None");
+		Player.Frame();
+		wear.onClick.Invoke();
+		Transform worn = head.GetChild(0);
+		Assert.True(worn.gameObject.activeSelf);
+		Assert.Equal(new Vector3(0, 0.2f, 0), worn.localPosition);
+		none.onClick.Invoke();
+		Assert.False(worn.gameObject.activeSelf);
+	}
 }
