@@ -32,6 +32,7 @@ public class DressingTests : StandInTest
 		skin.sharedMaterials = new[] { new Material(Shader.Find("Standard")) { name = "I_skin" }, new Material(Shader.Find("Standard")) { name = "cloth" } };
 		Piece("SUIT/Prefab/pref_H_Q3_F_Hr_5000", Head + "Hair_5000: MeshRenderer");
 		Piece("SUIT/Prefab/pref_B_Q3_F_Acc_0000", Head + "Glasses_0000: MeshRenderer");
+		Assets.Register("AnimationClip/M_F_0002", new AnimationClip { name = "M_F_0002" });
 		Player.Frame();
 
 		GameObject logo = scene.Find("Main Camera/Canvas/Main/Logo").gameObject;
@@ -44,9 +45,11 @@ public class DressingTests : StandInTest
 		skin = body.Find("A_Q3_F_S_3002_0").GetComponent<SkinnedMeshRenderer>();
 		Assert.Same(body.Find("Hips"), skin.rootBone);
 		Assert.Same(body.Find("Hips/Spine"), skin.bones[1]);
-		Assert.Equal(new[] { "M_F_0000", "M_F_0001" }, AvatarTools.m_NowCharacterMotion.Select(c => c.name));
+		Assert.Equal(new[] { "M_F_0000", "M_F_0001", "M_F_0002" }, AvatarTools.m_NowCharacterMotion.Select(c => c.name));
 		UI_DressView.Instance.ChangeCharacterMotion("left");
-		Assert.Equal("M_F_0001", CharacterSystem.MainCharacter.action);
+		Assert.Equal("M_F_0002", CharacterSystem.MainCharacter.action);
+		UI_DressView.Instance.ChangeCharacterMotion("right");
+		Assert.Equal("M_F_0000", CharacterSystem.MainCharacter.action);
 
 		// The strips: a blank cell, "none" for hair and glasses, the items, a tail; a colour tints the "I_" materials.
 		Transform films = scene.Find("Main Camera/Canvas/Dressingview/Films");
