@@ -2,15 +2,22 @@ using System.Collections;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using DralaTra;
 using RenbeTo;
 using Android;
-using FaceKit;
 
 public class CharacterManager : Singleton <CharacterManager>
 {
+    /// <summary>
+    /// Where the character of a 3D file comes from, as the file's source says. Nested here so that
+    /// Scene still means UnityEngine.SceneManagement.Scene everywhere else.
+    /// </summary>
+    public class Scene
+    {
+        public enum Source { INITIAL, MODIFIED_AFTER_SCAN }
+    }
+
     protected CharacterManager()
     {
     }

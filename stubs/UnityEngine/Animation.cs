@@ -12,6 +12,15 @@ namespace UnityEngine
 		public float length { get; private set; }
 		/// <summary>Stand-in control: the clip's length in seconds (Unity takes it from the clip's curves).</summary>
 		public void StandInSetLength(float seconds) { length = seconds; }
+
+		/// <summary>Reads a clip placeholder: a text file holding the clip's length in seconds.</summary>
+		internal static Object Read(string file, Type type)
+		{
+			float seconds;
+			float.TryParse(System.IO.File.ReadAllText(file).Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds);
+			var clip = new AnimationClip { length = seconds };
+			return type.IsInstanceOfType(clip) ? clip : null;
+		}
 	}
 
 	[Serializable]

@@ -5,7 +5,10 @@
 // node a line, its path below the root ("." for the root itself), then ':' and the component
 // types on it, for example
 //     Hips/Spine/Neck/Head: SkinnedMeshRenderer
-// Lines starting with '#' are comments.
+// Lines starting with '#' are comments. The art is blank: a MeshFilter or SkinnedMeshRenderer gets
+// an empty mesh (or as many vertices at the origin as a number after its type says, e.g.
+// "SkinnedMeshRenderer 8072") and a renderer one plain material, each named after its node.
+// An AnimationClip placeholder (.anim) holds its length in seconds.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,7 +25,7 @@ namespace UnityEngine.StandIn
 		{
 			{ ".txt", ReadText }, { ".json", ReadText }, { ".bytes", ReadText }, { ".yaml", ReadText }, { ".csv", ReadText }, { ".xml", ReadText },
 			{ ".png", ReadImage }, { ".jpg", ReadImage }, { ".jpeg", ReadImage },
-			{ ".prefab", ReadPrefab }, { ".manifest", AssetBundleManifest.Read },
+			{ ".prefab", ReadPrefab }, { ".manifest", AssetBundleManifest.Read }, { ".anim", AnimationClip.Read },
 		};
 
 		/// <summary>Makes an in-memory object the asset at path (a prefab, model, texture, ...): a test's input.</summary>
@@ -113,14 +116,23 @@ namespace UnityEngine.StandIn
 						node = next;
 					}
 				if (colon < 0) continue;
-				foreach (string typeName in line.Substring(colon + 1).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
+				foreach (string entry in line.Substring(colon + 1).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 				{
-					Type t = FindType(typeName);
-					if (t == null) throw new InvalidDataException("Unknown component type " + typeName + " in prefab " + name);
-					if (node.gameObject.GetComponent(t) == null) node.gameObject.AddComponent(t);
+					string[] words = entry.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+					Type t = FindType(words[0]);
+					if (t == null) throw new InvalidDataException("Unknown component type " + words[0] + " in prefab " + name);
+					if (node.gameObject.GetComponent(t) == null) Blank(node.gameObject.AddComponent(t), words.Length > 1 ? int.Parse(words[1]) : 0);
 				}
 			}
 			return root;
+		}
+
+		static void Blank(Component c, int vertexCount)
+		{
+			var mesh = new Mesh { name = c.name, vertices = new Vector3[vertexCount] };
+			if (c is MeshFilter) ((MeshFilter)c).sharedMesh = mesh;
+			if (c is SkinnedMeshRenderer) ((SkinnedMeshRenderer)c).sharedMesh = mesh;
+			if (c is Renderer) ((Renderer)c).sharedMaterial = new Material(Shader.Find("Standard")) { name = c.name };
 		}
 
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
