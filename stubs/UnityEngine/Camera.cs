@@ -1,5 +1,6 @@
 // Engine stand-in: Camera projection maths (ScreenPointToRay, ScreenToWorldPoint,
-// WorldToScreenPoint). Nothing is drawn: Render fills the target texture with the background colour.
+// WorldToScreenPoint). Nothing is drawn: Render fills the target texture with the background colour;
+// each frame the scripts on an enabled camera get OnPostRender.
 using System;
 using System.Linq;
 using UnityEngine.StandIn;
@@ -72,6 +73,18 @@ namespace UnityEngine
 		public void Render()
 		{
 			if (targetTexture != null) targetTexture.Fill(backgroundColor);
+		}
+
+		/// <summary>After LateUpdate each frame: OnPostRender to the scripts on each enabled camera, as it has rendered.</summary>
+		internal static void PostRenderAll()
+		{
+			foreach (GameObject go in Player.AllGameObjects().ToArray())
+			{
+				Camera c = go.GetComponent<Camera>();
+				if (c == null || !c.isActiveAndEnabled) continue;
+				foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+					if (b.isActiveAndEnabled) b.Message("OnPostRender");
+			}
 		}
 
 		internal static Color ScreenColour()

@@ -95,6 +95,7 @@ namespace UnityEngine.StandIn
 					foreach (Coroutine c in b.coroutines.ToArray()) c.Poll(false);
 				foreach (MonoBehaviour b in live)
 					if (b.started && b.isActiveAndEnabled && !b.destroyed) b.Message("LateUpdate");
+				Camera.PostRenderAll();
 				foreach (MonoBehaviour b in Behaviours(false))
 					foreach (Coroutine c in b.coroutines.ToArray()) c.Poll(true);
 				foreach (var due in destroyQueue.Where(d => d.Key <= Time.time).ToList())
