@@ -1,9 +1,11 @@
 // Shared by the GIF recorder stand-ins (Moments, VSGIF): takes a camera's frame as pixels and
-// writes frames to a GIF file, the encoding handed to SixLabors.ImageSharp.
+// writes frames to a GIF file, the encoding handed to SixLabors.ImageSharp (a palette a frame, not dithered).
 using System;
 using System.Collections.Generic;
 using SixLabors.ImageSharp;
+using SixLabors.ImageSharp.Formats.Gif;
 using SixLabors.ImageSharp.PixelFormats;
+using SixLabors.ImageSharp.Processing.Processors.Quantization;
 
 namespace UnityEngine.StandIn
 {
@@ -52,7 +54,7 @@ namespace UnityEngine.StandIn
 					if (progress != null) progress(i + 1);
 				}
 				if (gif.Frames.Count > 1) gif.Frames.RemoveFrame(0);
-				gif.SaveAsGif(path);
+				gif.SaveAsGif(path, new GifEncoder { Quantizer = new OctreeQuantizer(new QuantizerOptions { Dither = null }) });
 			}
 		}
 	}

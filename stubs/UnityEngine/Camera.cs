@@ -33,7 +33,13 @@ namespace UnityEngine
 
 		public int pixelWidth { get { return targetTexture != null ? targetTexture.width : (int)(Screen.width * rect.width); } }
 		public int pixelHeight { get { return targetTexture != null ? targetTexture.height : (int)(Screen.height * rect.height); } }
-		public float aspect { get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; } }
+		float? m_Aspect;
+		/// <summary>The target's width over height, unless set.</summary>
+		public float aspect
+		{
+			get { return m_Aspect ?? (pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight); }
+			set { m_Aspect = value; }
+		}
 
 		/// <summary>Camera-space offsets at depth 1 (perspective) or at any depth (orthographic) of a screen point.</summary>
 		Vector2 Spread(Vector3 screen)

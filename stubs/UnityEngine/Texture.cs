@@ -10,12 +10,17 @@ namespace UnityEngine
 {
 	public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
 	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureWrapMode { Repeat, Clamp }
+	public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public FilterMode filterMode = FilterMode.Bilinear;
+		public TextureWrapMode wrapMode;
+		public int anisoLevel = 1;
+		public HideFlags hideFlags;
 	}
 
 	public class Texture2D : Texture
@@ -128,8 +133,12 @@ namespace UnityEngine
 		internal Color32[] pixels;
 		public int depth;
 
-		public RenderTexture(int width, int height, int depth)
+		public RenderTextureFormat format { get; private set; }
+
+		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
 		{
+			this.format = format;
 			this.width = width;
 			this.height = height;
 			this.depth = depth;
