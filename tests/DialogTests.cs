@@ -21,12 +21,18 @@ public class DialogTests : StandInTest
 		return root;
 	}
 
+	/// <summary>The dialog as the scene holds it, its layouts hidden.</summary>
+	internal static DieLog Dialog()
+	{
+		return Build(new[] { ".: DieLog", "UI1: TweenCGAlpha", "UI1/Cancel/Click: TweenCGAlpha", "UI2: TweenCGAlpha",
+			"UI2/Ok/Click: TweenCGAlpha", "UI2/Cancel/Click: TweenCGAlpha", "UI3: TweenCGAlpha", "UI3/Ok/Click: TweenCGAlpha",
+			"Text: UnityEngine.UI.Text, TweenCGAlpha" }, "UI1", "UI2", "UI3", "Text").GetComponent<DieLog>();
+	}
+
 	[Fact]
 	public void OkSendsTheNamedMessageAndTheFadeOutHidesEachLayout()
 	{
-		var dialog = Build(new[] { ".: DieLog", "UI1: TweenCGAlpha", "UI1/Cancel/Click: TweenCGAlpha", "UI2: TweenCGAlpha",
-			"UI2/Ok/Click: TweenCGAlpha", "UI2/Cancel/Click: TweenCGAlpha", "UI3: TweenCGAlpha", "UI3/Ok/Click: TweenCGAlpha",
-			"Text: UnityEngine.UI.Text, TweenCGAlpha" }, "UI1", "UI2", "UI3", "Text").GetComponent<DieLog>();
+		DieLog dialog = Dialog();
 		var caller = new GameObject("caller").AddComponent<UI_DressViewButtonCtrl>();
 		GameObject ui2 = dialog.transform.Find("UI2").gameObject;
 

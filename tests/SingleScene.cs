@@ -16,13 +16,16 @@ using Object = UnityEngine.Object;
 static class SingleScene
 {
 	const string Canvas = "Main Camera/Canvas/", View = Canvas + "Dressingview/", Buttons = View + "DressingViewPageButtonCtrl/";
+	const string Button = "UnityEngine.UI.Button, UnityEngine.UI.Image, UTweenColor";
 
 	static readonly string[] Lines =
 	{
-		"Loader: DralaTra.LoadAssets", "ModelCamera: Camera", "Main Camera: Camera", "Main Camera/BGRoot/BG: SpriteRenderer, UnityEngine.UI.RawImage",
+		"Loader: DralaTra.LoadAssets", "ModelCamera: Camera, GetCharacterPhoto", "Main Camera: Camera", "Main Camera/BGRoot/BG: SpriteRenderer, UnityEngine.UI.RawImage",
 		"Main Camera/mod: BrileRa.AvatarTools, BrileRa.AvatarTest", "Main Camera/mod/Target",
 		"Main Camera/Canvas: PageManager, ChangePage",
-		Canvas + "Main: UTweenPosition", Canvas + "Main/Logo: test_change_page", Canvas + "MyStyle: UTweenPosition", Canvas + "Export: UTweenPosition",
+		Canvas + "Main: UTweenPosition", Canvas + "Main/Logo: test_change_page", Canvas + "MyStyle: UTweenPosition, CreateCharacterButton, UI_Mystyle",
+		Canvas + "MyStyle/MyStyleCharaterButtonCtrl/CharaterButtonCtrl/B_AddCahrater", Canvas + "Main/MainPageButtonCtrl/B_Mystyle: " + Button,
+		Canvas + "Main/MainPageButtonCtrl/B_Start: " + Button, Canvas + "Export: UTweenPosition",
 		Canvas + "IapStore: UTweenPosition", Canvas + "3Dprint: UTweenPosition", Canvas + "FaceScan: UTweenPosition", Canvas + "PhotoCheck: UTweenPosition",
 		Canvas + "NowShowing: UTweenPosition, UI_NowShowing", Canvas + "NowShowing/NowShowingScrollList/Scrollbar/ButtonCtrl",
 		Canvas + "ShowStyle: UTweenPosition, UI_ShowStyle", Canvas + "ShowStyle/ShowStylePageTextCtrl/Txt_Topics: UnityEngine.UI.Text",
@@ -44,7 +47,8 @@ static class SingleScene
 	};
 
 	static readonly Type[] Kept = { typeof(StyleDatabase), typeof(LoadingStyle), typeof(UI_Loading), typeof(UI_StyleSelectList), typeof(UI_ShowStyle),
-		typeof(BrileRa.AvatarTools), typeof(BrileRa.CharacterSystem), typeof(LoadData), typeof(ChangePage), typeof(PageManager), typeof(UI_DressView) };
+		typeof(BrileRa.AvatarTools), typeof(BrileRa.CharacterSystem), typeof(LoadData), typeof(ChangePage), typeof(PageManager), typeof(UI_DressView),
+		typeof(AppStart), typeof(GetCharacterPhoto) };
 
 	/// <summary>Starts the static state of the classes (by default the single-scene ones) afresh, as a new run of the app does.</summary>
 	public static void Fresh(params Type[] types)
@@ -82,6 +86,7 @@ static class SingleScene
 		dress.cmr_Background.GetComponent<UnityEngine.UI.RawImage>().texture = new Texture2D(4, 4);
 		view.Find("Films").GetComponent<LoadData>().scrollBarTransform = view.Find("Films");
 		scene.transform.Find("Main Camera").gameObject.tag = "MainCamera";
+		scene.transform.Find("ModelCamera").gameObject.tag = "ModelCamera";
 		return Object.Instantiate(scene).transform;
 	}
 

@@ -103,13 +103,13 @@ public class ChangePage : MonoBehaviour
     }
 
     /// <summary>
-    /// Polls once per frame end until the character reports isDone, and the page only changes after
-    /// that. The default style selection runs one frame after the page change.
+    /// Polls once per frame end until the character reports isDone and the busy lock is free, and the
+    /// page only changes after that. The default style selection runs one frame after the page change.
     /// </summary>
     IEnumerator WaitMyStyleDressingView(BrileRa.Character _char)
     {
         _char.init();
-        while (!_char.isDone)
+        while (!_char.isDone || UI_Loading.isBusy)
         {
             yield return new WaitForEndOfFrame();
         }
