@@ -48,14 +48,14 @@ public class CharactersTests : StandInTest
 		File.WriteAllText(Path.Combine(d3d, "config_files_d3d/genernal_head_points.txt"), "");
 	}
 
-	static void PackScan(Gender gender, int hairId)
+	internal static void PackScan(Gender gender, int hairId)
 	{
 		string dir = Settings.DevicePath("/sdcard/scan");
 		ScanInto(dir);
 		FilePacker.StandInPack(dir, (int)gender, (int)CharacterManager.Scene.Source.INITIAL, hairId, Scan);
 	}
 
-	static void LoadScan()
+	internal static void LoadScan()
 	{
 		Singleton<CharacterManager>.Instance.OnNewIntent(Scan);
 		InDress();

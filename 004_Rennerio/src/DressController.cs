@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DralaTra;
-using MiniJSON;
 using System.Collections.Generic;
 using System.Linq;
 

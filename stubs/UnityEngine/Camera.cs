@@ -20,6 +20,8 @@ namespace UnityEngine
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public RenderTexture targetTexture;
 		public Rect rect = new Rect(0, 0, 1, 1);
+		/// <summary>The layers it renders (kept; nothing is drawn).</summary>
+		public int cullingMask = -1;
 
 		public static Camera main
 		{

@@ -8,6 +8,7 @@
 // Lines starting with '#' are comments. The art is blank: a MeshFilter or SkinnedMeshRenderer gets
 // an empty mesh (or as many vertices at the origin as a number after its type says, e.g.
 // "SkinnedMeshRenderer 8072") and a renderer one plain material, each named after its node.
+// An entry "tag=Name" among the components tags the node.
 // An AnimationClip placeholder (.anim) holds its length in seconds.
 using System;
 using System.Collections.Generic;
@@ -119,6 +120,11 @@ namespace UnityEngine.StandIn
 				if (colon < 0) continue;
 				foreach (string entry in line.Substring(colon + 1).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
 				{
+					if (entry.StartsWith("tag="))
+					{
+						node.gameObject.tag = entry.Substring(4);
+						continue;
+					}
 					string[] words = entry.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 					Type t = FindType(words[0]);
 					if (t == null) throw new InvalidDataException("Unknown component type " + words[0] + " in prefab " + name);
