@@ -23,7 +23,7 @@ public class CharactersTests : StandInTest
 	}
 
 	/// <summary>What a scan leaves in a folder: the head, its texture and face offsets, the body texture.</summary>
-	static void ScanInto(string dir)
+	internal static void ScanInto(string dir)
 	{
 		Directory.CreateDirectory(Path.Combine(dir, "seg3DHead"));
 		Directory.CreateDirectory(Path.Combine(dir, "seg3DBody"));

@@ -7,7 +7,7 @@ using Xunit;
 public class DialogTests : StandInTest
 {
 	/// <summary>Instantiates the nodes, then gives each of the panels a fade-out after its fade-in and hides it, as the scene does.</summary>
-	static GameObject Build(string[] nodes, params string[] panels)
+	internal static GameObject Build(string[] nodes, params string[] panels)
 	{
 		GameObject root = Object.Instantiate(Assets.Prefab("root", nodes));
 		foreach (string path in panels)

@@ -98,6 +98,8 @@ public class FaceScan : MonoBehaviour
     /// </summary>
     public void TakePhoto()
     {
+        // The device's camera hands the photo's path back to GetImagePath.
+        HWCamera.openCamera(gameObject.name, "GetImagePath");
     }
 
     private void GetImagePath(string imagePath)

@@ -1,0 +1,26 @@
+// Device stand-in: the CameraShot camera plugin's Java class (com.camerashot.CameraShot), which
+// CameraShot.AndroidCameraShot calls. The camera hands back the device's picked file (Device.Picked):
+// the listener object gets OnImageSuccess with its path, OnImageCancelled when the user backs out,
+// or OnImageError when the picked file cannot be read.
+using System.IO;
+using UnityEngine.StandIn;
+
+namespace com.camerashot
+{
+	public static class CameraShot
+	{
+		public static void GetImageFromCamera(string listener, bool isFrontCamera, int duration)
+		{
+			if (string.IsNullOrEmpty(Device.Picked))
+			{
+				Device.Show("camera cancelled");
+				Device.Callback(listener, "OnImageCancelled", "");
+				return;
+			}
+			string path = Settings.DevicePath(Device.Picked);
+			bool found = File.Exists(path);
+			Device.Show("camera " + (found ? "returns " : "cannot read ") + path);
+			Device.Callback(listener, found ? "OnImageSuccess" : "OnImageError", found ? path : "File not found: " + path);
+		}
+	}
+}
