@@ -14,6 +14,8 @@ static class Program
 	{
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_DIALOG_ANSWER"))) Device.DialogAnswer = "ask";
 		Console.WriteLine("[host] data root " + Settings.DataRoot);
+		// Photos and videos are saved to Camera_SDK_Manager.Save_Path, a device path the app writes itself: it goes under the data root.
+		Rennerio.Camera_SDK_Manager.Save_Path = Settings.DevicePath(Rennerio.Camera_SDK_Manager.Save_Path);
 		Player.Reset("Logo");
 		new GameObject("Controller").AddComponent(Assets.FindType("LogoController"));
 		new GameObject("MenuBackground");

@@ -52,7 +52,7 @@ public class DressStyleStoreTests : StandInTest
 	}
 
 	/// <summary>A scene's objects from their placeholder lines, joined up by wire before they wake.</summary>
-	static Transform Scene(string[] lines, Action<Transform> wire = null)
+	internal static Transform Scene(string[] lines, Action<Transform> wire = null)
 	{
 		GameObject scene = Assets.Prefab("scene", lines);
 		if (wire != null) wire(scene.transform);

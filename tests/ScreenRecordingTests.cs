@@ -27,4 +27,43 @@ public class ScreenRecordingTests : StandInTest
 		}
 		Assert.Contains("Log: [device] toast: Check file at " + file, Logs);
 	}
+
+	[Fact]
+	public void TheVideoSceneRecordsWithATimerSharesTheFileAndStopsWhenTheAppLeavesTheScreen()
+	{
+		var camera = new GameObject("RecordingCamera").AddComponent<Camera>();
+		camera.gameObject.AddComponent<ScreenRecorder>();
+		var video = new GameObject("VideoRecorder").AddComponent<VideoRecorder>();
+		video.recordingCamera = camera;
+		video.shareButton = new GameObject("Share");
+		video.shareButton.SetActive(false);
+		video.recordingButton = new GameObject("Record").AddComponent<Image>();
+		video.Record_timer = new GameObject("Timer").AddComponent<Text>();
+		video.startRecording = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+		video.stopRecording = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+		Player.Frame();
+
+		video.ToggleRecording();
+		Assert.Same(video.stopRecording, video.recordingButton.sprite);
+		Player.Frames(75);
+		Assert.Equal("00:02", video.Record_timer.text);
+		video.ToggleRecording();
+		Assert.Same(video.startRecording, video.recordingButton.sprite);
+		Assert.False(video.Record_timer.gameObject.activeSelf);
+		Assert.True(video.shareButton.activeSelf);
+		string file = Assert.Single(Directory.GetFiles(Android.Util.GetScreenshotsPath(), "*.mp4"));
+		Assert.Equal(2.5f, Video.Seconds(file), 1);
+		Assert.Contains("Log: [device] toast: Check file at " + file, Logs);
+		video.ShareVideo();
+		Player.Frame();
+		Assert.Contains("Log: [device] share video/mp4 " + file + " | Share to... | ", Logs);
+
+		// Leaving the app mid-recording ends the file there.
+		File.Delete(file);
+		video.ToggleRecording();
+		Player.Frames(30);
+		Player.Pause(true);
+		Assert.Same(video.startRecording, video.recordingButton.sprite);
+		Assert.Equal(1f, Video.Seconds(Assert.Single(Directory.GetFiles(Android.Util.GetScreenshotsPath(), "*.mp4"))), 1);
+	}
 }

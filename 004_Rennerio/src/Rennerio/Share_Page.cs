@@ -11,7 +11,7 @@ namespace Rennerio
 	public class Share_Page : MonoBehaviour
 	{
 
-		public Button Btn_Back;
+		public Button Btn_Share, Btn_Back;
 		public RawImage Image_ShowPlace;
 		private bool Image_isSaved = false;
 		private GameObject Spawn_Object;
@@ -27,6 +27,7 @@ namespace Rennerio
 			// Must be unsubscribed in OnDisable, or the static event keeps a reference to this
 			// destroyed page.
 			Camera_SDK_Manager.SaveFileDone += Camera_SDK_Manager_SaveFileDone;
+			Btn_Share.onClick.AddListener (() => onClick_Btn_Share ());
 			Btn_Back.onClick.AddListener (() => onClick_Btn_Back ());
 
 			// The size is only initial; LoadImage replaces it with the size of the decoded image.
