@@ -15,7 +15,7 @@ static class Program
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_DIALOG_ANSWER"))) Device.DialogAnswer = "ask";
 		Console.WriteLine("[host] data root " + Settings.DataRoot);
 		Player.Reset("Logo");
-		new GameObject("Controller").AddComponent(Assets.FindType("LogoController"));
+		new GameObject("Controller").AddComponent(Type.GetType("LogoController, Assembly-CSharp", true));
 		new GameObject("MenuBackground");
 		new GameObject("DressBackground");
 

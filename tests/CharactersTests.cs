@@ -13,7 +13,7 @@ using Xunit;
 // (AvatarTools), the library and album lists, the menu and the export chooser.
 public class CharactersTests : StandInTest
 {
-	const string Scan = "/sdcard/DCIM/3D/scan.3d";
+	internal const string Scan = "/sdcard/DCIM/3D/scan.3d";
 
 	// The character system is static: a new run of the app has no character yet and its own save file.
 	public CharactersTests()
@@ -48,7 +48,7 @@ public class CharactersTests : StandInTest
 		File.WriteAllText(Path.Combine(d3d, "config_files_d3d/genernal_head_points.txt"), "");
 	}
 
-	static void PackScan(Gender gender, int hairId)
+	internal static void PackScan(Gender gender, int hairId)
 	{
 		string dir = Settings.DevicePath("/sdcard/scan");
 		ScanInto(dir);

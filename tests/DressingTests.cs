@@ -76,6 +76,7 @@ public class DressingTests : StandInTest
 	[Fact]
 	public void APickedStyleFillsItsStripAndAnItemReplacesTheWornOneOfItsKind()
 	{
+		SingleScene.Fresh(typeof(StyleManager));
 		Transform scene = SingleScene.Build();
 		SingleScene.WriteOffline();
 		SingleScene.LoadStyles(true);

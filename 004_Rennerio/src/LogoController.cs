@@ -154,7 +154,7 @@ internal class LogoController : MonoBehaviour
 	IEnumerator ReceiveRemoteAssetCatalogue()
 	{
 		// LoadAssets.Init is not awaited, so the lines below run as soon as it first yields.
-		StartCoroutine(Singleton<DralaTra.LoadAssets>.Instance.Init());
+		loadAssets.StartCoroutine(loadAssets.Init());
 		// These three keys are set to 1 on every online start, before StyleManager.UpdateData
 		// runs.
 		PlayerPrefs.SetInt ("galvorio_b_01", 1);
