@@ -13,7 +13,7 @@ using Xunit;
 // (AvatarTools), the library and album lists, the menu and the export chooser.
 public class CharactersTests : StandInTest
 {
-	const string Scan = "/sdcard/DCIM/3D/scan.3d";
+	internal const string Scan = "/sdcard/DCIM/3D/scan.3d";
 
 	// The character system is static: a new run of the app has no character yet and its own save file.
 	public CharactersTests()
