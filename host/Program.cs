@@ -17,7 +17,7 @@ static class Program
 		// Photos and videos are saved to Camera_SDK_Manager.Save_Path, a device path the app writes itself: it goes under the data root.
 		Rennerio.Camera_SDK_Manager.Save_Path = Settings.DevicePath(Rennerio.Camera_SDK_Manager.Save_Path);
 		Player.Reset("Logo");
-		new GameObject("Controller").AddComponent(Assets.FindType("LogoController"));
+		new GameObject("Controller").AddComponent(Type.GetType("LogoController, Assembly-CSharp", true));
 		new GameObject("MenuBackground");
 		new GameObject("DressBackground");
 
