@@ -6,6 +6,7 @@ using UnityEngine.SceneManagement;
 using DralaTra;
 using RenbeTo;
 using Android;
+using FaceKit;
 
 public class CharacterManager : Singleton <CharacterManager>
 {

@@ -11,7 +11,8 @@ namespace Rennerio
 	public class Share_Page : MonoBehaviour
 	{
 
-		public Button Btn_Share, Btn_Back;
+		public Button Btn_Share;
+		public Button Btn_Back;
 		public RawImage Image_ShowPlace;
 		private bool Image_isSaved = false;
 		private GameObject Spawn_Object;
