@@ -27,9 +27,4 @@ namespace NativeAlert
 	{
 		public static void ShowAlert(string title, string message, string button) { NativeAlertListener.Show(title, message, button); }
 	}
-
-	public static class NativeAlertiOS
-	{
-		public static void ShowAlert(string title, string message, string button) { NativeAlertListener.Show(title, message, button); }
-	}
 }

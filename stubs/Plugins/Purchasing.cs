@@ -12,8 +12,8 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum ProductType { NonConsumable }
+	public enum PurchaseProcessingResult { Complete }
 	public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
@@ -57,7 +57,7 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
 		{
-			products.Add(new Product(new ProductDefinition(id, storeIDs.In(store) ?? id, type)));
+			products.Add(new Product(new ProductDefinition(id, storeIDs.In(store) ?? id)));
 			return this;
 		}
 	}
@@ -66,13 +66,11 @@ namespace UnityEngine.Purchasing
 	{
 		public readonly string id;
 		public readonly string storeSpecificId;
-		public readonly ProductType type;
 
-		internal ProductDefinition(string id, string storeSpecificId, ProductType type)
+		internal ProductDefinition(string id, string storeSpecificId)
 		{
 			this.id = id;
 			this.storeSpecificId = storeSpecificId;
-			this.type = type;
 		}
 	}
 

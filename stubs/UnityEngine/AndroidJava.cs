@@ -19,13 +19,6 @@ namespace UnityEngine
 		readonly Type type;
 		readonly object instance;
 
-		public AndroidJavaObject(string className, params object[] args)
-		{
-			type = JavaClass(className);
-			try { instance = Activator.CreateInstance(type, Unwrap(args)); }
-			catch (MissingMethodException) { throw new AndroidJavaException("java.lang.NoSuchMethodError: <init> of " + className); }
-		}
-
 		internal AndroidJavaObject(Type type, object instance)
 		{
 			this.type = type;

@@ -1,9 +1,8 @@
-// Engine stand-in: AudioSource is plain state; nothing is heard.
+// Engine stand-in: AudioSource; nothing is heard.
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 	}
 }

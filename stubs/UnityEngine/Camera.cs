@@ -1,5 +1,5 @@
-// Engine stand-in: Camera projection maths (ScreenPointToRay, ScreenToWorldPoint,
-// WorldToScreenPoint). Nothing is drawn: Render fills the target texture with the background colour;
+// Engine stand-in: Camera projection maths (ScreenPointToRay, ScreenToWorldPoint).
+// Nothing is drawn: Render fills the target texture with the background colour;
 // each frame the scripts on an enabled camera get OnPostRender.
 using System;
 using System.Linq;
@@ -7,18 +7,13 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float depth;
 		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public RenderTexture targetTexture;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		/// <summary>The layers it renders (kept; nothing is drawn).</summary>
@@ -66,15 +61,6 @@ namespace UnityEngine
 			Vector2 s = Spread(screen);
 			Vector3 local = orthographic ? new Vector3(s.x, s.y, screen.z) : new Vector3(s.x * screen.z, s.y * screen.z, screen.z);
 			return transform.position + transform.rotation * local;
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 world)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (world - transform.position);
-			float h = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
-			float scale = orthographic ? 1f : local.z;
-			float nx = local.x / (scale * h * aspect), ny = local.y / (scale * h);
-			return new Vector3((nx + 1f) / 2f * pixelWidth, (ny + 1f) / 2f * pixelHeight, local.z);
 		}
 
 		/// <summary>Draws nothing: the target is filled with the background colour.</summary>

@@ -38,18 +38,16 @@ namespace UnityEngine
 
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
-		internal readonly string methodName;
 		internal bool done;
 		Wait wait;
 		object waitingOn;
 		float resumeAt;
 		int lastStep = -1;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
 			this.routine = routine;
-			this.methodName = methodName;
 		}
 
 		internal void Stop()

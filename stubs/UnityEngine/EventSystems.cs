@@ -8,7 +8,6 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData
 	{
 		public PointerEventData(EventSystem eventSystem) { }
-		public Vector2 position { get; set; }
 		/// <summary>How far the pointer moved since the last event (a drag's step).</summary>
 		public Vector2 delta { get; set; }
 	}

@@ -17,7 +17,6 @@ namespace UnityEngine
 		/// <summary>One blend shape: its deltas at full frame weight. Never changed once added.</summary>
 		internal class BlendShape
 		{
-			public string name;
 			public float frameWeight;
 			public Vector3[] deltaVertices, deltaNormals;
 		}
@@ -54,7 +53,7 @@ namespace UnityEngine
 
 		public void AddBlendShapeFrame(string shapeName, float frameWeight, Vector3[] deltaVertices, Vector3[] deltaNormals, Vector3[] deltaTangents)
 		{
-			blendShapes.Add(new BlendShape { name = shapeName, frameWeight = frameWeight, deltaVertices = Copy(deltaVertices), deltaNormals = Copy(deltaNormals) });
+			blendShapes.Add(new BlendShape { frameWeight = frameWeight, deltaVertices = Copy(deltaVertices), deltaNormals = Copy(deltaNormals) });
 		}
 
 		/// <summary>

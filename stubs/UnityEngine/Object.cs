@@ -33,21 +33,9 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent, false); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static Object Instantiate(Object original) { return Clone(original, null, false, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
-		{
-			return Clone(original, parent, worldPositionStays, null);
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Clone(original, null, false, t => { t.position = position; t.rotation = rotation; });
-		}
+		public static Object Instantiate(Object original) { return Clone(original); }
 
-		static Object Clone(Object original, Transform parent, bool worldPositionStays, Action<Transform> place)
+		static Object Clone(Object original)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -60,8 +48,7 @@ namespace UnityEngine
 			var map = new Dictionary<object, object>();
 			GameObject clone = source.CloneTree(map);
 			clone.name = source.name + "(Clone)";
-			clone.transform.PlaceClone(source.transform, parent, worldPositionStays);
-			if (place != null) place(clone.transform);
+			clone.transform.PlaceClone(source.transform);
 			clone.AttachClone();
 			return original is GameObject ? clone : (Object)map[original];
 		}
@@ -147,11 +134,6 @@ namespace UnityEngine
 			Player.ScheduleDestroy(obj, t);
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!IsNull(obj)) obj.DestroyNow();
-		}
 
 		internal virtual void DestroyNow() { destroyed = true; }
 
@@ -167,7 +149,6 @@ namespace UnityEngine
 			Object[] all = FindObjectsOfType(type);
 			return all.Length > 0 ? all[0] : null;
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var found = new List<Object>();

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
@@ -17,7 +16,6 @@ namespace UnityEngine
 	{
 		bool m_Enabled = true;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isTrigger;
 
 		/// <summary>The local-space box this collider fills.</summary>
 		internal virtual void LocalBox(out Vector3 min, out Vector3 max) { min = max = Vector3.zero; }
@@ -47,7 +45,6 @@ namespace UnityEngine
 			float distance = Vector3.Distance(ray.origin, world);
 			if (distance > maxDistance) return false;
 			hit.collider = this;
-			hit.point = world;
 			hit.distance = distance;
 			return true;
 		}

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public TextAsset(string text) { m_Bytes = System.Text.Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
-		public byte[] bytes { get { return m_Bytes; } }
 		public override string ToString() { return text; }
 	}
 
@@ -36,7 +35,6 @@ namespace UnityEngine
 
 		/// <summary>Every asset under the folder (or the file) at path.</summary>
 		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] LoadAll(string path, Type type)
 		{
 			var names = new SortedSet<string>(Assets.Registered(path));
@@ -50,8 +48,6 @@ namespace UnityEngine
 			else names.Add(path);
 			return names.Select(n => Load(n, type)).Where(o => o != null).ToArray();
 		}
-
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { m_Done = true }; }
 
 		internal static void Reset()
 		{

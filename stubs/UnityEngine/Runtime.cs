@@ -7,7 +7,7 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum SystemLanguage
 	{
@@ -16,9 +16,9 @@ namespace UnityEngine
 		Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
 		Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
 	}
-	public enum KeyCode { None = 0, Escape = 27 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum KeyCode { Escape = 27 }
+	public enum TouchPhase { Began, Moved, Stationary }
+	public enum LogType { Error, Warning, Log, Exception }
 
 	public static class Time
 	{
@@ -26,7 +26,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static int frameCount { get { return Player.FrameCount; } }
 		public static float timeScale = 1f;
 
 		internal static void Step(float seconds)
@@ -49,13 +48,12 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static readonly bool[] buttons = new bool[3], buttonsDown = new bool[3], buttonsUp = new bool[3];
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static Touch[] m_Touches = new Touch[0];
 
 		public static Vector3 mousePosition;
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButton(int button) { return buttons[button]; }
@@ -67,8 +65,8 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { return m_Touches[index]; }
 
 		// Stand-in controls: a key or button pressed or released is seen down (or up) for one frame.
-		public static void StandInPressKey(KeyCode key) { held.Add(key); down.Add(key); }
-		public static void StandInReleaseKey(KeyCode key) { held.Remove(key); up.Add(key); }
+		public static void StandInPressKey(KeyCode key) { down.Add(key); }
+		public static void StandInReleaseKey(KeyCode key) { up.Add(key); }
 		public static void StandInMouseButton(int button, bool pressed)
 		{
 			if (pressed && !buttons[button]) buttonsDown[button] = true;
@@ -87,7 +85,7 @@ namespace UnityEngine
 		}
 		internal static void Reset()
 		{
-			held.Clear(); EndFrame(); axes.Clear();
+			EndFrame(); axes.Clear();
 			Array.Clear(buttons, 0, 3);
 			m_Touches = new Touch[0];
 			mousePosition = Vector3.zero;
@@ -112,7 +110,6 @@ namespace UnityEngine
 		public static event LogCallback logMessageReceived;
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
 		public static string persistentDataPath { get { return Dir(Settings.PersistentDataPath); } }
 		public static string temporaryCachePath { get { return Dir(Settings.TemporaryCachePath); } }
 		public static string streamingAssetsPath { get { return Settings.StreamingAssetsPath; } }
@@ -140,10 +137,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Application.Log(Str(message), "", LogType.Log); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Application.Log(Str(message), "", LogType.Warning); }
 		public static void LogError(object message) { Application.Log(Str(message), "", LogType.Error); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }

@@ -1,6 +1,5 @@
 // Engine stand-in: scenes. Scenes are not written, so a scene loads by name as an empty scene;
 // a single load destroys every object that is not kept with DontDestroyOnLoad.
-using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.StandIn;
 
@@ -14,8 +13,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData data) { this.data = data; }
 		public string name { get { return data != null ? data.name : null; } }
 		public bool isLoaded { get { return data != null && data.loaded; } }
-		public bool IsValid() { return data != null; }
-		public GameObject[] GetRootGameObjects() { return data != null ? data.roots.ToArray() : new GameObject[0]; }
 		public static bool operator ==(Scene a, Scene b) { return a.data == b.data; }
 		public static bool operator !=(Scene a, Scene b) { return a.data != b.data; }
 		public override bool Equals(object o) { return o is Scene && (Scene)o == this; }

@@ -9,7 +9,7 @@ using SixLabors.ImageSharp.PixelFormats;
 namespace UnityEngine
 {
 	public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum FilterMode { Point, Bilinear }
 	public enum TextureWrapMode { Repeat, Clamp }
 	public enum RenderTextureFormat { ARGB32 = 0, Default = 7 }
 
@@ -27,12 +27,10 @@ namespace UnityEngine
 	{
 		internal Color32[] pixels;
 		int m_Width, m_Height;
-		public TextureFormat format { get; private set; }
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
-			this.format = format;
 			Resize(width, height);
 		}
 
@@ -57,12 +55,10 @@ namespace UnityEngine
 		{
 			if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) pixels[y * m_Width + x] = c;
 		}
-		public Color[] GetPixels() { return Array.ConvertAll(pixels, p => (Color)p); }
 		public void SetPixels(Color[] colors) { pixels = Array.ConvertAll(colors, c => (Color32)c); }
 		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
 		public void SetPixels32(Color32[] colors) { pixels = (Color32[])colors.Clone(); }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 
 		/// <summary>Copies pixels from the active RenderTexture (or the screen) into this texture at (destX, destY).</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -131,17 +127,12 @@ namespace UnityEngine
 	{
 		public static RenderTexture active;
 		internal Color32[] pixels;
-		public int depth;
-
-		public RenderTextureFormat format { get; private set; }
 
 		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
 		{
-			this.format = format;
 			this.width = width;
 			this.height = height;
-			this.depth = depth;
 			pixels = new Color32[width * height];
 		}
 		internal Color32 Pixel(int x, int y)
@@ -154,19 +145,15 @@ namespace UnityEngine
 			Color32 c32 = c;
 			for (int i = 0; i < pixels.Length; i++) pixels[i] = c32;
 		}
-		public void Release() { }
 	}
 
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+			return new Sprite { texture = texture, name = texture != null ? texture.name : "" };
 		}
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
 	}
 }

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		[NonSerialized] internal Transform m_Parent;
@@ -57,20 +55,12 @@ namespace UnityEngine
 			m_Parent = newParent;
 			newParent.children.Add(this);
 		}
-		/// <summary>Pose of a fresh copy: the source's local pose under the new parent, or its world pose kept.</summary>
-		internal void PlaceClone(Transform source, Transform newParent, bool worldPositionStays)
+		/// <summary>Pose of a fresh copy: the source's local pose.</summary>
+		internal void PlaceClone(Transform source)
 		{
 			m_LocalPosition = source.m_LocalPosition;
 			m_LocalRotation = source.m_LocalRotation;
 			m_LocalScale = source.m_LocalScale;
-			if (newParent == null) return;
-			m_Parent = newParent;
-			newParent.children.Add(this);
-			if (worldPositionStays)
-			{
-				position = source.position;
-				rotation = source.rotation;
-			}
 		}
 
 		/// <summary>Swaps this transform for one of another type (RectTransform), keeping pose and hierarchy.</summary>
@@ -112,7 +102,6 @@ namespace UnityEngine
 			foreach (Transform c in children.ToArray())
 				foreach (Transform d in c.Descendants(true)) yield return d;
 		}
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
 
 		public int GetSiblingIndex() { return m_Parent != null ? m_Parent.children.IndexOf(this) : gameObject.scene.roots.IndexOf(gameObject); }
 		public void SetSiblingIndex(int index)
@@ -122,8 +111,6 @@ namespace UnityEngine
 			list.Remove(me);
 			list.Insert(Math.Max(0, Math.Min(index, list.Count)), me);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
@@ -159,27 +146,8 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		}
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
+		public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -187,8 +155,6 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			Vector3 dir = worldPosition - position;

@@ -74,19 +74,17 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
-		public virtual Texture mainTexture { get { return null; } }
 	}
 
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public override Texture mainTexture { get { return sprite != null ? sprite.texture : null; } }
 	}
 
 	public class RawImage : Graphic
 	{
 		public Texture texture;
-		public override Texture mainTexture { get { return texture; } }
+		public Texture mainTexture { get { return texture; } }
 	}
 
 	public class Text : Graphic
@@ -96,9 +94,7 @@ namespace UnityEngine.UI
 
 	public struct SpriteState
 	{
-		public Sprite highlightedSprite { get; set; }
 		public Sprite pressedSprite { get; set; }
-		public Sprite disabledSprite { get; set; }
 	}
 
 	public class Selectable : UIBehaviour

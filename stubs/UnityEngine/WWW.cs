@@ -17,22 +17,16 @@ namespace UnityEngine
 		byte[] m_Bytes = new byte[0];
 		AssetBundle m_AssetBundle;
 		string m_Error;
-		Dictionary<string, string> m_Headers = new Dictionary<string, string>();
-
-		public string url { get; private set; }
 
 		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
 			task = Task.Run(() => Fetch(url, postData, headers));
 		}
 
 		WWW(string url, string cacheFile)
 		{
-			this.url = url;
 			task = Task.Run(() =>
 			{
 				if (File.Exists(cacheFile)) { m_Bytes = File.ReadAllBytes(cacheFile); return; }
@@ -52,11 +46,9 @@ namespace UnityEngine
 
 		public bool isDone { get { return task.IsCompleted; } }
 		public override bool keepWaiting { get { Wait(); return false; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { Wait(); return m_Error; } }
 		public byte[] bytes { get { Wait(); return m_Bytes; } }
 		public string text { get { Wait(); return System.Text.Encoding.UTF8.GetString(m_Bytes); } }
-		public Dictionary<string, string> responseHeaders { get { Wait(); return m_Headers; } }
 		public Texture2D texture
 		{
 			get
@@ -75,7 +67,6 @@ namespace UnityEngine
 				return m_AssetBundle;
 			}
 		}
-		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 		public void Dispose() { }
 
 		void Wait()
@@ -129,15 +120,11 @@ namespace UnityEngine
 
 		void Read(HttpWebResponse response)
 		{
-			var headers = new Dictionary<string, string>();
-			headers["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.StatusDescription;
-			foreach (string key in response.Headers.AllKeys) headers[key.ToUpperInvariant()] = response.Headers[key];
 			using (var ms = new MemoryStream())
 			{
 				response.GetResponseStream().CopyTo(ms);
 				m_Bytes = ms.ToArray();
 			}
-			m_Headers = headers;
 		}
 
 		/// <summary>The URL to request: loopback as it is, a mapped host to its loopback address, else null.</summary>

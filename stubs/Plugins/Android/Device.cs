@@ -25,8 +25,6 @@ namespace UnityEngine.StandIn
 		public static bool InputEnded;
 
 		public const string Package = "co.renbeto.paipai_galvorio";
-		/// <summary>The folder of the device's 3D files.</summary>
-		public static string TDFilesFolder { get { return Settings.DevicePath("/sdcard/DCIM/3D"); } }
 		static string StateFile { get { return Settings.DevicePath("/data/system/standin/state.txt"); } }
 
 		public static void Show(string text) { Debug.Log("[device] " + text); }
