@@ -71,13 +71,6 @@ public class AnimationAndColourTests : StandInTest
 		Assert.Equal(Color.white, adjust.mtr.color);
 	}
 
-	static UnityEngine.UI.Button Button(Component panel, string name)
-	{
-		var button = new GameObject(name).AddComponent<UnityEngine.UI.Button>();
-		button.transform.SetParent(panel.transform, false);
-		return button;
-	}
-
 	[Fact]
 	public void AnimationButtonsPlayTheClipTheirConfigNames()
 	{
@@ -91,8 +84,8 @@ public class AnimationAndColourTests : StandInTest
 		var figure = new GameObject("figure").AddComponent<Animation>();
 		var panel = new GameObject("panel").AddComponent<RenbeToChangeAnimByBtn>();
 		panel.character = figure.gameObject;
-		UnityEngine.UI.Button run = Button(panel, "Run");
-		Button(panel, "Walk");
+		UnityEngine.UI.Button run = MeshesTests.Button(panel.transform, "Run");
+		MeshesTests.Button(panel.transform, "Walk");
 		Player.Frame();
 		Assert.Equal(2, figure.GetClipCount());
 		run.onClick.Invoke();
@@ -108,7 +101,7 @@ public class AnimationAndColourTests : StandInTest
 		var panel = new GameObject("panel").AddComponent<RenbeToChangeSkinColorByBtn>();
 		panel.headMtr = head;
 		panel.bodyMtr = body;
-		UnityEngine.UI.Button tan = Button(panel, "Tan");
+		UnityEngine.UI.Button tan = MeshesTests.Button(panel.transform, "Tan");
 		Player.Frame();
 		tan.onClick.Invoke();
 		Assert.Equal(new Color(0.8f, 0.6f, 0.4f, 1), head.color);

@@ -18,8 +18,7 @@ public class CharactersTests : StandInTest
 	// The character system is static: a new run of the app has no character yet and its own save file.
 	public CharactersTests()
 	{
-		typeof(CharacterSystem).TypeInitializer.Invoke(null, null);
-		CharacterSystem.MainCharacter = null;
+		SingleScene.Fresh(typeof(CharacterSystem));
 	}
 
 	/// <summary>What a scan leaves in a folder: the head, its texture and face offsets, the body texture.</summary>

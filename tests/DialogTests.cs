@@ -65,14 +65,13 @@ public class DialogTests : StandInTest
 	[Fact]
 	public void LoadingOverlayStaysUntilEveryOpenIsClosedAndTheMaskFades()
 	{
+		// The count lives in statics, which a fresh app starts at zero.
+		SingleScene.Fresh(typeof(UI_Loading));
 		GameObject root = Build(new[] { ".: UI_Loading", "Loading: UI_LoadingRoration", "Loading 2: UI_LoadingRoration",
 			"Mask: UnityEngine.UI.Image, UTweenAlpha", "Label" });
 		GameObject spinner = root.transform.Find("Loading").gameObject, mask = root.transform.Find("Mask").gameObject;
 		foreach (string n in new[] { "Loading", "Loading 2", "Mask", "Label" }) root.transform.Find(n).gameObject.SetActive(false);
 		mask.GetComponent<UTweenAlpha>().enabled = false;
-		// The count lives in statics, which a fresh app starts at zero.
-		UI_Loading.Loading_Num = 0;
-		UI_Loading.Loading = false;
 
 		UI_Loading.OpenLoadingUI();
 		UI_Loading.OpenLoadingUI(false, false);

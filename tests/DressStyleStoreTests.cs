@@ -173,11 +173,15 @@ public class DressStyleStoreTests : StandInTest
 	public void AFreePackIsGrantedAndListedAsAStyleWhileAPaidOneStaysUnbought()
 	{
 		Transform canvas = Store();
+		// The pack list is shown scrolled to its top.
+		ScrollRect packs = canvas.Find("NowShowing/NowShowingScrollList/Scrollbar").GetComponent<ScrollRect>();
+		packs.verticalNormalizedPosition = 0.2f;
 		Open(canvas, "mhx_f_01");
 		Assert.Equal(-4000f, canvas.Find("NowShowing").localPosition.x);
 		Assert.Equal(StyleManager.GetItemListFromPackID("mhx_f_01"), canvas.Find("ShowStyle/ShowStyleScrollList/Scrollbar/ButtonCtrl").Cast<Transform>().Select(t => t.name));
 		Buy(canvas);
 		Assert.True(Player.RunUntil(() => Logs.Contains("Log: Purchase failed: mhx_f_01")));
+		Assert.Equal(1f, packs.verticalNormalizedPosition);
 		Assert.False(PlayerPrefs.HasKey("mhx_f_01"));
 
 		Assert.True(Player.RunUntil(() => IAPPageManager.iapPageManager.canChangePage));

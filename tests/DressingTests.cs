@@ -22,7 +22,7 @@ public class DressingTests : StandInTest
 	[Fact]
 	public void TheFifthTapOnTheLogoDressesANewFigureWhoseStripsChangeIt()
 	{
-		typeof(StyleManager).TypeInitializer.Invoke(null, null);
+		SingleScene.Fresh(typeof(StyleManager));
 		StyleManager.Initial();
 		Transform scene = SingleScene.Build();
 		GameObject suit = Piece("SUIT/Prefab/pref_A_Q3_F_S_3002", "A_Q3_F_S_3002_0: SkinnedMeshRenderer", "Hips/Spine");

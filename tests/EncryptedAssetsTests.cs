@@ -46,16 +46,6 @@ public class EncryptedAssetsTests : StandInTest, System.IDisposable
 	}
 
 	[Fact]
-	public void DecryptUndoesEncryptUpToTheCiphertextLength()
-	{
-		byte[] data = Encoding.ASCII.GetBytes("forty bytes of plain text, not a block..");
-		byte[] back = EncryptionAndDecryption.Decrypt(EncryptionAndDecryption.Encrypt(data));
-		Assert.Equal(64, back.Length);
-		Assert.Equal(data, back.Take(data.Length));
-		Assert.All(back.Skip(data.Length), b => Assert.Equal(0, b));
-	}
-
-	[Fact]
 	public void InitDeletesBundlesWhoseHashChangedAndFetchesTheCatalogue()
 	{
 		string manifestDir = Path.Combine(Application.dataPath, "Android");

@@ -1,9 +1,6 @@
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -25,24 +22,12 @@ public class FacesTests : StandInTest
 	[Fact]
 	public void RefInfoFromHttpReplacesOnlyTheMaskedVerticesWithXNegated()
 	{
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
 		SkinnedMeshRenderer smr = Head(3);
 		Mesh shared = smr.sharedMesh;
-		using (var http = new HttpListener())
+		using (var server = new LoopbackServer())
 		{
-			http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			http.Start();
-			Task.Run(() =>
-			{
-				HttpListenerContext c = http.GetContext();
-				byte[] body = Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath == "/sample_RefInfo.txt" ? RefText : "");
-				c.Response.OutputStream.Write(body, 0, body.Length);
-				c.Response.Close();
-			});
-			Settings.Hosts["assets.example"] = "127.0.0.1:" + port;
+			server.Files["/sample_RefInfo.txt"] = Encoding.UTF8.GetBytes(RefText);
+			Settings.Hosts["assets.example"] = server.Address;
 			smr.gameObject.AddComponent<RenbeToRefInfoImporter>();
 			Assert.True(Player.RunUntil(() => smr.sharedMesh != shared, 30));
 		}

@@ -59,7 +59,7 @@ public class MeshesTests : StandInTest
 		Assert.Equal(new[] { "f 2/2/2 1/1/1 3/3/3", "f 3/3/3 1/1/1 4/4/4", "f 6/6/6 5/5/5 7/7/7" }, obj.Where(l => l.StartsWith("f ")));
 		Assert.Equal(2, obj.Count(l => l == "usemtl Skin_Tone"));
 		string mtl = File.ReadAllText(Path.Combine(folder, "avatar.mtl"));
-		Assert.Single(mtl.Split('\n').Where(l => l == "newmtl Skin_Tone"));
+		Assert.Single(mtl.Split('\n'), l => l == "newmtl Skin_Tone");
 		Assert.Contains("map_Kd Skin_Tone.jpg", mtl);
 		Assert.True(new Texture2D(1, 1).LoadImage(File.ReadAllBytes(Path.Combine(folder, "Skin_Tone.jpg"))));
 	}
@@ -206,7 +206,7 @@ public class MeshesTests : StandInTest
 		Assert.Equal(90f, sword.eulerAngles.y, 3);
 	}
 
-	static UnityEngine.UI.Button Button(Transform panel, string name)
+	internal static UnityEngine.UI.Button Button(Transform panel, string name)
 	{
 		return Child(panel, name).gameObject.AddComponent<UnityEngine.UI.Button>();
 	}

@@ -42,12 +42,16 @@ public class NavigationTests : StandInTest
 		Transform curtains = view.Find("CurtainsBody"), list = view.Find("StyleSelectScrollList"), export = view.Find("ExportButtonCtrl");
 		GameObject next = view.Find("DressingViewPageButtonCtrl/B_Next").gameObject;
 		Collider[] colliders = curtains.GetComponents<Collider>();
+		var scroll = list.GetComponent<UnityEngine.UI.ScrollRect>();
 		Player.Frame();
 
+		// The list comes down scrolled back to its top.
+		scroll.verticalNormalizedPosition = 0.2f;
 		ChangePage.Instance.RememberNextPage(0);
 		Assert.True(UI_Loading.isBusy);
 		Assert.False(next.activeSelf);
 		Assert.True(Player.RunUntil(() => !UI_Loading.isBusy, 30));
+		Assert.Equal(1f, scroll.verticalNormalizedPosition);
 		Assert.Equal(new Vector3(0, 0, 4000), curtains.localPosition);
 		Player.Frames(20);
 		Assert.Equal(new Vector3(0, -65, 3000), list.localPosition);

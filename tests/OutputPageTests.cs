@@ -49,6 +49,7 @@ public class OutputPageTests : StandInTest
 		// The curtain, up, lies above the screen.
 		view.Find("CurtainsBody").GetComponent<BoxCollider>().size = new Vector3(640, 1136, 1);
 		Player.Frame();
+		Assert.False(cameraView.activeSelf);
 
 		EventTriggerListener.Get(view.Find("DressingViewPageButtonCtrl/B_Next").gameObject).OnPointerUp(null);
 		Assert.True(Player.RunUntil(() => !UI_Loading.isBusy, 30));

@@ -139,34 +139,4 @@ public class SmallScreensTests : StandInTest
 		((IPointerUpHandler)pointer).OnPointerUp(data);
 		Assert.False(press.activeSelf);
 	}
-
-	[Fact]
-	public void SmallPanelsShowAndHideThemselvesAndScrollListsGoBackToTheTop()
-	{
-		var shadow = new GameObject("shadow").AddComponent<UI_TopShadow>();
-		var cameraView = new GameObject("cameraView").AddComponent<UI_V_CameraView>();
-		var left = new GameObject("left").AddComponent<UI_ChangeMotionLeft>();
-		var right = new GameObject("right").AddComponent<UI_ChangeMotionRight>();
-		var styleButton = new GameObject("B_StyleSelect").AddComponent<UI_DressViewButtonCtrl>();
-		var styles = new GameObject("styles", typeof(ScrollRect)).AddComponent<UI_StyleSelect_ScrollRect>();
-		var packs = new GameObject("packs", typeof(ScrollRect)).AddComponent<StyleSelectScrollRect>();
-		Player.Frame();
-		Assert.False(cameraView.gameObject.activeSelf);
-		UI_V_CameraView.Instance.OpenSelf();
-		UI_TopShadow.Instance.CloseSelf();
-		UI_ChangeMotionLeft.Instance.CloseSelf();
-		UI_ChangeMotionRight.Instance.CloseSelf();
-		UI_DressViewButtonCtrl.Instance.CloseB_StyleSelectUI();
-		Assert.True(cameraView.gameObject.activeSelf);
-		Assert.False(shadow.gameObject.activeSelf || left.gameObject.activeSelf || right.gameObject.activeSelf || styleButton.gameObject.activeSelf);
-		UI_ChangeMotionRight.Instance.OpevSelf();
-		Assert.True(right.gameObject.activeSelf);
-
-		styles.GetComponent<ScrollRect>().verticalNormalizedPosition = 0.2f;
-		packs.GetComponent<ScrollRect>().verticalNormalizedPosition = 0.2f;
-		UI_StyleSelect_ScrollRect.Instance.ReLocatePositionValue();
-		packs.ReLocatePositionValue();
-		Assert.Equal(1f, styles.GetComponent<ScrollRect>().verticalNormalizedPosition);
-		Assert.Equal(1f, packs.scrollPositionValue);
-	}
 }

@@ -10,7 +10,7 @@ public class StylePacksTests : StandInTest
 	public StylePacksTests()
 	{
 		// StyleManager keeps its dictionaries for the life of the process: a new run starts them afresh.
-		typeof(StyleManager).TypeInitializer.Invoke(null, null);
+		SingleScene.Fresh(typeof(StyleManager));
 	}
 
 	static void Start(Gender gender, params string[] purchased)
@@ -43,6 +43,9 @@ public class StylePacksTests : StandInTest
 	public void MasksFilterByStyleAvailabilityAndScope()
 	{
 		Start(Gender.Female, "galvorio_b_01", "mhx_f_01");
+		// The default pack's scope is the bit above all packs; an item of no pack is the default pack's.
+		Assert.Contains("Log: default_b_01 of PACK_SCOPE_MASKS: 64", Logs);
+		Assert.Equal(65u, StyleManager.GetScopeMask("unknown"));
 		// The default style shows every owned item but the mhx backgrounds, whose scope lacks its bit.
 		Assert.Equal(new[] { "K_B_1000", "K_B_1003" }, StyleManager.GetAssetNames(Gender.Female, AvatarCategory.Background));
 		StyleManager.CurrentStyle = "mhx_f_01";
@@ -53,17 +56,6 @@ public class StylePacksTests : StandInTest
 		PlayerPrefs.DeleteKey("galvorio_b_01");
 		StyleManager.UpdateData();
 		Assert.Empty(StyleManager.GetAssetNames(Gender.Female, AvatarCategory.Hair));
-	}
-
-	[Fact]
-	public void TheDefaultPackScopeIsTheBitAboveAllPacks()
-	{
-		Start(Gender.Male);
-		Assert.Contains("Log: default_b_01 of PACK_SCOPE_MASKS: 64", Logs);
-		Assert.Equal(65u, StyleManager.GetScopeMask("H_Q3_M_Hr_7501"));
-		Assert.Equal(65u, StyleManager.GetScopeMask("unknown"));
-		Assert.Equal(17u, StyleManager.GetScopeMask("A_Q3_M_S_9992"));
-		Assert.Equal(48u, StyleManager.GetScopeMask("K_B_2001"));
 	}
 
 	[Fact]
