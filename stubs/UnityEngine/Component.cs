@@ -32,11 +32,7 @@ namespace UnityEngine
 		{
 			if (destroyed || this is Transform) return;
 			var b = this as Behaviour;
-			if (b != null)
-			{
-				b.OnDeactivated();
-				b.Destroyed();
-			}
+			if (b != null) b.Destroyed();
 			go.components.Remove(this);
 			destroyed = true;
 		}
@@ -121,15 +117,14 @@ namespace UnityEngine
 		/// <summary>Calls a message method by name; one that returns IEnumerator runs as a coroutine.</summary>
 		internal bool Receive(string name, object value)
 		{
-			MethodInfo m = FindMethod(GetType(), name, 1);
-			object[] args = m != null ? new[] { value } : null;
-			if (m == null || value == null && FindMethod(GetType(), name, 0) != null)
+			// A method taking the value, unless there is none or the value is null and one takes nothing.
+			MethodInfo none = FindMethod(GetType(), name, 0), one = FindMethod(GetType(), name, 1);
+			if (one == null || value == null && none != null)
 			{
-				m = FindMethod(GetType(), name, 0);
-				args = null;
+				if (none == null) return false;
+				Invoke(none, null);
 			}
-			if (m == null) return false;
-			Invoke(m, args);
+			else Invoke(one, new[] { value });
 			return true;
 		}
 		internal override void Message(string name) { Receive(name, null); }

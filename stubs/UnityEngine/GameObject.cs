@@ -113,8 +113,8 @@ namespace UnityEngine
 		}
 		void Collect<T>(List<T> found, bool includeInactive)
 		{
-			if (!includeInactive && !activeInHierarchy && scene != null) return;
-			if (!includeInactive && !m_Active) return;
+			// An asset (in no scene) counts its own active flag only.
+			if (!includeInactive && (!m_Active || scene != null && !activeInHierarchy)) return;
 			foreach (Component c in components)
 				if (!c.destroyed && c is T) found.Add((T)(object)c);
 			foreach (Transform child in transform.children)
@@ -124,13 +124,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value)
 		{
-			bool received = false;
-			foreach (Component c in components.ToArray())
-			{
-				var m = c as MonoBehaviour;
-				if (m != null && !m.destroyed && m.Receive(methodName, value)) received = true;
-			}
-			if (!received)
+			if (!Deliver(methodName, value))
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null); }
@@ -138,16 +132,21 @@ namespace UnityEngine
 		{
 			bool received = false;
 			foreach (GameObject go in transform.Descendants(true).Select(t => t.gameObject).ToArray())
-			{
-				if (!go.activeInHierarchy) continue;
-				foreach (Component c in go.components.ToArray())
-				{
-					var m = c as MonoBehaviour;
-					if (m != null && !m.destroyed && m.Receive(methodName, value)) received = true;
-				}
-			}
+				if (go.activeInHierarchy && go.Deliver(methodName, value)) received = true;
 			if (!received)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+
+		/// <summary>Calls the method on every script of this object; false when none has it.</summary>
+		bool Deliver(string methodName, object value)
+		{
+			bool received = false;
+			foreach (Component c in components.ToArray())
+			{
+				var m = c as MonoBehaviour;
+				if (m != null && !m.destroyed && m.Receive(methodName, value)) received = true;
+			}
+			return received;
 		}
 
 		/// <summary>Finds an active object by name, or by path ("a/b", "/a/b" from a root).</summary>
@@ -185,12 +184,28 @@ namespace UnityEngine
 		{
 			if (scene == target) return;
 			if (transform.parent == null && scene != null) scene.roots.Remove(this);
-			foreach (Transform t in transform.Descendants(true)) t.gameObject.scene = target;
+			SetSceneOfTree(target);
 			if (transform.parent == null && target != null) target.roots.Add(this);
+		}
+
+		/// <summary>Puts this object and all below it in the scene, leaving the scene's root list as it is.</summary>
+		internal void SetSceneOfTree(SceneData target)
+		{
+			foreach (Transform t in transform.Descendants(true)) t.gameObject.scene = target;
 		}
 
 		/// <summary>A copy of this hierarchy, not yet in a scene; map pairs every original object with its copy.</summary>
 		internal GameObject CloneTree(Dictionary<object, object> map)
+		{
+			GameObject copy = CopyTree(map);
+			// Fields are copied once every object of the tree has its copy, so references remap.
+			foreach (var pair in map.ToArray())
+				if (pair.Key is Component) Object.CopySerialized(pair.Key, pair.Value, map, typeof(Component));
+			return copy;
+		}
+
+		/// <summary>The objects, components and hierarchy of the copy, fields not yet copied.</summary>
+		GameObject CopyTree(Dictionary<object, object> map)
 		{
 			var copy = new GameObject(name, (SceneData)null);
 			copy.m_Active = m_Active;
@@ -208,13 +223,9 @@ namespace UnityEngine
 			}
 			foreach (Transform child in transform.children)
 			{
-				GameObject childCopy = child.gameObject.CloneTree(map);
+				GameObject childCopy = child.gameObject.CopyTree(map);
 				childCopy.transform.AttachTo(copy.transform);
 			}
-			// Fields are copied once every object of the tree has its copy, so references remap.
-			if (transform.parent == null || !map.ContainsKey(transform.parent))
-				foreach (var pair in map.ToArray())
-					if (pair.Key is Component) Object.CopySerialized(pair.Key, pair.Value, map, typeof(Component));
 			return copy;
 		}
 
@@ -222,7 +233,7 @@ namespace UnityEngine
 		internal void AttachClone()
 		{
 			SceneData target = transform.parent != null ? transform.parent.gameObject.scene : Player.ActiveScene;
-			foreach (Transform t in transform.Descendants(true)) t.gameObject.scene = target;
+			SetSceneOfTree(target);
 			if (transform.parent == null) target.roots.Add(this);
 			if (activeInHierarchy) Activate();
 		}

@@ -38,7 +38,7 @@ namespace UnityEngine
 		static Object Clone(Object original)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject source = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
+			GameObject source = GameObjectOf(original);
 			if (source == null)
 			{
 				Object copy = original.CloneAsset();
@@ -52,6 +52,9 @@ namespace UnityEngine
 			clone.AttachClone();
 			return original is GameObject ? clone : (Object)map[original];
 		}
+
+		/// <summary>The GameObject an object is, or that a component sits on; null for an asset.</summary>
+		static GameObject GameObjectOf(Object o) { return o as GameObject ?? (o is Component ? ((Component)o).gameObject : null); }
 
 		/// <summary>Copy of an asset (texture, mesh, material...): fields copied, arrays duplicated.</summary>
 		internal protected virtual Object CloneAsset()
@@ -139,7 +142,7 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
+			GameObject go = GameObjectOf(target);
 			if (go != null) go.transform.root.gameObject.MoveToScene(Player.DontDestroyScene);
 		}
 

@@ -32,8 +32,7 @@ namespace UnityEngine
 			if (newParent != null)
 			{
 				newParent.children.Add(this);
-				if (newParent.gameObject.scene != gameObject.scene)
-					foreach (Transform t in Descendants(true)) t.gameObject.scene = newParent.gameObject.scene;
+				if (newParent.gameObject.scene != gameObject.scene) gameObject.SetSceneOfTree(newParent.gameObject.scene);
 			}
 			else if (gameObject.scene != null) gameObject.scene.roots.Add(gameObject);
 			if (worldPositionStays)
