@@ -16,7 +16,6 @@ namespace UnityEngine
 		/// <summary>Reads a clip placeholder (.anim): a text file holding the clip's length in seconds.</summary>
 		internal static Object Read(string file, Type type)
 		{
-			if (type == typeof(TextAsset)) return new TextAsset(System.IO.File.ReadAllBytes(file));
 			float seconds;
 			float.TryParse(System.IO.File.ReadAllText(file).Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds);
 			var clip = new AnimationClip();

@@ -48,14 +48,9 @@ namespace UnityEngine
 			string key = name.ToLowerInvariant() + "|" + type.FullName;
 			Object asset;
 			if (assets.TryGetValue(key, out asset)) return asset;
-			foreach (string file in Files(name))
-			{
-				Func<string, Type, Object> read;
-				if (!Assets.Readers.TryGetValue(Path.GetExtension(file), out read) || (asset = read(file, type)) == null) continue;
-				asset.name = Path.GetFileNameWithoutExtension(file);
-				return assets[key] = asset;
-			}
-			return null;
+			asset = Files(name).Select(f => Assets.Read(f, type)).FirstOrDefault(a => a != null);
+			if (asset != null) assets[key] = asset;
+			return asset;
 		}
 
 		/// <summary>The asset and its sub-assets (none in the plain format); empty when there is no such asset.</summary>
@@ -110,7 +105,6 @@ namespace UnityEngine
 		/// <summary>Reads a .manifest file: one "name hash" line a bundle.</summary>
 		internal static Object Read(string file, Type type)
 		{
-			if (type == typeof(TextAsset)) return new TextAsset(File.ReadAllBytes(file));
 			if (!type.IsAssignableFrom(typeof(AssetBundleManifest))) return null;
 			var manifest = new AssetBundleManifest();
 			foreach (string line in File.ReadAllLines(file))

@@ -22,7 +22,7 @@ namespace UnityEngine.StandIn
 		static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
 
 		/// <summary>Readers by file extension; each gets the file and the asked type and returns the asset or null.</summary>
-		public static readonly Dictionary<string, Func<string, Type, Object>> Readers = new Dictionary<string, Func<string, Type, Object>>(StringComparer.OrdinalIgnoreCase)
+		static readonly Dictionary<string, Func<string, Type, Object>> Readers = new Dictionary<string, Func<string, Type, Object>>(StringComparer.OrdinalIgnoreCase)
 		{
 			{ ".txt", ReadText }, { ".json", ReadText }, { ".bytes", ReadText }, { ".yaml", ReadText }, { ".csv", ReadText }, { ".xml", ReadText },
 			{ ".png", ReadImage }, { ".jpg", ReadImage }, { ".jpeg", ReadImage },
@@ -53,16 +53,21 @@ namespace UnityEngine.StandIn
 			string dir = Path.Combine(root, Path.GetDirectoryName(path) ?? "");
 			if (!Directory.Exists(dir)) return null;
 			string name = Path.GetFileName(path);
-			foreach (string file in Directory.GetFiles(dir).OrderBy(f => f))
-			{
-				Func<string, Type, Object> read;
-				if (Path.GetFileNameWithoutExtension(file) != name || !Readers.TryGetValue(Path.GetExtension(file), out read)) continue;
-				Object asset = read(file, type);
-				if (asset == null) continue;
-				asset.name = name;
-				return asset;
-			}
-			return null;
+			return Directory.GetFiles(dir).OrderBy(f => f).Where(f => Path.GetFileNameWithoutExtension(f) == name)
+				.Select(f => Read(f, type)).FirstOrDefault(a => a != null);
+		}
+
+		/// <summary>
+		/// A file read by the reader of its extension as the type asked, named after the file; any file
+		/// of a known kind reads as a TextAsset when that is asked. Null for an unknown kind or type.
+		/// </summary>
+		internal static Object Read(string file, Type type)
+		{
+			Func<string, Type, Object> read;
+			if (!Readers.TryGetValue(Path.GetExtension(file), out read)) return null;
+			Object asset = type == typeof(TextAsset) ? new TextAsset(File.ReadAllBytes(file)) : read(file, type);
+			if (asset != null) asset.name = Path.GetFileNameWithoutExtension(file);
+			return asset;
 		}
 
 		static Object Fit(Object asset, Type type)
@@ -82,7 +87,6 @@ namespace UnityEngine.StandIn
 
 		static Object ReadImage(string file, Type type)
 		{
-			if (type == typeof(TextAsset)) return new TextAsset(File.ReadAllBytes(file));
 			var tex = new Texture2D(2, 2);
 			tex.LoadImage(File.ReadAllBytes(file));
 			tex.name = Path.GetFileNameWithoutExtension(file);
@@ -91,7 +95,6 @@ namespace UnityEngine.StandIn
 
 		static Object ReadPrefab(string file, Type type)
 		{
-			if (type == typeof(TextAsset)) return new TextAsset(File.ReadAllBytes(file));
 			return Fit(Prefab(Path.GetFileNameWithoutExtension(file), File.ReadAllLines(file)), type);
 		}
 
