@@ -37,7 +37,7 @@ namespace UnityEngine.StandIn
 		public static void Reset(string firstScene = "Main")
 		{
 			if (scenes.Count > 0 && !QuitRequested) Quit();
-			foreach (SceneData s in scenes.Concat(new[] { DontDestroyScene }).ToArray())
+			foreach (SceneData s in AllScenes())
 			{
 				foreach (GameObject root in s.roots.ToArray()) root.DestroyNow();
 				s.loaded = false;
@@ -90,8 +90,10 @@ namespace UnityEngine.StandIn
 					if (!b.started && b.isActiveAndEnabled && !b.destroyed) { b.started = true; b.Message("Start"); }
 				foreach (MonoBehaviour b in live)
 					if (b.started && b.isActiveAndEnabled && !b.destroyed) b.Message("Update");
-				foreach (MonoBehaviour b in Behaviours(false)) b.RunInvokes();
-				foreach (MonoBehaviour b in Behaviours(false))
+				// Scripts made by an Invoke have no coroutine due this frame, so one list serves both passes.
+				List<MonoBehaviour> all = Behaviours(false);
+				foreach (MonoBehaviour b in all) b.RunInvokes();
+				foreach (MonoBehaviour b in all)
 					foreach (Coroutine c in b.coroutines.ToArray()) c.Poll(false);
 				foreach (MonoBehaviour b in live)
 					if (b.started && b.isActiveAndEnabled && !b.destroyed) b.Message("LateUpdate");
@@ -123,11 +125,14 @@ namespace UnityEngine.StandIn
 		/// <summary>Every GameObject of the loaded scenes, inactive ones too, parents before children.</summary>
 		public static IEnumerable<GameObject> AllGameObjects()
 		{
-			foreach (SceneData s in scenes.Concat(new[] { DontDestroyScene }).ToArray())
+			foreach (SceneData s in AllScenes())
 				foreach (GameObject root in s.roots.ToArray())
 					foreach (Transform t in root.transform.Descendants(true))
 						yield return t.gameObject;
 		}
+
+		/// <summary>The loaded scenes and the DontDestroyOnLoad scene, as they are now.</summary>
+		static SceneData[] AllScenes() { return scenes.Concat(new[] { DontDestroyScene }).ToArray(); }
 
 		static List<MonoBehaviour> Behaviours(bool activeOnly)
 		{
