@@ -11,8 +11,9 @@ namespace UnityEngine
 	public class WWWForm
 	{
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-		readonly List<string[]> files = new List<string[]>();
-		readonly List<byte[]> contents = new List<byte[]>();
+		/// <summary>A file part: its field, file name, MIME type and contents.</summary>
+		class FilePart { public string field, fileName, mimeType; public byte[] contents; }
+		readonly List<FilePart> files = new List<FilePart>();
 		readonly string boundary = Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N").Substring(0, 8);
 
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
@@ -20,8 +21,7 @@ namespace UnityEngine
 		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
 		{
-			files.Add(new[] { fieldName, fileName ?? "file.dat", mimeType ?? "application/octet-stream" });
-			this.contents.Add(contents ?? new byte[0]);
+			files.Add(new FilePart { field = fieldName, fileName = fileName ?? "file.dat", mimeType = mimeType ?? "application/octet-stream", contents = contents ?? new byte[0] });
 		}
 
 		bool Multipart { get { return files.Count > 0; } }
@@ -53,11 +53,11 @@ namespace UnityEngine
 						Write(body, "--" + boundary + "\r\nContent-Type: text/plain; charset=\"utf-8\"\r\n"
 							+ "Content-disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
 					}
-					for (int i = 0; i < files.Count; i++)
+					foreach (FilePart file in files)
 					{
-						Write(body, "--" + boundary + "\r\nContent-disposition: form-data; name=\"" + files[i][0]
-							+ "\"; filename=\"" + files[i][1] + "\"\r\nContent-Type: " + files[i][2] + "\r\n\r\n");
-						body.Write(contents[i], 0, contents[i].Length);
+						Write(body, "--" + boundary + "\r\nContent-disposition: form-data; name=\"" + file.field
+							+ "\"; filename=\"" + file.fileName + "\"\r\nContent-Type: " + file.mimeType + "\r\n\r\n");
+						body.Write(file.contents, 0, file.contents.Length);
 						Write(body, "\r\n");
 					}
 					Write(body, "--" + boundary + "--\r\n");

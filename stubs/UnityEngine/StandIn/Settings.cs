@@ -19,8 +19,9 @@ namespace UnityEngine.StandIn
 			Env("UNITY_REACHABILITY", "ReachableViaLocalAreaNetwork"));
 
 		/// <summary>UNITY_SCREEN: width x height in pixels.</summary>
-		public static int ScreenWidth = int.Parse(Env("UNITY_SCREEN", "1080x1920").Split('x')[0]);
-		public static int ScreenHeight = int.Parse(Env("UNITY_SCREEN", "1080x1920").Split('x')[1]);
+		static readonly string[] screenSize = Env("UNITY_SCREEN", "1080x1920").Split('x');
+		public static int ScreenWidth = int.Parse(screenSize[0]);
+		public static int ScreenHeight = int.Parse(screenSize[1]);
 
 		/// <summary>UNITY_LANGUAGE: a SystemLanguage name.</summary>
 		public static SystemLanguage Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), Env("UNITY_LANGUAGE", "English"));
