@@ -10,7 +10,7 @@ public static class iOSNativeCamera
 
 	public static void TakePhoto()
 	{
-		string path = string.IsNullOrEmpty(Device.Picked) ? "" : Settings.DevicePath(Device.Picked);
+		string path = Device.PickedPath ?? "";
 		Device.Show("camera " + (path.Length > 0 ? "returns " + path : "cancelled"));
 		Player.Post(() => { if (onTakePhotoDel != null) onTakePhotoDel(path); });
 	}

@@ -11,13 +11,13 @@ namespace com.camerashot
 	{
 		public static void GetImageFromCamera(string listener, bool isFrontCamera, int duration)
 		{
-			if (string.IsNullOrEmpty(Device.Picked))
+			string path = Device.PickedPath;
+			if (path == null)
 			{
 				Device.Show("camera cancelled");
 				Device.Callback(listener, "OnImageCancelled", "");
 				return;
 			}
-			string path = Settings.DevicePath(Device.Picked);
 			bool found = File.Exists(path);
 			Device.Show("camera " + (found ? "returns " : "cannot read ") + path);
 			Device.Callback(listener, found ? "OnImageSuccess" : "OnImageError", found ? path : "File not found: " + path);

@@ -18,6 +18,8 @@ namespace UnityEngine.StandIn
 		public static string DialogAnswer = Env("UNITY_DIALOG_ANSWER", "yes");
 		/// <summary>UNITY_DEVICE_PICK: the file the camera or the album hands back; empty when the user backs out.</summary>
 		public static string Picked = Env("UNITY_DEVICE_PICK", "");
+		/// <summary>The picked file as it lies under the data root; null when the user backs out.</summary>
+		internal static string PickedPath { get { return string.IsNullOrEmpty(Picked) ? null : Settings.DevicePath(Picked); } }
 		/// <summary>UNITY_DEVICE_INTENT: the file the app was opened with; empty for a plain launch.</summary>
 		public static string Intent = Env("UNITY_DEVICE_INTENT", "");
 

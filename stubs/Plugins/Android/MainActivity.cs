@@ -89,7 +89,7 @@ namespace co.renbeto.paipai_galvorio
 		/// <summary>The file the user picks (Device.Picked), or null when there is none.</summary>
 		internal static string Pick(string app)
 		{
-			string path = string.IsNullOrEmpty(Device.Picked) ? null : Settings.DevicePath(Device.Picked);
+			string path = Device.PickedPath;
 			if (path != null && !File.Exists(path)) path = null;
 			Device.Show(app + (path != null ? " returns " + path : " cancelled"));
 			return path;
