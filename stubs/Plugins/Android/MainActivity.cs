@@ -71,7 +71,7 @@ namespace co.renbeto.paipai_galvorio
 			if (remove) Device.SetState("camera", null);
 			return getIDAndPathFrom(path);
 		}
-		public Thumbnail getThumbnail(int id, string path) { return new Thumbnail(FilePacker.Thumbnail(Settings.DevicePath(path))); }
+		public Thumbnail getThumbnail(int id, string path) { return new Thumbnail(FilePacker.Thumbnail(path)); }
 
 		public void startCamera(string receiver, string success, string failure)
 		{
