@@ -55,8 +55,9 @@ namespace Moments
 
 		void LateUpdate()
 		{
+			if (State != RecorderState.Recording || Time.time < nextFrame) return;
 			Camera camera = GetComponent<Camera>();
-			if (State != RecorderState.Recording || Time.time < nextFrame || camera == null) return;
+			if (camera == null) return;
 			nextFrame += 1f / m_Fps;
 			frames.Add(new GifFrame { Width = m_Width, Height = m_Height, Data = grabber.Grab(camera, m_Width, m_Height) });
 			if (frames.Count > m_MaxFrames) frames.RemoveAt(0);
