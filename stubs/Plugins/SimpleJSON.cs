@@ -13,7 +13,7 @@ namespace SimpleJSON
 		/// <summary>The tree of a JSON text; null for an empty text; throws on text that is no JSON.</summary>
 		public static JSONNode Parse(string text)
 		{
-			if (string.IsNullOrEmpty(text) || text.Trim().Length == 0) return null;
+			if (string.IsNullOrWhiteSpace(text)) return null;
 			return JSONNode.Wrap(JToken.Parse(text));
 		}
 	}
