@@ -12,7 +12,7 @@ static class Program
 {
 	static int Main()
 	{
-		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_DIALOG_ANSWER"))) Device.DialogAnswer = "ask";
+		Device.DialogAnswer = Settings.Env("UNITY_DIALOG_ANSWER", "ask");
 		Console.WriteLine("[host] data root " + Settings.DataRoot);
 		// Photos and videos are saved to Camera_SDK_Manager.Save_Path, a device path the app writes itself: it goes under the data root.
 		Rennerio.Camera_SDK_Manager.Save_Path = Settings.DevicePath(Rennerio.Camera_SDK_Manager.Save_Path);

@@ -15,13 +15,13 @@ namespace UnityEngine.StandIn
 	public static class Device
 	{
 		/// <summary>UNITY_DIALOG_ANSWER: yes (the positive button), no (the negative one, or back), ask (read from standard input).</summary>
-		public static string DialogAnswer = Env("UNITY_DIALOG_ANSWER", "yes");
+		public static string DialogAnswer = Settings.Env("UNITY_DIALOG_ANSWER", "yes");
 		/// <summary>UNITY_DEVICE_PICK: the file the camera or the album hands back; empty when the user backs out.</summary>
-		public static string Picked = Env("UNITY_DEVICE_PICK", "");
+		public static string Picked = Settings.Env("UNITY_DEVICE_PICK", "");
 		/// <summary>The picked file as it lies under the data root; null when the user backs out.</summary>
 		internal static string PickedPath { get { return string.IsNullOrEmpty(Picked) ? null : Settings.DevicePath(Picked); } }
 		/// <summary>UNITY_DEVICE_INTENT: the file the app was opened with; empty for a plain launch.</summary>
-		public static string Intent = Env("UNITY_DEVICE_INTENT", "");
+		public static string Intent = Settings.Env("UNITY_DEVICE_INTENT", "");
 
 		/// <summary>Set once standard input has ended while a dialog waited for an answer.</summary>
 		public static bool InputEnded;
@@ -87,12 +87,6 @@ namespace UnityEngine.StandIn
 			uint hash = 2166136261;
 			foreach (char c in path) hash = (hash ^ c) * 16777619;
 			return (int)(hash & 0x7fffffff);
-		}
-
-		static string Env(string name, string fallback)
-		{
-			string value = Environment.GetEnvironmentVariable(name);
-			return string.IsNullOrEmpty(value) ? fallback : value;
 		}
 	}
 }

@@ -57,7 +57,8 @@ namespace UnityEngine.StandIn
 			return Path.Combine(DataRoot, "device", path.TrimStart('/'));
 		}
 
-		static string Env(string name, string fallback)
+		/// <summary>An environment variable's value, or the fallback when it is unset or empty.</summary>
+		public static string Env(string name, string fallback)
 		{
 			string value = Environment.GetEnvironmentVariable(name);
 			return string.IsNullOrEmpty(value) ? fallback : value;
