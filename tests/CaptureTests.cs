@@ -91,10 +91,7 @@ public class CaptureTests : StandInTest
 		Assert.Equal(-100f, toggleSwitch.transform.position.x);
 
 		// A photo from the album goes behind the figure, 1280 high.
-		string picked = Settings.DevicePath("/sdcard/DCIM/Camera/album.jpg");
-		Directory.CreateDirectory(Path.GetDirectoryName(picked));
-		File.WriteAllBytes(picked, new Texture2D(300, 400).EncodeToJPG());
-		Device.Picked = picked;
+		FaceCaptureTests.Photo(300, 400);
 		Button(scene, "Album").onClick.Invoke();
 		Assert.True(Player.RunUntil(() => liveCam.PhotoUse.texture != null, 5));
 		Assert.Equal(300, liveCam.PhotoUse.texture.width);

@@ -15,8 +15,8 @@ public class FaceCaptureTests : StandInTest
 {
 	const string Head = "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/";
 
-	/// <summary>A photo on the device, the one its camera hands back.</summary>
-	static void Photo(int width, int height)
+	/// <summary>A photo on the device, the one its camera or album hands back.</summary>
+	internal static void Photo(int width, int height)
 	{
 		string path = Settings.DevicePath("/sdcard/DCIM/Camera/face.jpg");
 		Directory.CreateDirectory(Path.GetDirectoryName(path));
