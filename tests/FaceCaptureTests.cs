@@ -24,13 +24,6 @@ public class FaceCaptureTests : StandInTest
 		Device.Picked = path;
 	}
 
-	static GameObject Node(Transform parent, string name, params System.Type[] components)
-	{
-		var go = new GameObject(name, components);
-		go.transform.SetParent(parent);
-		return go;
-	}
-
 	static void Register(string path, params string[] lines) { Assets.Register(path, Assets.Prefab(Path.GetFileName(path), lines)); }
 
 	/// <summary>The single-scene version with its face scan parts, the dialog and the items of the default figure.</summary>
@@ -47,11 +40,11 @@ public class FaceCaptureTests : StandInTest
 		scene.Find("Main Camera/mod").gameObject.tag = "Player";
 		check.gameObject.AddComponent<UI_PhotoCheck>();
 		canvas.Find("Main").gameObject.AddComponent<UI_Main>();
-		Node(check, "PhotoView", typeof(RectTransform), typeof(RawImage));
-		GameObject buttons = Node(check, "PhotoCheckPageButtonCtrl", typeof(UTweenPosition), typeof(UTweenPosition));
+		OutputPageTests.Node(check, "PhotoView", typeof(RectTransform), typeof(RawImage));
+		GameObject buttons = OutputPageTests.Node(check, "PhotoCheckPageButtonCtrl", typeof(UTweenPosition), typeof(UTweenPosition));
 		foreach (UTweenPosition tween in buttons.GetComponents<UTweenPosition>()) tween.enabled = false;
-		Node(buttons.transform, "B_Female", typeof(Button));
-		Node(buttons.transform, "B_Male", typeof(Button));
+		OutputPageTests.Node(buttons.transform, "B_Female", typeof(Button));
+		OutputPageTests.Node(buttons.transform, "B_Male", typeof(Button));
 		canvas.gameObject.AddComponent<FaceKit.ClientRequest>();
 		// The scene leaves FaceScan's clientRequest empty for its Start to fetch: its first OnEnable
 		// logs a NullReferenceException, and Start subscribes it once.

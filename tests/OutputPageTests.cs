@@ -11,7 +11,7 @@ using Xunit;
 public class OutputPageTests : StandInTest
 {
 	/// <summary>The node at path below root (made where missing) with the components added.</summary>
-	static GameObject Node(Transform root, string path, params Type[] types)
+	internal static GameObject Node(Transform root, string path, params Type[] types)
 	{
 		Transform t = root;
 		foreach (string part in path.Split('/'))
