@@ -151,8 +151,8 @@ public class DressStyleStoreTests : StandInTest
 	{
 		PlayerPrefs.SetInt("galvorio_b_01", 1);
 		Figure(1);
-		Assets.Register("SUIT/Prefab/pref_H_Q3_F_Hr_7601", Assets.Prefab("hair", new[] { "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/H_Q3_F_Hr_7601: MeshFilter, MeshRenderer" }));
-		Assets.Register("SUIT/Prefab/pref_A_Q3_F_S_0101", Assets.Prefab("suit", new[] { "A_Q3_F_S_0101_1: MeshFilter, MeshRenderer" }));
+		DressingTests.Piece("SUIT/Prefab/pref_H_Q3_F_Hr_7601", "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/H_Q3_F_Hr_7601: MeshFilter, MeshRenderer");
+		DressingTests.Piece("SUIT/Prefab/pref_A_Q3_F_S_0101", "A_Q3_F_S_0101_1: MeshFilter, MeshRenderer");
 		GameObject figure = AvatarTools.Instance.GetMainBody();
 		SceneManager.LoadScene("Style");
 		Player.Frame();

@@ -12,7 +12,8 @@ public class DressingTests : StandInTest
 {
 	const string Head = "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/";
 
-	static GameObject Piece(string path, params string[] lines)
+	/// <summary>Registers a prefab placeholder of the lines at its Resources path, named as the file.</summary>
+	internal static GameObject Piece(string path, params string[] lines)
 	{
 		GameObject prefab = Assets.Prefab(path.Split('/').Last(), lines);
 		Assets.Register(path, prefab);

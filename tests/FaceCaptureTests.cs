@@ -24,16 +24,14 @@ public class FaceCaptureTests : StandInTest
 		Device.Picked = path;
 	}
 
-	static void Register(string path, params string[] lines) { Assets.Register(path, Assets.Prefab(Path.GetFileName(path), lines)); }
-
 	/// <summary>The single-scene version with its face scan parts, the dialog and the items of the default figure.</summary>
 	Transform FaceScanScene(out DieLog dialog)
 	{
 		dialog = DialogTests.Build(new[] { ".: DieLog", "UI1", "UI2", "UI3: TweenCGAlpha", "UI3/Ok/Click: TweenCGAlpha",
 			"Text: UnityEngine.UI.Text, TweenCGAlpha" }, "UI3", "Text").GetComponent<DieLog>();
-		Register("SUIT/Prefab/pref_A_Q3_F_S_3002", "A_Q3_F_S_3002_0: MeshRenderer", "A_Q3_F_S_3002_1: MeshRenderer", "A_Q3_F_S_3002_2: MeshRenderer");
-		Register("SUIT/Prefab/pref_H_Q3_F_Hr_5000", Head + "Hair: MeshRenderer");
-		Register("SUIT/Prefab/pref_B_Q3_F_Acc_0000", Head + "Glasses: MeshRenderer");
+		DressingTests.Piece("SUIT/Prefab/pref_A_Q3_F_S_3002", "A_Q3_F_S_3002_0: MeshRenderer", "A_Q3_F_S_3002_1: MeshRenderer", "A_Q3_F_S_3002_2: MeshRenderer");
+		DressingTests.Piece("SUIT/Prefab/pref_H_Q3_F_Hr_5000", Head + "Hair: MeshRenderer");
+		DressingTests.Piece("SUIT/Prefab/pref_B_Q3_F_Acc_0000", Head + "Glasses: MeshRenderer");
 		PlayerPrefs.SetInt(Android.Util.PREF_NETWORK_GRANTED, 1);
 		Transform scene = SingleScene.Build();
 		Transform canvas = scene.Find("Main Camera/Canvas"), check = canvas.Find("PhotoCheck");
