@@ -151,7 +151,7 @@ public class DressStyleStoreTests : StandInTest
 	{
 		PlayerPrefs.SetInt("galvorio_b_01", 1);
 		Figure(1);
-		DressingTests.Piece("SUIT/Prefab/pref_H_Q3_F_Hr_7601", "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/H_Q3_F_Hr_7601: MeshFilter, MeshRenderer");
+		DressingTests.Piece("SUIT/Prefab/pref_H_Q3_F_Hr_7601", SingleScene.Head + "H_Q3_F_Hr_7601: MeshFilter, MeshRenderer");
 		DressingTests.Piece("SUIT/Prefab/pref_A_Q3_F_S_0101", "A_Q3_F_S_0101_1: MeshFilter, MeshRenderer");
 		GameObject figure = AvatarTools.Instance.GetMainBody();
 		SceneManager.LoadScene("Style");

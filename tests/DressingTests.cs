@@ -10,8 +10,6 @@ using Xunit;
 // and test_change_page.
 public class DressingTests : StandInTest
 {
-	const string Head = "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/";
-
 	/// <summary>Registers a prefab placeholder of the lines at its Resources path, named as the file.</summary>
 	internal static GameObject Piece(string path, params string[] lines)
 	{
@@ -31,15 +29,15 @@ public class DressingTests : StandInTest
 		skin.rootBone = suit.transform.Find("Hips");
 		skin.bones = new[] { skin.rootBone, suit.transform.Find("Hips/Spine") };
 		skin.sharedMaterials = new[] { new Material(Shader.Find("Standard")) { name = "I_skin" }, new Material(Shader.Find("Standard")) { name = "cloth" } };
-		Piece("SUIT/Prefab/pref_H_Q3_F_Hr_5000", Head + "Hair_5000: MeshRenderer");
-		Piece("SUIT/Prefab/pref_B_Q3_F_Acc_0000", Head + "Glasses_0000: MeshRenderer");
+		Piece("SUIT/Prefab/pref_H_Q3_F_Hr_5000", SingleScene.Head + "Hair_5000: MeshRenderer");
+		Piece("SUIT/Prefab/pref_B_Q3_F_Acc_0000", SingleScene.Head + "Glasses_0000: MeshRenderer");
 		Assets.Register("AnimationClip/M_F_0002", new AnimationClip { name = "M_F_0002" });
 		Player.Frame();
 
 		GameObject logo = scene.Find("Main Camera/Canvas/Main/Logo").gameObject;
 		for (int i = 0; i < 5; i++) logo.SendMessage("OnMouseDown");
 		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.isDone && PageManager.m_PageManager.nowPage.name == "Dressingview", 100));
-		Transform body = scene.Find("Main Camera/mod/Target").GetChild(0), head = body.Find(Head);
+		Transform body = scene.Find("Main Camera/mod/Target").GetChild(0), head = body.Find(SingleScene.Head);
 		Assert.Null(body.Find("Body"));
 		Assert.NotNull(head.Find("Hair_5000"));
 		Assert.NotNull(head.Find("Glasses_0000"));
@@ -62,7 +60,7 @@ public class DressingTests : StandInTest
 		Assert.Equal("H_Q3_Hr_none", hairs.GetChild(1).name);
 		Pref_FilmButton hair = hairs.GetChild(2).GetComponent<Pref_FilmButton>();
 		Assert.Equal(hair.assetName + "_T", hair.name);
-		Piece("SUIT/Prefab/pref_" + hair.assetName, Head + "Hair_new: MeshRenderer");
+		Piece("SUIT/Prefab/pref_" + hair.assetName, SingleScene.Head + "Hair_new: MeshRenderer");
 		hair.click();
 		Assert.True(Player.RunUntil(() => head.Find("Hair_5000") == null && head.Find("Hair_new") != null, 5));
 		hairs.GetChild(1).GetComponent<Pref_FilmButton>().click();
@@ -96,7 +94,7 @@ public class DressingTests : StandInTest
 		Assert.Equal(new[] { null, "H_F_1", "H_F_2" }, strip.Cast<Transform>().Take(3).Select(c => c.GetComponent<Pref_FilmButton>().m_item)
 			.Select(i => i == null ? null : i.id));
 
-		Transform head = scene.Find("Main Camera/mod/Target").GetChild(0).Find(Head);
+		Transform head = scene.Find("Main Camera/mod/Target").GetChild(0).Find(SingleScene.Head);
 		Item first = StyleDatabase.GetItemById("H_F_1"), second = StyleDatabase.GetItemById("H_F_2");
 		AvatarTools.Instance.CallChangeItem(first);
 		Assert.True(Player.RunUntil(() => head.Find("Hair") != null && !UI_Loading.isBusy, 10));

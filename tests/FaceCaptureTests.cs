@@ -13,8 +13,6 @@ using Xunit;
 // version, the device camera shot and the webcam pictures.
 public class FaceCaptureTests : StandInTest
 {
-	const string Head = "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/";
-
 	/// <summary>A photo on the device, the one its camera or album hands back.</summary>
 	internal static void Photo(int width, int height)
 	{
@@ -30,8 +28,8 @@ public class FaceCaptureTests : StandInTest
 		dialog = DialogTests.Build(new[] { ".: DieLog", "UI1", "UI2", "UI3: TweenCGAlpha", "UI3/Ok/Click: TweenCGAlpha",
 			"Text: UnityEngine.UI.Text, TweenCGAlpha" }, "UI3", "Text").GetComponent<DieLog>();
 		DressingTests.Piece("SUIT/Prefab/pref_A_Q3_F_S_3002", "A_Q3_F_S_3002_0: MeshRenderer", "A_Q3_F_S_3002_1: MeshRenderer", "A_Q3_F_S_3002_2: MeshRenderer");
-		DressingTests.Piece("SUIT/Prefab/pref_H_Q3_F_Hr_5000", Head + "Hair: MeshRenderer");
-		DressingTests.Piece("SUIT/Prefab/pref_B_Q3_F_Acc_0000", Head + "Glasses: MeshRenderer");
+		DressingTests.Piece("SUIT/Prefab/pref_H_Q3_F_Hr_5000", SingleScene.Head + "Hair: MeshRenderer");
+		DressingTests.Piece("SUIT/Prefab/pref_B_Q3_F_Acc_0000", SingleScene.Head + "Glasses: MeshRenderer");
 		PlayerPrefs.SetInt(Android.Util.PREF_NETWORK_GRANTED, 1);
 		Transform scene = SingleScene.Build();
 		Transform canvas = scene.Find("Main Camera/Canvas"), check = canvas.Find("PhotoCheck");

@@ -63,7 +63,7 @@ public class MyStyleTests : StandInTest
 		SingleScene.WriteOffline();
 		SingleScene.LoadStyles(true);
 		foreach (string id in new[] { "A_Q3_F_S_3002", "H_Q3_F_Hr_5000", "B_Q3_F_Acc_0000" })
-			DressingTests.Piece("SUIT/Prefab/pref_" + id, "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/" + id + ": MeshRenderer");
+			DressingTests.Piece("SUIT/Prefab/pref_" + id, SingleScene.Head + id + ": MeshRenderer");
 		Player.Frame();
 		scene.Find("Main Camera/Canvas/MyStyle").GetComponent<UI_Mystyle>().AddButton();
 		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.isDone && PageManager.m_PageManager.canChangePage, 100));

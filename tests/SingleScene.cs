@@ -17,6 +17,8 @@ static class SingleScene
 {
 	const string Canvas = "Main Camera/Canvas/", View = Canvas + "Dressingview/", Buttons = View + "DressingViewPageButtonCtrl/";
 	const string Button = "UnityEngine.UI.Button, UnityEngine.UI.Image, UTweenColor";
+	/// <summary>The head bone's path in a figure and in the prefab of an item hung on the head.</summary>
+	public const string Head = "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/";
 
 	static readonly string[] Lines =
 	{
@@ -126,7 +128,7 @@ static class SingleScene
 	/// <summary>An item bundle: its prefab pref_&lt;id&gt; (suits end in a digit, hair and accessories hang on the head).</summary>
 	public static byte[] Item(string id)
 	{
-		string mesh = id.StartsWith("S") ? id + "_0" : "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/" + id;
+		string mesh = id.StartsWith("S") ? id + "_0" : Head + id;
 		return Zip("pref_" + id + ".prefab=.: ModelPath\n" + mesh + ": MeshRenderer");
 	}
 
