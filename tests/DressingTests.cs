@@ -77,7 +77,6 @@ public class DressingTests : StandInTest
 	{
 		SingleScene.Fresh(typeof(StyleManager));
 		Transform scene = SingleScene.Build();
-		SingleScene.WriteOffline();
 		SingleScene.LoadStyles(true);
 		Piece("SUIT/Prefab/pref_A_1", "A_1_0: MeshRenderer");
 		CharacterSystem.CreateCharacter();

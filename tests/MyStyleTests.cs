@@ -60,7 +60,6 @@ public class MyStyleTests : StandInTest
 	public void ASavedAvatarHasAPhotoOpensAsACopyAndIsDeletedByItsIconFile()
 	{
 		Transform scene = SingleScene.Build();
-		SingleScene.WriteOffline();
 		SingleScene.LoadStyles(true);
 		foreach (string id in new[] { "A_Q3_F_S_3002", "H_Q3_F_Hr_5000", "B_Q3_F_Acc_0000" })
 			DressingTests.Piece("SUIT/Prefab/pref_" + id, SingleScene.Head + id + ": MeshRenderer");

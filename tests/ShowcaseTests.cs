@@ -10,7 +10,6 @@ public class ShowcaseTests : StandInTest
 	public void EachStyleHasAPriceButtonThatOpensItsPageOfItems()
 	{
 		SingleScene.Fresh();
-		SingleScene.WriteOffline();
 		SingleScene.LoadStyles(true);
 		Transform canvas = SingleScene.Build(false).Find("Main Camera/Canvas");
 		Transform buttons = canvas.Find("NowShowing/NowShowingScrollList/Scrollbar/ButtonCtrl");

@@ -146,20 +146,19 @@ static class SingleScene
 		return ms.ToArray();
 	}
 
-	/// <summary>Writes the style files into StreamingAssets.</summary>
-	public static void WriteOffline()
-	{
-		foreach (var file in StyleFiles())
-		{
-			string path = Path.Combine(Application.streamingAssetsPath, file.Key);
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
-			File.WriteAllBytes(path, file.Value);
-		}
-	}
-
-	/// <summary>Loads the style database and then its images and icons, as the scene starts them.</summary>
+	/// <summary>
+	/// Loads the style database and then its images and icons, as the scene starts them; offline from the
+	/// style files, written into StreamingAssets first.
+	/// </summary>
 	public static void LoadStyles(bool offline)
 	{
+		if (offline)
+			foreach (var file in StyleFiles())
+			{
+				string path = Path.Combine(Application.streamingAssetsPath, file.Key);
+				Directory.CreateDirectory(Path.GetDirectoryName(path));
+				File.WriteAllBytes(path, file.Value);
+			}
 		var database = new GameObject("StyleDatabase").AddComponent<StyleDatabase>();
 		StyleDatabase.isOffline = offline;
 		StyleDatabase.LoadStyleDatabase();

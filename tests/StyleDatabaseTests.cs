@@ -15,7 +15,6 @@ public class StyleDatabaseTests : StandInTest
 	public void OfflineTheStylesItemsAndImagesComeFromStreamingAssets()
 	{
 		SingleScene.Fresh();
-		SingleScene.WriteOffline();
 		SingleScene.LoadStyles(true);
 
 		Assert.Equal(new[] { "Default", "Summer" }, StyleDatabase.GetStyleList().Select(s => s.id));
