@@ -9,7 +9,7 @@ using Xunit;
 
 // J27: EncryptionAndDecryption, LoadAssets (download, cache, decrypt, load; manifest compare;
 // IAP_information download), the AssetBundles manager and TestS3.
-public class EncryptedAssetsTests : StandInTest, System.IDisposable
+public class EncryptedAssetsTests : StandInTest
 {
 	readonly LoopbackServer cdn = new LoopbackServer();
 	readonly LoadAssets loader;
@@ -22,7 +22,7 @@ public class EncryptedAssetsTests : StandInTest, System.IDisposable
 		Player.Frame();
 	}
 
-	public new void Dispose() { cdn.Dispose(); base.Dispose(); }
+	public override void Dispose() { cdn.Dispose(); base.Dispose(); }
 
 	static byte[] Bundle(string file, byte[] data)
 	{

@@ -29,7 +29,7 @@ public abstract class StandInTest : IDisposable
 
 	void Log(string text, string trace, LogType type) { Logs.Add(type + ": " + text); }
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		Application.logMessageReceived -= Log;
 		// The run quits here, so its PlayerPrefs are saved under its own data root, not the next test's.
