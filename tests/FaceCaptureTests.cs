@@ -25,8 +25,7 @@ public class FaceCaptureTests : StandInTest
 	/// <summary>The single-scene version with its face scan parts, the dialog and the items of the default figure.</summary>
 	Transform FaceScanScene(out DieLog dialog)
 	{
-		dialog = DialogTests.Build(new[] { ".: DieLog", "UI1", "UI2", "UI3: TweenCGAlpha", "UI3/Ok/Click: TweenCGAlpha",
-			"Text: UnityEngine.UI.Text, TweenCGAlpha" }, "UI3", "Text").GetComponent<DieLog>();
+		dialog = DialogTests.Dialog();
 		DressingTests.Piece("SUIT/Prefab/pref_A_Q3_F_S_3002", "A_Q3_F_S_3002_0: MeshRenderer", "A_Q3_F_S_3002_1: MeshRenderer", "A_Q3_F_S_3002_2: MeshRenderer");
 		DressingTests.Piece("SUIT/Prefab/pref_H_Q3_F_Hr_5000", SingleScene.Head + "Hair: MeshRenderer");
 		DressingTests.Piece("SUIT/Prefab/pref_B_Q3_F_Acc_0000", SingleScene.Head + "Glasses: MeshRenderer");
