@@ -97,7 +97,7 @@ public class StylePacksTests : StandInTest
 		finally
 		{
 			Settings.Language = language;
-			typeof(Message).TypeInitializer.Invoke(null, null);
+			SingleScene.Fresh(typeof(Message));
 		}
 	}
 }
