@@ -12,6 +12,14 @@ public class AnimationAndColourTests : StandInTest
 		return clip;
 	}
 
+	/// <summary>Registers at path a prefab whose Animation holds a one-second clip of the name.</summary>
+	static void ClipPrefab(string path, string name)
+	{
+		var prefab = new GameObject(name);
+		prefab.AddComponent<Animation>().clip = Clip(name, 1f);
+		Assets.Register(path, prefab);
+	}
+
 	[Fact]
 	public void AnimationLoopReplaysTheClipUntilLoopIsOff()
 	{
@@ -30,12 +38,7 @@ public class AnimationAndColourTests : StandInTest
 	public void ChangeAnimationStepsThroughTheSixClipsAndWraps()
 	{
 		string[] names = { "M_F_0001", "M_F_5014", "M_F_5015", "M_M_0009", "M_M_0016", "M_M_5008" };
-		foreach (string name in names)
-		{
-			var prefab = new GameObject(name);
-			prefab.AddComponent<Animation>().clip = Clip(name, 1f);
-			Assets.Register("animations/" + name + "prefab", prefab);
-		}
+		foreach (string name in names) ClipPrefab("animations/" + name + "prefab", name);
 		var figure = new GameObject("figure");
 		var anim = figure.AddComponent<Animation>();
 		var change = figure.AddComponent<RenbeToChangeAnim>();
@@ -75,12 +78,8 @@ public class AnimationAndColourTests : StandInTest
 	public void AnimationButtonsPlayTheClipTheirConfigNames()
 	{
 		Assets.Register("animations/config", new TextAsset("{\"Walk\": \"anims/walk\", \"Run\": \"anims/run\"}"));
-		foreach (string name in new[] { "walk", "run" })
-		{
-			var prefab = new GameObject(name);
-			prefab.AddComponent<Animation>().clip = Clip(name, 1f);
-			Assets.Register("anims/" + name, prefab);
-		}
+		ClipPrefab("anims/walk", "walk");
+		ClipPrefab("anims/run", "run");
 		var figure = new GameObject("figure").AddComponent<Animation>();
 		var panel = new GameObject("panel").AddComponent<RenbeToChangeAnimByBtn>();
 		panel.character = figure.gameObject;
