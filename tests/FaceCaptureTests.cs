@@ -13,10 +13,8 @@ using Xunit;
 // version, the device camera shot and the webcam pictures.
 public class FaceCaptureTests : StandInTest
 {
-	const string Head = "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/";
-
-	/// <summary>A photo on the device, the one its camera hands back.</summary>
-	static void Photo(int width, int height)
+	/// <summary>A photo on the device, the one its camera or album hands back.</summary>
+	internal static void Photo(int width, int height)
 	{
 		string path = Settings.DevicePath("/sdcard/DCIM/Camera/face.jpg");
 		Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -24,34 +22,24 @@ public class FaceCaptureTests : StandInTest
 		Device.Picked = path;
 	}
 
-	static GameObject Node(Transform parent, string name, params System.Type[] components)
-	{
-		var go = new GameObject(name, components);
-		go.transform.SetParent(parent);
-		return go;
-	}
-
-	static void Register(string path, params string[] lines) { Assets.Register(path, Assets.Prefab(Path.GetFileName(path), lines)); }
-
 	/// <summary>The single-scene version with its face scan parts, the dialog and the items of the default figure.</summary>
 	Transform FaceScanScene(out DieLog dialog)
 	{
-		dialog = DialogTests.Build(new[] { ".: DieLog", "UI1", "UI2", "UI3: TweenCGAlpha", "UI3/Ok/Click: TweenCGAlpha",
-			"Text: UnityEngine.UI.Text, TweenCGAlpha" }, "UI3", "Text").GetComponent<DieLog>();
-		Register("SUIT/Prefab/pref_A_Q3_F_S_3002", "A_Q3_F_S_3002_0: MeshRenderer", "A_Q3_F_S_3002_1: MeshRenderer", "A_Q3_F_S_3002_2: MeshRenderer");
-		Register("SUIT/Prefab/pref_H_Q3_F_Hr_5000", Head + "Hair: MeshRenderer");
-		Register("SUIT/Prefab/pref_B_Q3_F_Acc_0000", Head + "Glasses: MeshRenderer");
+		dialog = DialogTests.Dialog();
+		DressingTests.Piece("SUIT/Prefab/pref_A_Q3_F_S_3002", "A_Q3_F_S_3002_0: MeshRenderer", "A_Q3_F_S_3002_1: MeshRenderer", "A_Q3_F_S_3002_2: MeshRenderer");
+		DressingTests.Piece("SUIT/Prefab/pref_H_Q3_F_Hr_5000", SingleScene.Head + "Hair: MeshRenderer");
+		DressingTests.Piece("SUIT/Prefab/pref_B_Q3_F_Acc_0000", SingleScene.Head + "Glasses: MeshRenderer");
 		PlayerPrefs.SetInt(Android.Util.PREF_NETWORK_GRANTED, 1);
 		Transform scene = SingleScene.Build();
 		Transform canvas = scene.Find("Main Camera/Canvas"), check = canvas.Find("PhotoCheck");
 		scene.Find("Main Camera/mod").gameObject.tag = "Player";
 		check.gameObject.AddComponent<UI_PhotoCheck>();
 		canvas.Find("Main").gameObject.AddComponent<UI_Main>();
-		Node(check, "PhotoView", typeof(RectTransform), typeof(RawImage));
-		GameObject buttons = Node(check, "PhotoCheckPageButtonCtrl", typeof(UTweenPosition), typeof(UTweenPosition));
+		OutputPageTests.Node(check, "PhotoView", typeof(RectTransform), typeof(RawImage));
+		GameObject buttons = OutputPageTests.Node(check, "PhotoCheckPageButtonCtrl", typeof(UTweenPosition), typeof(UTweenPosition));
 		foreach (UTweenPosition tween in buttons.GetComponents<UTweenPosition>()) tween.enabled = false;
-		Node(buttons.transform, "B_Female", typeof(Button));
-		Node(buttons.transform, "B_Male", typeof(Button));
+		OutputPageTests.Node(buttons.transform, "B_Female", typeof(Button));
+		OutputPageTests.Node(buttons.transform, "B_Male", typeof(Button));
 		canvas.gameObject.AddComponent<FaceKit.ClientRequest>();
 		// The scene leaves FaceScan's clientRequest empty for its Start to fetch: its first OnEnable
 		// logs a NullReferenceException, and Start subscribes it once.

@@ -17,6 +17,8 @@ static class SingleScene
 {
 	const string Canvas = "Main Camera/Canvas/", View = Canvas + "Dressingview/", Buttons = View + "DressingViewPageButtonCtrl/";
 	const string Button = "UnityEngine.UI.Button, UnityEngine.UI.Image, UTweenColor";
+	/// <summary>The head bone's path in a figure and in the prefab of an item hung on the head.</summary>
+	public const string Head = "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/";
 
 	static readonly string[] Lines =
 	{
@@ -126,7 +128,7 @@ static class SingleScene
 	/// <summary>An item bundle: its prefab pref_&lt;id&gt; (suits end in a digit, hair and accessories hang on the head).</summary>
 	public static byte[] Item(string id)
 	{
-		string mesh = id.StartsWith("S") ? id + "_0" : "Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/" + id;
+		string mesh = id.StartsWith("S") ? id + "_0" : Head + id;
 		return Zip("pref_" + id + ".prefab=.: ModelPath\n" + mesh + ": MeshRenderer");
 	}
 
@@ -144,20 +146,19 @@ static class SingleScene
 		return ms.ToArray();
 	}
 
-	/// <summary>Writes the style files into StreamingAssets.</summary>
-	public static void WriteOffline()
-	{
-		foreach (var file in StyleFiles())
-		{
-			string path = Path.Combine(Application.streamingAssetsPath, file.Key);
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
-			File.WriteAllBytes(path, file.Value);
-		}
-	}
-
-	/// <summary>Loads the style database and then its images and icons, as the scene starts them.</summary>
+	/// <summary>
+	/// Loads the style database and then its images and icons, as the scene starts them; offline from the
+	/// style files, written into StreamingAssets first.
+	/// </summary>
 	public static void LoadStyles(bool offline)
 	{
+		if (offline)
+			foreach (var file in StyleFiles())
+			{
+				string path = Path.Combine(Application.streamingAssetsPath, file.Key);
+				Directory.CreateDirectory(Path.GetDirectoryName(path));
+				File.WriteAllBytes(path, file.Value);
+			}
 		var database = new GameObject("StyleDatabase").AddComponent<StyleDatabase>();
 		StyleDatabase.isOffline = offline;
 		StyleDatabase.LoadStyleDatabase();
