@@ -1,5 +1,4 @@
 using System.IO;
-using System.Threading;
 using co.renbeto.paipai_galvorio;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -41,8 +40,7 @@ public class DeviceTestScreenTests : StandInTest
 			cdn.Files["/Android/thumbnail_back+to+school_b_01"] = new byte[3];
 			cdn.Files["/Android/thumbnail_office_b_01"] = new byte[4];
 			handler.DownloadAssets();
-			// Each request may take 5 s of game time: frames here take real time for the server to answer.
-			Assert.True(Player.RunUntil(() => { Thread.Sleep(20); return Logs.Contains("Log: 2. got 4 bytes!"); }, 300));
+			Assert.True(Player.RunUntil(() => Logs.Contains("Log: 2. got 4 bytes!"), 300));
 		}
 		Assert.Contains("Log: 1. got 3 bytes!", Logs);
 	}

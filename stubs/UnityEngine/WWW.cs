@@ -44,7 +44,11 @@ namespace UnityEngine
 			return new WWW(url, Path.Combine(Settings.DataRoot, "bundlecache", key + "." + version));
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
+		/// <summary>
+		/// A request runs in real time while frames take no time at all, so asking whether it is done
+		/// waits for it (as yielding it does): it is done within the frame that asks.
+		/// </summary>
+		public bool isDone { get { Wait(); return true; } }
 		public override bool keepWaiting { get { Wait(); return false; } }
 		public string error { get { Wait(); return m_Error; } }
 		public byte[] bytes { get { Wait(); return m_Bytes; } }
