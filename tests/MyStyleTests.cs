@@ -82,22 +82,24 @@ public class MyStyleTests : StandInTest
 		Assert.Equal(1080, GetCharacterPhoto.LoadPNG(saved.iconfile).width);
 		Assert.Same(saved.icon, saved.charButton.GetComponent<RawImage>().texture);
 
-		// A tap dresses a copy; a one-second hold shows the delete buttons, a second one hides them.
+		// A tap dresses a copy; a one-second hold shows the delete buttons, a second one hides them, a
+		// third shows them again, and the avatar's delete button deletes it.
 		GameObject button = saved.charButton, delete = button.transform.Find("delete").gameObject;
 		EventTriggerListener.Get(button).OnPointerDown(null);
 		EventTriggerListener.Get(button).OnPointerUp(null);
 		Assert.True(Player.RunUntil(() => PageManager.m_PageManager.nowPage.name == "Dressingview" && PageManager.m_PageManager.canChangePage, 100));
 		Assert.NotSame(saved, CharacterSystem.MainCharacter);
 		Assert.Equal(3, CharacterSystem.MainCharacter.emote);
-		for (int hold = 0; hold < 2; hold++)
+		Assert.False(delete.activeSelf);
+		for (int hold = 0; hold < 3; hold++)
 		{
 			EventTriggerListener.Get(button).OnPointerDown(null);
 			Player.Frames(31);
 			EventTriggerListener.Get(button).OnPointerUp(null);
-			Assert.Equal(hold == 0, delete.activeSelf);
+			Assert.Equal(hold != 1, delete.activeSelf);
 		}
 
-		button.GetComponent<CharacterButton>().DeleteChar();
+		delete.GetComponent<Button>().OnPointerClick(null);
 		Player.Frame();
 		Assert.False(button);
 		Assert.False(File.Exists(saved.iconfile));

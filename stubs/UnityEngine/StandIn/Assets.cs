@@ -8,7 +8,10 @@
 // Lines starting with '#' are comments. The art is blank: a MeshFilter or SkinnedMeshRenderer gets
 // an empty mesh (or as many vertices at the origin as a number after its type says, e.g.
 // "SkinnedMeshRenderer 8072") and a renderer one plain material, each named after its node.
-// An entry "tag=Name" among the components tags the node.
+// An entry "tag=Name" among the components tags the node, "active=false" leaves it inactive.
+// Words "key=value" after a type set it up as the prefab holds it: "material=Name" names a
+// renderer's material, "clip=AnimationClip/Name" gives an Animation its clip (a Resources path),
+// "onClick=Type.Method" binds a Button to a method of the component of that type in the prefab.
 // An AnimationClip placeholder (.anim) holds its length in seconds.
 using System;
 using System.Collections.Generic;
@@ -102,6 +105,7 @@ namespace UnityEngine.StandIn
 		public static GameObject Prefab(string name, IEnumerable<string> lines)
 		{
 			var root = new GameObject(name, (SceneData)null);
+			var bindings = new List<Action>();
 			foreach (string raw in lines)
 			{
 				string line = raw.Trim();
@@ -128,21 +132,45 @@ namespace UnityEngine.StandIn
 						node.gameObject.tag = entry.Substring(4);
 						continue;
 					}
+					if (entry == "active=false")
+					{
+						node.gameObject.SetActive(false);
+						continue;
+					}
 					string[] words = entry.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 					Type t = FindType(words[0]);
 					if (t == null) throw new InvalidDataException("Unknown component type " + words[0] + " in prefab " + name);
-					if (node.gameObject.GetComponent(t) == null) Blank(node.gameObject.AddComponent(t), words.Length > 1 ? int.Parse(words[1]) : 0);
+					Component c = node.gameObject.GetComponent(t);
+					if (c == null) Blank(c = node.gameObject.AddComponent(t), words.Skip(1).FirstOrDefault(w => !w.Contains("=")));
+					foreach (string[] option in words.Skip(1).Where(w => w.Contains("=")).Select(w => w.Split(new[] { '=' }, 2)))
+						bindings.Add(SetUp(root, c, option[0], option[1]));
 				}
 			}
+			foreach (Action bind in bindings) bind();
 			return root;
 		}
 
-		static void Blank(Component c, int vertexCount)
+		static void Blank(Component c, string vertexCount)
 		{
-			var mesh = new Mesh { name = c.name, vertices = new Vector3[vertexCount] };
+			var mesh = new Mesh { name = c.name, vertices = new Vector3[vertexCount == null ? 0 : int.Parse(vertexCount)] };
 			if (c is MeshFilter) ((MeshFilter)c).sharedMesh = mesh;
 			if (c is SkinnedMeshRenderer) ((SkinnedMeshRenderer)c).sharedMesh = mesh;
 			if (c is Renderer) ((Renderer)c).sharedMaterial = new Material(Shader.Find("Standard")) { name = c.name };
+		}
+
+		/// <summary>A "key=value" word on a component, run once the whole prefab is built.</summary>
+		static Action SetUp(GameObject root, Component c, string key, string value)
+		{
+			switch (key)
+			{
+				case "material": return () => ((Renderer)c).sharedMaterial.name = value;
+				case "clip": return () => ((Animation)c).clip = Resources.Load<AnimationClip>(value);
+				case "onClick":
+					int dot = value.LastIndexOf('.');
+					Type target = FindType(value.Substring(0, dot));
+					return () => ((UI.Button)c).onClick.AddPersistentListener(root.GetComponentsInChildren<Component>(true).First(target.IsInstanceOfType), value.Substring(dot + 1));
+			}
+			throw new InvalidDataException("Unknown setting " + key + " in prefab " + root.name);
 		}
 
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
