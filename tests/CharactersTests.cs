@@ -93,7 +93,6 @@ public class CharactersTests : StandInTest
 		Assert.Equal("H_Q3_F_Hr_7502", CharacterSystem.MainCharacter.hair);
 		Assert.Equal(new Vector3(-1, 1, 0), HairVertices()[0]);
 
-		DressingTests.Piece("SUIT/Prefab/pref_A_Q3_F_S_3002", "A_Q3_F_S_3002_1: MeshFilter, MeshRenderer");
 		AvatarTools tools = AvatarTools.Instance;
 		tools.StartCoroutine(tools.ChangeItemByID("A_Q3_F_S_3002"));
 		tools.StartCoroutine(tools.ChangeItemByID("H_Q3_F_Hr_7503"));
@@ -108,7 +107,6 @@ public class CharactersTests : StandInTest
 		// A new run of the app, with only the 3D file left of the last one.
 		Player.Reset();
 		Directory.Delete(Util.GetFilesPath(), true);
-		DressingTests.Piece("SUIT/Prefab/pref_A_Q3_F_S_3002", "A_Q3_F_S_3002_1: MeshFilter, MeshRenderer");
 		LoadScan();
 		Character c = CharacterSystem.MainCharacter;
 		Assert.Equal(new object[] { "A_Q3_F_S_3002", "H_Q3_F_Hr_7503", "B_Q3_B_Acc_none", "F_1002", "M_F_0000" },

@@ -24,36 +24,41 @@ public class DressingTests : StandInTest
 		SingleScene.Fresh(typeof(StyleManager));
 		StyleManager.Initial();
 		Transform scene = SingleScene.Build();
-		GameObject suit = Piece("SUIT/Prefab/pref_A_Q3_F_S_3002", "A_Q3_F_S_3002_0: SkinnedMeshRenderer", "Hips/Spine");
-		var skin = suit.transform.GetChild(0).GetComponent<SkinnedMeshRenderer>();
-		skin.rootBone = suit.transform.Find("Hips");
-		skin.bones = new[] { skin.rootBone, suit.transform.Find("Hips/Spine") };
-		skin.sharedMaterials = new[] { new Material(Shader.Find("Standard")) { name = "I_skin" }, new Material(Shader.Find("Standard")) { name = "cloth" } };
-		Piece("SUIT/Prefab/pref_H_Q3_F_Hr_5000", SingleScene.Head + "Hair_5000: MeshRenderer");
-		Piece("SUIT/Prefab/pref_B_Q3_F_Acc_0000", SingleScene.Head + "Glasses_0000: MeshRenderer");
 		Assets.Register("AnimationClip/M_F_0002", new AnimationClip { name = "M_F_0002" });
 		Player.Frame();
 
 		GameObject logo = scene.Find("Main Camera/Canvas/Main/Logo").gameObject;
 		for (int i = 0; i < 5; i++) logo.SendMessage("OnMouseDown");
 		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.isDone && PageManager.m_PageManager.nowPage.name == "Dressingview", 100));
+		// The default items: the suit's parts are the figure's children 2 to 4, hair and glasses hang on the head.
 		Transform body = scene.Find("Main Camera/mod/Target").GetChild(0), head = body.Find(SingleScene.Head);
 		Assert.Null(body.Find("Body"));
-		Assert.NotNull(head.Find("Hair_5000"));
-		Assert.NotNull(head.Find("Glasses_0000"));
-		skin = body.Find("A_Q3_F_S_3002_0").GetComponent<SkinnedMeshRenderer>();
-		Assert.Same(body.Find("Hips"), skin.rootBone);
-		Assert.Same(body.Find("Hips/Spine"), skin.bones[1]);
+		Assert.Equal(new[] { "A_Q3_F_S_3002_1", "A_Q3_F_S_3002_2", "A_Q3_F_S_3002_3" }, new[] { 2, 3, 4 }.Select(i => body.GetChild(i).name));
+		Assert.NotNull(head.Find("Hair"));
+		Assert.NotNull(head.Find("Accessories"));
 		Assert.Equal(new[] { "M_F_0000", "M_F_0001", "M_F_0002" }, AvatarTools.m_NowCharacterMotion.Select(c => c.name));
 		UI_DressView.Instance.ChangeCharacterMotion("left");
 		Assert.Equal("M_F_0002", CharacterSystem.MainCharacter.action);
 		UI_DressView.Instance.ChangeCharacterMotion("right");
 		Assert.Equal("M_F_0000", CharacterSystem.MainCharacter.action);
 
-		// The strips: a blank cell, "none" for hair and glasses, the items, a tail; a colour tints the "I_" materials.
+		// The strips: a blank cell, "none" for hair and glasses, the items, a tail. A skinned suit is bound
+		// to the figure's bones by name; a colour tints the head's and the suit's "I_" materials.
 		Transform films = scene.Find("Main Camera/Canvas/Dressingview/Films");
+		Pref_FilmButton dress = films.Find("DressButtonCtrl").GetChild(1).GetComponent<Pref_FilmButton>();
+		GameObject suit = Piece("SUIT/Prefab/pref_" + dress.assetName, dress.assetName + "_0: SkinnedMeshRenderer", "Hips/Spine");
+		var skin = suit.transform.GetChild(0).GetComponent<SkinnedMeshRenderer>();
+		skin.rootBone = suit.transform.Find("Hips");
+		skin.bones = new[] { skin.rootBone, suit.transform.Find("Hips/Spine") };
+		skin.sharedMaterials = new[] { new Material(Shader.Find("Standard")) { name = "I_skin" }, new Material(Shader.Find("Standard")) { name = "cloth" } };
+		dress.click();
+		Assert.True(Player.RunUntil(() => body.Find(dress.assetName + "_0") != null && body.Find("A_Q3_F_S_3002_1") == null, 5));
+		skin = body.Find(dress.assetName + "_0").GetComponent<SkinnedMeshRenderer>();
+		Assert.Same(body.Find("Hips"), skin.rootBone);
+		Assert.Same(body.Find("Hips/Spine"), skin.bones[1]);
 		Assert.Equal(10, films.Find("ColorButtonCtrl").childCount);
 		films.Find("ColorButtonCtrl").GetChild(3).GetComponent<Pref_FilmButton>().click();
+		Assert.Equal((Color)AvatarTools.SkinColor[2], body.Find("Head").GetComponent<Renderer>().material.color);
 		Assert.Equal((Color)AvatarTools.SkinColor[2], skin.materials[0].color);
 		Assert.Equal(Color.white, skin.materials[1].color);
 		Transform hairs = films.Find("HairButtonCtrl");
@@ -62,7 +67,7 @@ public class DressingTests : StandInTest
 		Assert.Equal(hair.assetName + "_T", hair.name);
 		Piece("SUIT/Prefab/pref_" + hair.assetName, SingleScene.Head + "Hair_new: MeshRenderer");
 		hair.click();
-		Assert.True(Player.RunUntil(() => head.Find("Hair_5000") == null && head.Find("Hair_new") != null, 5));
+		Assert.True(Player.RunUntil(() => head.Find("Hair") == null && head.Find("Hair_new") != null, 5));
 		hairs.GetChild(1).GetComponent<Pref_FilmButton>().click();
 		Assert.True(Player.RunUntil(() => head.Find("Hair_new") == null, 5));
 
@@ -77,15 +82,17 @@ public class DressingTests : StandInTest
 	{
 		SingleScene.Fresh(typeof(StyleManager));
 		Transform scene = SingleScene.Build();
-		SingleScene.LoadStyles(true);
+		SingleScene.Offline();
+		SingleScene.StartApp(scene);
 		Piece("SUIT/Prefab/pref_A_1", "A_1_0: MeshRenderer");
 		CharacterSystem.CreateCharacter();
 		scene.Find("Main Camera/mod").GetComponent<AvatarTest>().OriginalBody(0, "A_1", "H_Q3_Hr_none", "B_Q3_Acc_none", "M_F_0000");
 		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.isDone && LoadData.isDone, 30));
 
-		// One style button each, once the database is done; a tap shows the style's items of the figure's gender.
+		// One style button each, with its picture; a tap shows the style's items of the figure's gender.
 		Transform buttons = scene.Find("Main Camera/Canvas/Dressingview/StyleSelectScrollList/ScrollBar/ButtonCtrl");
 		Assert.True(Player.RunUntil(() => buttons.childCount == 2, 30));
+		Assert.Equal("Default_but", buttons.GetChild(0).Find("Image").GetComponent<UnityEngine.UI.Image>().sprite.name);
 		buttons.GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Player.Frame();
 		Assert.Equal("Default", UI_StyleSelectList.now_select_style);
@@ -95,10 +102,10 @@ public class DressingTests : StandInTest
 
 		Transform head = scene.Find("Main Camera/mod/Target").GetChild(0).Find(SingleScene.Head);
 		Item first = StyleDatabase.GetItemById("H_F_1"), second = StyleDatabase.GetItemById("H_F_2");
-		AvatarTools.Instance.CallChangeItem(first);
+		strip.GetChild(1).GetComponent<Pref_FilmButton>().click();
 		Assert.True(Player.RunUntil(() => head.Find("Hair") != null && !UI_Loading.isBusy, 10));
 		Assert.Equal("H_F_1", CharacterSystem.MainCharacter.hair);
-		AvatarTools.Instance.CallChangeItem("H_F_2", eItemCollation.hair);
+		strip.GetChild(2).GetComponent<Pref_FilmButton>().click();
 		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.hair == "H_F_2" && !UI_Loading.isBusy, 10));
 		Player.Frame();
 		Assert.Single(head.Cast<Transform>(), t => t.name == "Hair");

@@ -22,13 +22,10 @@ public class FaceCaptureTests : StandInTest
 		Device.Picked = path;
 	}
 
-	/// <summary>The single-scene version with its face scan parts, the dialog and the items of the default figure.</summary>
+	/// <summary>The single-scene version with its face scan parts and the dialog.</summary>
 	Transform FaceScanScene(out DieLog dialog)
 	{
 		dialog = DialogTests.Dialog();
-		DressingTests.Piece("SUIT/Prefab/pref_A_Q3_F_S_3002", "A_Q3_F_S_3002_0: MeshRenderer", "A_Q3_F_S_3002_1: MeshRenderer", "A_Q3_F_S_3002_2: MeshRenderer");
-		DressingTests.Piece("SUIT/Prefab/pref_H_Q3_F_Hr_5000", SingleScene.Head + "Hair: MeshRenderer");
-		DressingTests.Piece("SUIT/Prefab/pref_B_Q3_F_Acc_0000", SingleScene.Head + "Glasses: MeshRenderer");
 		PlayerPrefs.SetInt(Android.Util.PREF_NETWORK_GRANTED, 1);
 		Transform scene = SingleScene.Build();
 		Transform canvas = scene.Find("Main Camera/Canvas"), check = canvas.Find("PhotoCheck");
@@ -74,6 +71,10 @@ public class FaceCaptureTests : StandInTest
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, id + "_RefInfo.txt")));
 		Assert.Equal(1024, body.transform.Find("Head").GetComponent<Renderer>().material.mainTexture.width);
 		Assert.Equal(RefInfo.VertexCount, body.transform.Find("Head").GetComponent<SkinnedMeshRenderer>().sharedMesh.vertexCount);
+		Assert.Equal(new[] { "A_Q3_F_S_3002", "H_Q3_F_Hr_5000", "B_Q3_F_Acc_0000" },
+			new[] { CharacterSystem.MainCharacter.body, CharacterSystem.MainCharacter.hair, CharacterSystem.MainCharacter.accessories });
+		Assert.NotNull(body.transform.Find("A_Q3_F_S_3002_3"));
+		Assert.NotNull(body.transform.Find(SingleScene.Head + "Accessories"));
 		Assert.DoesNotContain(Logs, l => l.StartsWith("Exception"));
 	}
 

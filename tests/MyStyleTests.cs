@@ -26,6 +26,7 @@ public class MyStyleTests : StandInTest
 	public void OfflineTheStartAsksToGoOnlineThenListsTheSavedAvatarsNewestFirstNineAtMost()
 	{
 		Transform scene = SingleScene.Build();
+		SingleScene.Offline();
 		DieLog dialog = DialogTests.Dialog();
 		Directory.CreateDirectory(Application.persistentDataPath);
 		string[] hairs = { "1", "2", "3", "lost", "4", "5", "6", "7", "8", "9" };
@@ -37,11 +38,18 @@ public class MyStyleTests : StandInTest
 		Assert.Equal(Message.OLINE_CHECK, dialog.transform.Find("Text").GetComponent<Text>().text);
 		Assert.False(AppStart.isDone);
 		Assert.Empty(CharacterSystem.CharList);
+		Button start = scene.Find("Main Camera/Canvas/Main/MainPageButtonCtrl/B_Start").GetComponent<Button>();
+		Assert.False(start.enabled);
 
-		// Ok checks again; online, the avatars whose icon still loads get a button each, the newest first.
+		// Ok checks again; online, the avatars whose icon still loads get a button each, the newest first,
+		// and once the styles and their pictures are in, the main buttons are free and the overlay closed.
 		Settings.Reachability = NetworkReachability.ReachableViaCarrierDataNetwork;
 		dialog.ClickOk();
-		Assert.True(Player.RunUntil(() => AppStart.isDone, 10));
+		Assert.True(Player.RunUntil(() => AppStart.isDone, 60));
+		Assert.True(LoadingStyle.Instance.isBundleLoaded);
+		Assert.True(start.enabled);
+		Assert.Equal((Color)new Color32(255, 255, 255, 255), start.GetComponent<Image>().color);
+		Assert.False(UI_Loading.Loading);
 		Assert.Equal(new[] { "9", "8", "7", "6", "5", "4", "3", "2", "1" }, CharacterSystem.CharList.Select(c => c.hair));
 		Transform buttons = scene.Find(Buttons);
 		Assert.Equal(CharacterSystem.CharList, buttons.GetComponentsInChildren<CharacterButton>().Select(b => b._thisChar));
@@ -60,9 +68,8 @@ public class MyStyleTests : StandInTest
 	public void ASavedAvatarHasAPhotoOpensAsACopyAndIsDeletedByItsIconFile()
 	{
 		Transform scene = SingleScene.Build();
-		SingleScene.LoadStyles(true);
-		foreach (string id in new[] { "A_Q3_F_S_3002", "H_Q3_F_Hr_5000", "B_Q3_F_Acc_0000" })
-			DressingTests.Piece("SUIT/Prefab/pref_" + id, SingleScene.Head + id + ": MeshRenderer");
+		SingleScene.Offline();
+		SingleScene.StartApp(scene);
 		Player.Frame();
 		scene.Find("Main Camera/Canvas/MyStyle").GetComponent<UI_Mystyle>().AddButton();
 		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.isDone && PageManager.m_PageManager.canChangePage, 100));

@@ -18,6 +18,10 @@ public class NavigationTests : StandInTest
 		Assert.Equal(Vector3.zero, myStyle.localPosition);
 		Assert.Same(main.gameObject, PageManager.m_PageManager.PreviousPage);
 		Assert.False(PageManager.m_PageManager.canChangePage);
+		// A second tap while the pages move is dropped and leaves no busy lock behind.
+		ChangePage.Instance.MainMyStyle();
+		ChangePage.Instance.MyStyleBack();
+		Assert.False(UI_Loading.isBusy);
 		Assert.True(Player.RunUntil(() => PageManager.m_PageManager.canChangePage, 30));
 
 		ChangePage.Instance.MyStyleBack();

@@ -9,9 +9,10 @@ public class ShowcaseTests : StandInTest
 	[Fact]
 	public void EachStyleHasAPriceButtonThatOpensItsPageOfItems()
 	{
-		SingleScene.Fresh();
-		SingleScene.LoadStyles(true);
-		Transform canvas = SingleScene.Build(false).Find("Main Camera/Canvas");
+		Transform scene = SingleScene.Build();
+		SingleScene.Offline();
+		SingleScene.StartApp(scene);
+		Transform canvas = scene.Find("Main Camera/Canvas");
 		Transform buttons = canvas.Find("NowShowing/NowShowingScrollList/Scrollbar/ButtonCtrl");
 		Assert.True(Player.RunUntil(() => buttons.childCount == 2, 30));
 		Transform summer = buttons.GetChild(1);

@@ -22,7 +22,7 @@ static class SingleScene
 
 	static readonly string[] Lines =
 	{
-		"Loader: DralaTra.LoadAssets", "ModelCamera: Camera, GetCharacterPhoto", "Main Camera: Camera", "Main Camera/BGRoot/BG: SpriteRenderer, UnityEngine.UI.RawImage",
+		"Loader: DralaTra.LoadAssets", "StyleDatabase: StyleDatabase", "ModelCamera: Camera, GetCharacterPhoto", "Main Camera: Camera", "Main Camera/BGRoot/BG: SpriteRenderer, UnityEngine.UI.RawImage",
 		"Main Camera/mod: BrileRa.AvatarTools, BrileRa.AvatarTest", "Main Camera/mod/Target",
 		"Main Camera/Canvas: PageManager, ChangePage",
 		Canvas + "Main: UTweenPosition", Canvas + "Main/Logo: test_change_page", Canvas + "MyStyle: UTweenPosition, CreateCharacterButton, UI_Mystyle",
@@ -64,13 +64,13 @@ static class SingleScene
 	}
 
 	/// <summary>
-	/// The scene, awake (by default with the static state afresh): each page and panel has its in-tween [0] and out-tween [1], which start off. The
+	/// The scene, awake, with the static state afresh: each page and panel has its in-tween [0] and out-tween [1], which start off. The
 	/// pages tell PageManager when they arrive; the style list and the export panel, once up, raise the
 	/// curtain, whose finish callbacks ChangePage names.
 	/// </summary>
-	public static Transform Build(bool fresh = true)
+	public static Transform Build()
 	{
-		if (fresh) Fresh();
+		Fresh();
 		GameObject scene = Assets.Prefab("scene", Lines);
 		foreach (UTweenPosition tween in scene.GetComponentsInChildren<UTweenPosition>(true)) tween.gameObject.AddComponent<UTweenPosition>();
 		foreach (UTweener tween in scene.GetComponentsInChildren<UTweener>(true)) tween.enabled = false;
@@ -146,26 +146,22 @@ static class SingleScene
 		return ms.ToArray();
 	}
 
-	/// <summary>
-	/// Loads the style database and then its images and icons, as the scene starts them; offline from the
-	/// style files, written into StreamingAssets first.
-	/// </summary>
-	public static void LoadStyles(bool offline)
+	/// <summary>The style files in StreamingAssets, where the app (its scene built) reads them offline.</summary>
+	public static void Offline()
 	{
-		if (offline)
-			foreach (var file in StyleFiles())
-			{
-				string path = Path.Combine(Application.streamingAssetsPath, file.Key);
-				Directory.CreateDirectory(Path.GetDirectoryName(path));
-				File.WriteAllBytes(path, file.Value);
-			}
-		var database = new GameObject("StyleDatabase").AddComponent<StyleDatabase>();
-		StyleDatabase.isOffline = offline;
-		StyleDatabase.LoadStyleDatabase();
-		// It removes itself once its lists are built.
-		Assert.True(Player.RunUntil(() => !database, 300));
-		LoadingStyle index = LoadingStyle.Instance;
-		index.StartCoroutine(index.load_bundle());
-		Assert.True(Player.RunUntil(() => index.isBundleLoaded, 100));
+		foreach (var file in StyleFiles())
+		{
+			string path = Path.Combine(Application.streamingAssetsPath, file.Key);
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			File.WriteAllBytes(path, file.Value);
+		}
+		StyleDatabase.isOffline = true;
+	}
+
+	/// <summary>Starts the app on the scene (AppStart): it loads the style database and its pictures, then frees the main buttons.</summary>
+	public static void StartApp(Transform scene)
+	{
+		scene.Find("Main Camera/Canvas").gameObject.AddComponent<AppStart>();
+		Assert.True(Player.RunUntil(() => AppStart.isDone, 300));
 	}
 }

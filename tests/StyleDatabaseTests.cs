@@ -14,8 +14,9 @@ public class StyleDatabaseTests : StandInTest
 	[Fact]
 	public void OfflineTheStylesItemsAndImagesComeFromStreamingAssets()
 	{
-		SingleScene.Fresh();
-		SingleScene.LoadStyles(true);
+		Transform scene = SingleScene.Build();
+		SingleScene.Offline();
+		SingleScene.StartApp(scene);
 
 		Assert.Equal(new[] { "Default", "Summer" }, StyleDatabase.GetStyleList().Select(s => s.id));
 		StyleData summer = StyleDatabase.GetStyleById("Summer");
@@ -65,16 +66,14 @@ public class StyleDatabaseTests : StandInTest
 			Dictionary<string, byte[]> files = SingleScene.StyleFiles();
 			foreach (var file in files) server.Files["/StreamingAssets/" + file.Key] = file.Value;
 			Settings.Hosts["assets-jp.example"] = server.Address;
-			SingleScene.Fresh();
-			SingleScene.LoadStyles(false);
+			SingleScene.StartApp(SingleScene.Build());
 			Assert.Equal("Summer look", StyleDatabase.GetStyleById("Summer").style.Name);
 			Assert.Equal(20003, PlayerPrefs.GetInt(GloablData.AssetsBundleDownloadURL + "style_Summer.txt_ver"));
 
 			server.Files.Clear();
 			server.Files["/StreamingAssets/index.txt"] = files["index.txt"];
 			Player.Reset();
-			SingleScene.Fresh();
-			SingleScene.LoadStyles(false);
+			SingleScene.StartApp(SingleScene.Build());
 			Assert.Equal("Summer_but", StyleDatabase.GetStyleById("Summer").but_img.name);
 			Assert.Equal("S_F_1_T", StyleDatabase.GetItemById("S_F_1").icon.name);
 			Assert.DoesNotContain(Logs, l => l.StartsWith("Error"));

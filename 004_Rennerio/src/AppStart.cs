@@ -122,6 +122,15 @@ public class AppStart : MonoBehaviour
         {
             m_CCB.initCharacterButton();
         }
+        // The style data and its pictures come before the main buttons are freed.
+        StyleDatabase.LoadStyleDatabase();
+        while (!StyleDatabase.isDone)
+        {
+            yield return null;
+        }
+        yield return StartCoroutine(LoadingStyle.Instance.load_bundle());
+        EnableButton(true);
+        UI_Loading.CloseLoadingUI();
         isDone = true;
     }
 }

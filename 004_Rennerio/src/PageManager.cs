@@ -52,6 +52,8 @@ public class PageManager : MonoBehaviour {
 		{
 			return;
 		}
+		//移動できないときは呼ばんでほしい
+		if(canChangePage == false) return;
 		UI_Loading.SetBusy();
 		
 		m_ToPageName = p_ToPageName;
@@ -61,9 +63,6 @@ public class PageManager : MonoBehaviour {
 		
 		//行くページの位置を変更するコンポーネント取得
 		m_ToPagePos = transform.FindChild(p_ToPageName).GetComponents<UTweenPosition>();
-		
-		//移動できないときは呼ばんでほしい
-		if(canChangePage == false) return;
 		
 		//移動してほしくないときに移動されるのを防ぐ
 		canChangePage = false;	
@@ -97,6 +96,7 @@ public class PageManager : MonoBehaviour {
 		{
 			return;
 		}
+		if(canChangePage == false) return;
 		UI_Loading.SetBusy();
 		
 		m_ToPageName = p_ToPageName;
@@ -106,8 +106,6 @@ public class PageManager : MonoBehaviour {
 		
 		//今いるページの位置を変更するコンポーネント取得
 		m_NowPagePos = transform.FindChild(nowPage.name).GetComponents<UTweenPosition>();
-		
-		if(canChangePage == false) return;
 		
 		//移動できないようにする
 		canChangePage = false;

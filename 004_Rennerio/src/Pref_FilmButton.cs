@@ -28,11 +28,16 @@ public class Pref_FilmButton : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Hair, Glass and Body pass the stored names, the asset id without the "_T" suffix.
-	/// Cells built from an Item have these names unset. Kinds not listed do nothing on a tap.
+	/// A cell built from an Item dresses that item. Otherwise Hair, Glass and Body pass the stored
+	/// names, the asset id without the "_T" suffix. Kinds not listed do nothing on a tap.
 	/// </summary>
 	public void click()
 	{
+		if(m_item != null && !string.IsNullOrEmpty(m_item.id))
+		{
+			AvatarTools.Instance.CallChangeItem(m_item);
+			return;
+		}
 		switch(kind)
 		{
 		case Film_kind.Hair:
