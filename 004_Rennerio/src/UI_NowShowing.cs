@@ -17,8 +17,9 @@ public class UI_NowShowing : MonoBehaviour {
 
 	IEnumerator LoadStyle()
 	{
-		// Polls every half second until the database is ready, then makes one button per style.
-		while(!StyleDatabase.isDone)
+		// Polls every half second until the database and its pictures are ready, then makes one
+		// button per style.
+		while(!StyleDatabase.isDone || !LoadingStyle.Instance.isBundleLoaded)
 		{
 			yield return new WaitForSeconds(0.5f);
 		}

@@ -31,8 +31,8 @@ public class UI_StyleSelectList : MonoBehaviour
 
 	IEnumerator LoadStyle()
 	{
-		// Polls every half second until the database is ready; no timeout.
-		while(!StyleDatabase.isDone)
+		// Polls every half second until the database and its pictures are ready; no timeout.
+		while(!StyleDatabase.isDone || !LoadingStyle.Instance.isBundleLoaded)
 		{
 			yield return new WaitForSeconds(0.5f);
 		}
