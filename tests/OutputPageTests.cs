@@ -84,11 +84,22 @@ public class OutputPageTests : StandInTest
 		Assert.Equal(0, UI_VideoOutPutMode.NowMode);
 		Assert.False(cameraView.activeSelf);
 		Assert.True(view.Find("VideoOutputMode/B_ChangeBG").GetComponent<Button>().enabled && shadow.activeSelf);
-		// A shot shows the model camera alone for a frame.
+		// The background button picks an album photo; backing out keeps the background.
+		RawImage background = view.Find("OutputBackground/Photo").GetComponent<RawImage>();
+		Texture before = background.texture;
+		UI_DressView.Instance.change_BG();
+		Player.Frames(2);
+		Assert.Same(before, background.texture);
+		FaceCaptureTests.Photo(6, 8);
+		UI_DressView.Instance.change_BG();
+		Assert.True(Player.RunUntil(() => background.texture != before, 30));
+		Assert.Equal(6, background.texture.width);
+		// A shot shows the model camera alone for a frame and keeps that frame as a picture.
 		UI_DressView.Instance.shot_photo();
 		Assert.True(scene.Find("ModelCamera").gameObject.activeSelf && Camera.main == null);
 		Player.Frame();
 		Assert.False(scene.Find("ModelCamera").gameObject.activeSelf || Camera.main == null);
+		Assert.Single(Directory.GetFiles(Application.persistentDataPath, "DralaTra_*.png"));
 		UI_DressView.Instance.DoOutOfOutPutPage();
 		Assert.True(Player.RunUntil(() => !UI_Loading.isBusy, 60));
 		Assert.Equal(new Color(0, 0, 0, 0), UI_DressView.Instance.m_cmr.backgroundColor);

@@ -61,6 +61,17 @@ public class AlbumPhoto : MonoBehaviour
         shot_cmr.gameObject.SetActive(true);
         cmr_Background.gameObject.SetActive(true);
         yield return new WaitForEndOfFrame();
+        RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 24);
+        shot_cmr.targetTexture = rt;
+        shot_cmr.Render();
+        RenderTexture.active = rt;
+        Texture2D shot = new Texture2D(Screen.width, Screen.height);
+        shot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+        shot_cmr.targetTexture = null;
+        RenderTexture.active = null;
+        Destroy(rt);
+        ShotPath = TextIO.SaveFolder() + in_name + ".png";
+        System.IO.File.WriteAllBytes(ShotPath, shot.EncodeToPNG());
         main_cmr.enabled = true;
         shot_cmr.gameObject.SetActive(false);
         cmr_Background.gameObject.SetActive(false);
@@ -68,10 +79,12 @@ public class AlbumPhoto : MonoBehaviour
 
     public void get_photo()
     {
+        Android.Galvorio.StartAlbum(gameObject.name, "ChosePhoto", "LoadPhotoFailed");
     }
 
     public void ChosePhoto(string in_Path) {
-
+        imagePath = in_Path;
+        StartCoroutine(FaceTexture.LoadTextureFromFilePath("file://" + in_Path, LoadPhoto, LoadPhotoFailed));
     }
 
     public void CancelChose() {
@@ -144,6 +157,7 @@ public class AlbumPhoto : MonoBehaviour
 
     public void LoadPhotoFailed(string error)
     {
+        Debug.Log("LoadPhotoFailed: " + error);
     }
 
 
