@@ -138,8 +138,10 @@ public class CharactersTests : StandInTest
 		SkinnedMeshRenderer head = figure.transform.Find("Head").GetComponent<SkinnedMeshRenderer>();
 		Assert.Equal(new Vector3(0, -1, 0), head.sharedMesh.vertices[0]);
 		Assert.Equal(4, head.material.mainTexture.width);
-		// The clip starts half a second after the figure is done.
+		// The idle clip starts half a second after the figure is done, and plays on.
 		Assert.True(Player.RunUntil(() => AvatarTools.m_Anim.isPlaying, 20));
+		Player.Frame();
+		Assert.True(AvatarTools.m_Anim.isPlaying);
 		Assert.NotNull(AvatarTools.m_Anim["M_F_0000"]);
 		Assert.Equal(1, PlayerPrefs.GetInt("IsNewFigma"));
 	}
