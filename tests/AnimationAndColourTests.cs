@@ -12,14 +12,6 @@ public class AnimationAndColourTests : StandInTest
 		return clip;
 	}
 
-	/// <summary>Registers at path a prefab whose Animation holds a one-second clip of the name.</summary>
-	static void ClipPrefab(string path, string name)
-	{
-		var prefab = new GameObject(name);
-		prefab.AddComponent<Animation>().clip = Clip(name, 1f);
-		Assets.Register(path, prefab);
-	}
-
 	[Fact]
 	public void AnimationLoopReplaysTheClipUntilLoopIsOff()
 	{
@@ -37,8 +29,6 @@ public class AnimationAndColourTests : StandInTest
 	[Fact]
 	public void ChangeAnimationStepsThroughTheSixClipsAndWraps()
 	{
-		string[] names = { "M_F_0001", "M_F_5014", "M_F_5015", "M_M_0009", "M_M_0016", "M_M_5008" };
-		foreach (string name in names) ClipPrefab("animations/" + name + "prefab", name);
 		var figure = new GameObject("figure");
 		var anim = figure.AddComponent<Animation>();
 		var change = figure.AddComponent<RenbeToChangeAnim>();
@@ -77,25 +67,21 @@ public class AnimationAndColourTests : StandInTest
 	[Fact]
 	public void AnimationButtonsPlayTheClipTheirConfigNames()
 	{
-		Assets.Register("animations/config", new TextAsset("{\"Walk\": \"anims/walk\", \"Run\": \"anims/run\"}"));
-		ClipPrefab("anims/walk", "walk");
-		ClipPrefab("anims/run", "run");
 		var figure = new GameObject("figure").AddComponent<Animation>();
 		var panel = new GameObject("panel").AddComponent<RenbeToChangeAnimByBtn>();
 		panel.character = figure.gameObject;
-		UnityEngine.UI.Button run = MeshesTests.Button(panel.transform, "Run");
-		MeshesTests.Button(panel.transform, "Walk");
+		UnityEngine.UI.Button motion = MeshesTests.Button(panel.transform, "M_M_0009");
+		MeshesTests.Button(panel.transform, "M_F_5014");
 		Player.Frame();
-		Assert.Equal(2, figure.GetClipCount());
-		run.onClick.Invoke();
-		Assert.Equal("run", figure.clip.name);
+		Assert.Equal(6, figure.GetClipCount());
+		motion.onClick.Invoke();
+		Assert.Equal("M_M_0009", figure.clip.name);
 		Assert.True(figure.isPlaying);
 	}
 
 	[Fact]
 	public void SkinColourButtonsAndSwatchesColourTheHeadAndBody()
 	{
-		Assets.Register("skin/config", new TextAsset("{\"Tan\": [0.8, 0.6, 0.4, 1]}"));
 		Material head = new Material(Shader.Find("Standard")), body = new Material(Shader.Find("Standard"));
 		var panel = new GameObject("panel").AddComponent<RenbeToChangeSkinColorByBtn>();
 		panel.headMtr = head;

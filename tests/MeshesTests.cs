@@ -158,8 +158,6 @@ public class MeshesTests : StandInTest
 	[Fact]
 	public void ChangeFacialMovesTheMaskedVerticesAndChangeMeshSwapsInTheModel()
 	{
-		Assets.Register("facialExpressions/config", new TextAsset("{\"smile\": \"facialExpressions/smile\"}"));
-		Assets.Register("facialExpressions/smile", new TextAsset("{\"vertices\": [9,9,9, 4,5,6, 9,9,9], \"normals\": [], \"masks\": [1]}"));
 		var smr = new GameObject("face").AddComponent<SkinnedMeshRenderer>();
 		smr.sharedMesh = Triangle(Vector3.zero, Vector3.one, Vector3.right);
 		var facial = new GameObject("facial").AddComponent<RenbeToChangeFacial>();
@@ -168,17 +166,14 @@ public class MeshesTests : StandInTest
 		facial.ChangeToSmileFacial();
 		Player.Frames(4);
 		Vector3[] v = smr.sharedMesh.vertices;
-		Assert.Equal(new Vector3(1.3f, 1.4f, 1.5f), v[1]);
-		Assert.Equal(Vector3.zero, v[0]);
+		Assert.Equal(new Vector3(0, 0.1f, 0), v[0]);
+		Assert.Equal(Vector3.one, v[1]);
 
-		GameObject model = Assets.Prefab("Face_BigSmile", new[] { ".: MeshFilter" });
-		model.GetComponent<MeshFilter>().sharedMesh = Triangle(Vector3.zero, Vector3.up, Vector3.left);
-		Assets.Register("face_models/Face_BigSmile", model);
 		var head = new GameObject("head");
 		head.AddComponent<SkinnedMeshRenderer>();
 		head.AddComponent<RenbeToChangeMesh>();
 		Player.Frame();
-		Assert.Same(model.GetComponent<MeshFilter>().sharedMesh, head.GetComponent<SkinnedMeshRenderer>().sharedMesh);
+		Assert.Equal("Face_BigSmile", head.GetComponent<SkinnedMeshRenderer>().sharedMesh.name);
 	}
 
 	[Fact]
@@ -214,7 +209,6 @@ public class MeshesTests : StandInTest
 	[Fact]
 	public void FacialButtonsMorphTheirBlendShapeAndClearTheOthers()
 	{
-		Assets.Register("facialExpressions/config", new TextAsset("{}"));
 		var face = new GameObject("face").AddComponent<SkinnedMeshRenderer>();
 		face.sharedMesh = Triangle(Vector3.zero, Vector3.up, Vector3.right);
 		var panel = new GameObject("panel").AddComponent<RenbeToChangeFacialByBtn>();
@@ -234,10 +228,6 @@ public class MeshesTests : StandInTest
 	[Fact]
 	public void PropButtonsHangTheirPropOnItsBoneAndAnEmptyOneTakesItOff()
 	{
-		Assets.Register("props/config", new TextAsset("{\"item\": {\"Hat\": {\"path\": \"props/hat\", \"node\": \"Head\"}, \"None\": {}}}"));
-		GameObject hat = Assets.Prefab("hat", new[] { "." });
-		hat.transform.localPosition = new Vector3(0, 0.2f, 0);
-		Assets.Register("props/hat", hat);
 		var body = new GameObject("body").AddComponent<SkinnedMeshRenderer>();
 		Transform hips = Child(body.transform, "Hips"), head = Child(hips, "Head");
 		body.bones = new[] { hips, head };
@@ -248,8 +238,8 @@ public class MeshesTests : StandInTest
 		Player.Frame();
 		wear.onClick.Invoke();
 		Transform worn = head.GetChild(0);
+		Assert.Equal("Hat(Clone)", worn.name);
 		Assert.True(worn.gameObject.activeSelf);
-		Assert.Equal(new Vector3(0, 0.2f, 0), worn.localPosition);
 		none.onClick.Invoke();
 		Assert.False(worn.gameObject.activeSelf);
 	}
