@@ -26,10 +26,10 @@ public class FacesTests : StandInTest
 		Mesh shared = smr.sharedMesh;
 		using (var server = new LoopbackServer())
 		{
-			server.Files["/sample_RefInfo.txt"] = Encoding.UTF8.GetBytes(RefText);
-			Settings.Hosts["assets.example"] = server.Address;
-			smr.gameObject.AddComponent<RenbeToRefInfoImporter>();
-			Assert.True(Player.RunUntil(() => smr.sharedMesh != shared, 30));
+			server.Files["/42_RefInfo.txt"] = Encoding.UTF8.GetBytes(RefText);
+			var importer = smr.gameObject.AddComponent<RenbeToRefInfoImporter>();
+			importer.StartCoroutine(importer.ImportFileFromHTTP("http://" + server.Address + "/42_RefInfo.txt"));
+			Assert.True(Player.RunUntil(() => smr.sharedMesh.vertices[0] != Vector3.one, 30));
 		}
 		Vector3[] v = smr.sharedMesh.vertices;
 		Assert.Equal(new Vector3(-1, 2, 3), v[0]);

@@ -27,7 +27,7 @@ public class RenbeToRefInfoImporter : MonoBehaviour
 
 	public virtual IEnumerator ImportFileFromHTTP(object httpPath)
 	{
-		WWW w = new WWW("https://assets.example/sample_RefInfo.txt");
+		WWW w = new WWW(httpPath as string);
 		yield return w;
 		MeshStruct refInfo = ParseRefInfo(w.text);
 		SetupRefInfoToMesh(refInfo);
