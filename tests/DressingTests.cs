@@ -80,8 +80,18 @@ public class DressingTests : StandInTest
 		SingleScene.LoadStyles(true);
 		Piece("SUIT/Prefab/pref_A_1", "A_1_0: MeshRenderer");
 		CharacterSystem.CreateCharacter();
-		scene.Find("Main Camera/mod").GetComponent<AvatarTest>().OriginalBody(0, "A_1", "H_Q3_Hr_none", "B_Q3_Acc_none", "M_F_0000");
+		AvatarTest avatar = scene.Find("Main Camera/mod").GetComponent<AvatarTest>();
+		avatar.OriginalBody(0, "A_1", "H_Q3_Hr_none", "B_Q3_Acc_none", "M_F_0000");
 		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.isDone && LoadData.isDone, 30));
+		// Its motion buttons step through its motion list (M_F_0000, M_F_0001) and wrap at the end.
+		avatar.m_Anim = AvatarTools.m_Anim;
+		foreach (string motion in new[] { "M_F_0001", "M_F_0000" })
+		{
+			avatar.m_Anim.Stop();
+			avatar.ChangeMotionRight();
+			Player.Frame();
+			Assert.True(avatar.m_Anim[motion].time > 0, motion);
+		}
 
 		// One style button each, once the database is done; a tap shows the style's items of the figure's gender.
 		Transform buttons = scene.Find("Main Camera/Canvas/Dressingview/StyleSelectScrollList/ScrollBar/ButtonCtrl");

@@ -87,6 +87,8 @@ static class SingleScene
 		dress.cmr_Background = scene.transform.Find("Main Camera/BGRoot/BG").GetComponent<SpriteRenderer>();
 		dress.cmr_Background.GetComponent<UnityEngine.UI.RawImage>().texture = new Texture2D(4, 4);
 		view.Find("Films").GetComponent<LoadData>().scrollBarTransform = view.Find("Films");
+		scene.transform.Find("Main Camera/mod").GetComponent<BrileRa.AvatarTest>().m_AnimationGroup = new[] { "M_F_0000", "M_F_0001" }
+			.Select(clip => Resources.Load<AnimationClip>("AnimationClip/" + clip)).ToArray();
 		scene.transform.Find("Main Camera").gameObject.tag = "MainCamera";
 		scene.transform.Find("ModelCamera").gameObject.tag = "ModelCamera";
 		return Object.Instantiate(scene).transform;

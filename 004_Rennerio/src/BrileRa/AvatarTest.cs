@@ -34,7 +34,7 @@ namespace BrileRa
         private int m_Sex;
 
         /// <summary>
-        /// Three animation slots. Both Change methods wrap at the ends of this array.
+        /// The motion list's clip names, filled in Start. Both Change methods wrap at the ends of this array.
         /// </summary>
         private string[] m_CurrentAnimation = new string[3];
         private string[] m_NowBodyPartsName = new string[3];
@@ -44,6 +44,7 @@ namespace BrileRa
           
             // Looks for a direct child named Target and passes it to AvatarTools.
             AvatarTools.m_BodyTarget = transform.FindChild("Target");
+            m_CurrentAnimation = System.Array.ConvertAll(m_AnimationGroup, p_clip => p_clip.name);
         }
 
         public void OriginalBody(int p_Sex, string p_body, string p_hair, string p_acc, string p_animation)
