@@ -58,10 +58,11 @@ public class ScreenRecordingTests : StandInTest
 		Player.Frame();
 		Assert.Contains("Log: [device] share video/mp4 " + file + " | Share to... | ", Logs);
 
-		// Leaving the app mid-recording ends the file there.
+		// A new recording's timer starts from 00:00; leaving the app mid-recording ends the file there.
 		File.Delete(file);
 		video.ToggleRecording();
-		Player.Frames(30);
+		Player.Frames(31);
+		Assert.Equal("00:01", video.Record_timer.text);
 		Player.Pause(true);
 		Assert.Same(video.startRecording, video.recordingButton.sprite);
 		Assert.Equal(1f, Video.Seconds(Assert.Single(Directory.GetFiles(Android.Util.GetScreenshotsPath(), "*.mp4"))), 1);

@@ -45,8 +45,7 @@ public class VideoRecorder : MonoBehaviour
             recorder.StartRecording(filename, 1080, 1920, 30, 3000);
         }
 
-        // The flip comes after the start or stop call, and the timer coroutine's loop ends on its
-        // next tick once this is false.
+        // The flip comes after the start or stop call.
         isRecording = !isRecording;
 
         if (isRecording)
@@ -58,6 +57,7 @@ public class VideoRecorder : MonoBehaviour
         else
         {
             recordingButton.sprite = startRecording;
+            StopAllCoroutines();
             // Reset here so the next recording's timer starts from zero.
             time_Counter = 0;
             Record_timer.gameObject.SetActive(false);
@@ -140,10 +140,10 @@ public class VideoRecorder : MonoBehaviour
     {
         if (isRecording)
         {
-            // Clearing the flag first makes repeated OnDisable or pause calls do nothing, and ends
-            // the timer loop.
+            // Clearing the flag first makes repeated OnDisable or pause calls do nothing.
             isRecording = !isRecording;
             recordingButton.sprite = startRecording;
+            StopAllCoroutines();
             time_Counter = 0;
             Record_timer.gameObject.SetActive(false);
             recorder.StopRecording();
