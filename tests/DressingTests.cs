@@ -24,7 +24,6 @@ public class DressingTests : StandInTest
 		SingleScene.Fresh(typeof(StyleManager));
 		StyleManager.Initial();
 		Transform scene = SingleScene.Build();
-		Assets.Register("AnimationClip/M_F_0002", new AnimationClip { name = "M_F_0002" });
 		Player.Frame();
 
 		GameObject logo = scene.Find("Main Camera/Canvas/Main/Logo").gameObject;
@@ -36,9 +35,9 @@ public class DressingTests : StandInTest
 		Assert.Equal(new[] { "A_Q3_F_S_3002_1", "A_Q3_F_S_3002_2", "A_Q3_F_S_3002_3" }, new[] { 2, 3, 4 }.Select(i => body.GetChild(i).name));
 		Assert.NotNull(head.Find("Hair"));
 		Assert.NotNull(head.Find("Accessories"));
-		Assert.Equal(new[] { "M_F_0000", "M_F_0001", "M_F_0002" }, AvatarTools.m_NowCharacterMotion.Select(c => c.name));
+		Assert.Equal(new[] { "M_F_0000", "M_F_0001" }, AvatarTools.m_NowCharacterMotion.Select(c => c.name));
 		UI_DressView.Instance.ChangeCharacterMotion("left");
-		Assert.Equal("M_F_0002", CharacterSystem.MainCharacter.action);
+		Assert.Equal("M_F_0001", CharacterSystem.MainCharacter.action);
 		UI_DressView.Instance.ChangeCharacterMotion("right");
 		Assert.Equal("M_F_0000", CharacterSystem.MainCharacter.action);
 
