@@ -98,6 +98,7 @@ public class CharactersTests : StandInTest
 		tools.StartCoroutine(tools.ChangeItemByID("H_Q3_F_Hr_7503"));
 		Player.Frames(2);
 		AvatarTools.SetSkinColor("skin_003");
+		Assert.Equal((Color)AvatarTools.colors["skin_003"], AvatarTools.Instance.GetMainHead().GetComponent<Renderer>().material.color);
 		AvatarTools.SetFacialExpression("F_1002");
 		CharacterManager manager = Singleton<CharacterManager>.Instance;
 		manager.StartCoroutine(manager.SaveCharacter());
