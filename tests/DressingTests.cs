@@ -50,13 +50,13 @@ public class DressingTests : StandInTest
 		skin.rootBone = suit.transform.Find("Hips");
 		skin.bones = new[] { skin.rootBone, suit.transform.Find("Hips/Spine") };
 		skin.sharedMaterials = new[] { new Material(Shader.Find("Standard")) { name = "I_skin" }, new Material(Shader.Find("Standard")) { name = "cloth" } };
-		dress.click();
+		dress.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Assert.True(Player.RunUntil(() => body.Find(dress.assetName + "_0") != null && body.Find("A_Q3_F_S_3002_1") == null, 5));
 		skin = body.Find(dress.assetName + "_0").GetComponent<SkinnedMeshRenderer>();
 		Assert.Same(body.Find("Hips"), skin.rootBone);
 		Assert.Same(body.Find("Hips/Spine"), skin.bones[1]);
 		Assert.Equal(10, films.Find("ColorButtonCtrl").childCount);
-		films.Find("ColorButtonCtrl").GetChild(3).GetComponent<Pref_FilmButton>().click();
+		films.Find("ColorButtonCtrl").GetChild(3).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Assert.Equal((Color)AvatarTools.SkinColor[2], body.Find("Head").GetComponent<Renderer>().material.color);
 		Assert.Equal((Color)AvatarTools.SkinColor[2], skin.materials[0].color);
 		Assert.Equal(Color.white, skin.materials[1].color);
@@ -65,9 +65,9 @@ public class DressingTests : StandInTest
 		Pref_FilmButton hair = hairs.GetChild(2).GetComponent<Pref_FilmButton>();
 		Assert.Equal(hair.assetName + "_T", hair.name);
 		Piece("SUIT/Prefab/pref_" + hair.assetName, SingleScene.Head + "Hair_new: MeshRenderer");
-		hair.click();
+		hair.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Assert.True(Player.RunUntil(() => head.Find("Hair") == null && head.Find("Hair_new") != null, 5));
-		hairs.GetChild(1).GetComponent<Pref_FilmButton>().click();
+		hairs.GetChild(1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Assert.True(Player.RunUntil(() => head.Find("Hair_new") == null, 5));
 
 		AvatarTools.ChangeEmote(12);
@@ -111,10 +111,10 @@ public class DressingTests : StandInTest
 
 		Transform head = scene.Find("Main Camera/mod/Target").GetChild(0).Find(SingleScene.Head);
 		Item first = StyleDatabase.GetItemById("H_F_1"), second = StyleDatabase.GetItemById("H_F_2");
-		strip.GetChild(1).GetComponent<Pref_FilmButton>().click();
+		strip.GetChild(1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Assert.True(Player.RunUntil(() => head.Find("Hair") != null && !UI_Loading.isBusy, 10));
 		Assert.Equal("H_F_1", CharacterSystem.MainCharacter.hair);
-		strip.GetChild(2).GetComponent<Pref_FilmButton>().click();
+		strip.GetChild(2).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.hair == "H_F_2" && !UI_Loading.isBusy, 10));
 		Player.Frame();
 		Assert.Single(head.Cast<Transform>(), t => t.name == "Hair");

@@ -61,10 +61,12 @@ public class ScreenRecordingTests : StandInTest
 		// A new recording's timer starts from 00:00; leaving the app mid-recording ends the file there.
 		File.Delete(file);
 		video.ToggleRecording();
+		Assert.Equal("00:00", video.Record_timer.text);
 		Player.Frames(31);
 		Assert.Equal("00:01", video.Record_timer.text);
 		Player.Pause(true);
 		Assert.Same(video.startRecording, video.recordingButton.sprite);
+		Assert.Equal("00:00", video.Record_timer.text);
 		Assert.Equal(1f, Video.Seconds(Assert.Single(Directory.GetFiles(Android.Util.GetScreenshotsPath(), "*.mp4"))), 1);
 	}
 }

@@ -60,6 +60,7 @@ public class VideoRecorder : MonoBehaviour
             StopAllCoroutines();
             // Reset here so the next recording's timer starts from zero.
             time_Counter = 0;
+            Record_timer.text = "00:00";
             Record_timer.gameObject.SetActive(false);
         }
     }
@@ -145,6 +146,7 @@ public class VideoRecorder : MonoBehaviour
             recordingButton.sprite = startRecording;
             StopAllCoroutines();
             time_Counter = 0;
+            Record_timer.text = "00:00";
             Record_timer.gameObject.SetActive(false);
             recorder.StopRecording();
             // Make the new video visible in gallery
