@@ -12,7 +12,7 @@ namespace UnityEngine.StandIn
 		public static string DataRoot = Env("UNITY_DATA_ROOT", Path.Combine(Path.GetTempPath(), "rennerio-standin"));
 
 		/// <summary>UNITY_RESOURCES: the project's Resources folder (copied beside the binaries by the build).</summary>
-		public static string ResourcesPath = Env("UNITY_RESOURCES", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources"));
+		public static string ResourcesPath = Env("UNITY_RESOURCES", Path.Combine(Path.GetDirectoryName(typeof(Settings).Assembly.Location), "Resources"));
 
 		/// <summary>UNITY_REACHABILITY: NotReachable, ReachableViaCarrierDataNetwork or ReachableViaLocalAreaNetwork.</summary>
 		public static NetworkReachability Reachability = (NetworkReachability)Enum.Parse(typeof(NetworkReachability),
