@@ -38,11 +38,11 @@ public class FaceCaptureTests : StandInTest
 		OutputPageTests.Node(buttons.transform, "B_Female", typeof(Button));
 		OutputPageTests.Node(buttons.transform, "B_Male", typeof(Button));
 		canvas.gameObject.AddComponent<FaceKit.ClientRequest>();
-		// The scene leaves FaceScan's clientRequest empty for its Start to fetch: its first OnEnable
-		// logs a NullReferenceException, and Start subscribes it once.
+		// The scene leaves FaceScan's clientRequest empty: FaceScan fetches it before its first OnEnable subscribes.
 		canvas.gameObject.AddComponent<FaceScan>();
 		Photo(300, 400);
 		Player.Frame();
+		Assert.DoesNotContain(Logs, l => l.StartsWith("Exception"));
 		Logs.Clear();
 		return scene;
 	}
@@ -135,6 +135,24 @@ public class FaceCaptureTests : StandInTest
 			capture.SendMessage("Tap");
 			Assert.False(instructions.activeSelf);
 			Player.Frames(2);
+			// An upload answered 404 with no body, then a lookup answered 200 whose status is 202: each
+			// shows its error alert, whose retry takes the photo again and comes back to the gender.
+			int confirmed = 1;
+			foreach (string lookup in new[] { null, "{\"status\":202,\"message\":\"Processing\"}" })
+				using (var failing = new LoopbackServer())
+				{
+					Settings.Hosts[AvatarService.Host] = failing.Address;
+					if (lookup != null)
+					{
+						failing.Files["/v3/avatar"] = Encoding.UTF8.GetBytes("{\"status\":201,\"avatar_id\":\"a\",\"location\":\"https://" + AvatarService.Host + "/v3/avatar/a\"}");
+						failing.Files["/v3/avatar/a"] = Encoding.UTF8.GetBytes(lookup);
+					}
+					capture.SendMessage("checkSex", 0);
+					Assert.True(Player.RunUntil(() => Logs.Contains("Log: Other error. Status Code: " + (lookup == null ? 0 : 202)), 60));
+					confirmed += 2;
+					Assert.True(Player.RunUntil(() => Logs.FindAll(l => l == "Log: Alert confirmed.").Count == confirmed, 90));
+				}
+			Settings.Hosts[AvatarService.Host] = service.Address;
 			capture.SendMessage("checkSex", 0);
 			Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == "Dress", 300));
 		}

@@ -1,4 +1,4 @@
-// Stand-in for the avatar service (http://api.avatar-service.example/v3/avatar), a loopback server
+// Stand-in for the avatar service (https://api.avatar-service.example/v3/avatar), a loopback server
 // (see LoopbackHttpServer) to which the service's host is mapped through UNITY_HOSTS.
 // POST /v3/avatar takes a multipart form (photo, mode) with the dralatra-api-key header and answers
 // avatar_id and location; GET of the location (with the key) answers the URLs of the avatar's RefInfo

@@ -17,7 +17,7 @@ namespace FaceKit
 
 		private string avatarID;//avatar_id
 
-		private readonly string URL = "http://api.avatar-service.example/v3/avatar";
+		private readonly string URL = "https://api.avatar-service.example/v3/avatar";
 		private string location;
 
 		private bool bPostError;
@@ -93,7 +93,7 @@ namespace FaceKit
 			WWW w = new WWW(URL, form.data, headers);
 			yield return w;
 
-			JSONNode postResponse = JSON.Parse(w.text);
+			JSONNode postResponse = JSON.Parse(w.text) ?? JSON.Parse("{}");
 			if(postResponse["error"].Value != null)
 			{
 				int errorCode = postResponse["error"]["code"].AsInt;
@@ -160,13 +160,13 @@ namespace FaceKit
 			WWW www = new WWW(location, null, headers);
 			yield return www;
 
-			JSONNode getResponse = JSON.Parse(www.text);
+			JSONNode getResponse = JSON.Parse(www.text) ?? JSON.Parse("{}");
 			string message = getResponse["message"].Value;
 			int status = getResponse["status"].AsInt;
 			print(message);
 			print(status);
 
-			if (!string.IsNullOrEmpty(www.error))
+			if (!string.IsNullOrEmpty(www.error) || status != 200)
 			{
 				print(www.error);
 				print(www.text);
@@ -218,7 +218,7 @@ namespace FaceKit
 			{	
 				print(w.error);
 				print(w.text);
-				JSONNode postResponse = JSON.Parse(w.text);
+				JSONNode postResponse = JSON.Parse(w.text) ?? JSON.Parse("{}");
 				string message = postResponse["message"].Value;
 				int status = postResponse["status"].AsInt;
 				print(message);
@@ -228,6 +228,7 @@ namespace FaceKit
 				{
 					onErrorOccurDel(status);
 				}
+				yield break;
 			}
 			else
 			{
@@ -253,7 +254,7 @@ namespace FaceKit
 				{
 					print(temp.error);
 					print(temp.text);
-					JSONNode postResponse = JSON.Parse(temp.text);
+					JSONNode postResponse = JSON.Parse(temp.text) ?? JSON.Parse("{}");
 					string message = postResponse["message"].Value;
 					int status = postResponse["status"].AsInt;
 					print(message);
