@@ -301,6 +301,7 @@ internal class CaptureController : StateKitLite<Capture>
             // 失敗時
 			(error) => {
 				Debug.LogError("Face texture failed. " + error);
+				currentState = Capture.Cancel;
 			})
 		);
 	}

@@ -52,16 +52,13 @@ public class FaceScan : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        clientRequest = this.GetComponent<ClientRequest>();
     }
 
     // Use this for initialization
     void Start()
     {
 
-        clientRequest = this.GetComponent<ClientRequest>();
-
-        clientRequest.onDownloadFinishDel += OnDownloadFinish;
-        clientRequest.onErrorOccurDel += OnErrorOccur;
         changePage = this.GetComponent<ChangePage>();
         photoView = transform.Find("PhotoCheck/PhotoView").gameObject;
         img_photoView = photoView.GetComponent<RawImage>();

@@ -10,6 +10,7 @@ public class RenbeToTakePicture : MonoBehaviour {
 	private String frontCamName;
 	private String backCamName;
 	private int cameraModes;
+	private Texture2D snap;
 	
 	// Use this for initialization
 	void Start () {
@@ -21,6 +22,10 @@ public class RenbeToTakePicture : MonoBehaviour {
 	/// first.
 	/// </summary>
 	private void StartPlayCamera (string cameraName) {
+		if (webCameraTexture != null) {
+			webCameraTexture.Stop ();
+			Destroy (webCameraTexture);
+		}
 		webCameraTexture = new WebCamTexture (cameraName);
 		plane = this.gameObject;
 		plane.SetActive (true);
@@ -84,7 +89,8 @@ public class RenbeToTakePicture : MonoBehaviour {
 	/// </summary>
 	public void TakePhoto () {
 		// create a texture to store the screenshot
-		Texture2D snap = new Texture2D (webCameraTexture.width, webCameraTexture.height);
+		if (snap != null) Destroy (snap);
+		snap = new Texture2D (webCameraTexture.width, webCameraTexture.height);
 		snap.SetPixels (webCameraTexture.GetPixels ());
 		snap.Apply ();
 		

@@ -13,6 +13,7 @@ public class TakePicture : MonoBehaviour {
 	private String frontCamName;
 	private String backCamName;
 	private int cameraModes;
+	private Texture2D snap;
 	
 	// Use this for initialization
 	void Start () {
@@ -60,6 +61,7 @@ public class TakePicture : MonoBehaviour {
 	
 		// stop camera method
 		webCameraTexture.Stop ();
+		Destroy (webCameraTexture);
 	
 		// switch shot mode
 		if (bFrontMode) {
@@ -78,7 +80,8 @@ public class TakePicture : MonoBehaviour {
 	/// </summary>
 	public void TakePhoto () {
 		// create a texture to store the screenshot
-		Texture2D snap = new Texture2D (webCameraTexture.width, webCameraTexture.height);
+		if (snap != null) Destroy (snap);
+		snap = new Texture2D (webCameraTexture.width, webCameraTexture.height);
 		snap.SetPixels (webCameraTexture.GetPixels ());
 		snap.Apply ();
 

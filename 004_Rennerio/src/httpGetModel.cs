@@ -25,13 +25,17 @@ public class httpGetModel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Waits for the image download, then sets it on this renderer's material. Renderer.material
+	/// Waits for the image download, then, unless it failed, sets it on this renderer's material. Renderer.material
 	/// gives an instance, so the shared material is unchanged.
 	/// </summary>
 	IEnumerator ChangeMaterialTexture () {
 
 		WWW imgWWW = new WWW (imgUrl);
 		yield return imgWWW;
+		if (!string.IsNullOrEmpty (imgWWW.error)) {
+			Debug.Log (imgWWW.error);
+			yield break;
+		}
 
 		GetComponent<Renderer> ().material.mainTexture = imgWWW.texture;
 	} 
