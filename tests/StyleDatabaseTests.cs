@@ -39,7 +39,7 @@ public class StyleDatabaseTests : StandInTest
 	{
 		var index = new GameObject("index").AddComponent<LoadingStyle>();
 		LoadingStyle.StyleDataMatch.Clear();
-		index.set_code("$ver\t4\n$tag\tx\n#id\timg\tprice\timg_ver\ticon_ver\tstatus\nA\ta,b,c\t10\t3\t12\t0\nA\ta,b,c\t20\t1\t2\t0");
+		index.set_code("$ver\t4\n$tag\tx\n#id\timg\tprice\timg_ver\ticon_ver\tstatus\nA\ta,b,c\t10\t3\t12\t0\nA\ta,b,c\t20\t1\t2\t0\n");
 		Assert.Equal(4f, index.ver.ver);
 		Assert.Contains("Error: 不合法的開頭: $tag 於: index.txt - $tag\tx", Logs);
 		Assert.Equal(2, index.data_list.Count);
@@ -49,13 +49,27 @@ public class StyleDatabaseTests : StandInTest
 
 		// Items read before the '#' header, like lines of another field count, are kept without data.
 		var style = new Style("S");
-		style.set_code("$ver\t3\n$name\tBeach\n1\tX\tEarly\t\t2\t0\t0\n#\n1\tH_1\tBob\tShort\t2\t1\t0\n1\tH_2\tbad");
+		style.set_code("$ver\t3\n$name\tBeach\n1\tX\tEarly\t\t2\t0\t0\n#\n1\tH_1\tBob\tShort\t2\t1\t0\n1\tH_2\tbad\n");
 		Assert.Equal(3f, style.ver.ver);
 		Assert.Equal("Beach", style.Name);
 		Assert.Equal(new[] { null, "H_1", null }, style.item_list.Select(i => i.id));
 		Assert.Equal(eItemCollation.hair, style.item_list[1].kind);
 		Assert.Equal(eGenderType.boy, style.item_list[1].gender);
 		Assert.Equal(3, Logs.Count(l => l.StartsWith("Error: 資料欄位數不符")));
+	}
+
+	[Fact]
+	public void CancellingAVersionEditRestoresTheKeptCodeAndVersion()
+	{
+		var ver = new Version { Name = "Summer" };
+		ver.set_code("a");
+		ver.change();
+		ver.set_code("b");
+		ver.ver = 2;
+		ver.cancel();
+		Assert.Equal("a", ver.code);
+		Assert.Equal(1f, ver.ver);
+		Assert.Equal(" Summer - Ver:1", ver.log);
 	}
 
 	[Fact]
@@ -85,7 +99,7 @@ public class StyleDatabaseTests : StandInTest
 	{
 		using (var server = new LoopbackServer())
 		{
-			server.Files["/StreamingAssets/index.txt"] = Encoding.UTF8.GetBytes("ver\t5\n#\nDefault\tdef.png\t0\nSummer\tsum.png\t1");
+			server.Files["/StreamingAssets/index.txt"] = Encoding.UTF8.GetBytes("ver\t5\n#\nDefault\tdef.png\t0\nSummer\tsum.png\t1\n");
 			server.Files["/StreamingAssets/style_Summer.txt"] = Encoding.UTF8.GetBytes(
 				"#\nname:Summer look\n#\n1\tS_F_1\tDress\tLight\t1\t0\t0\n1\tS_F_1\tAgain\t\t1\t0\t0\nshort");
 			Settings.Hosts["assets-jp.example"] = server.Address;
@@ -129,6 +143,14 @@ public class StyleDatabaseTests : StandInTest
 		Assert.True(items[0].obj);
 		Assert.False(items[1].obj);
 		Assert.Equal(items.Skip(2).Prepend(items[0]), LoadingStyle.using_item_list);
+
+		// When the first ten are all worn, none is unloaded and the load still ends.
+		LoadingStyle.using_item_list = Enumerable.Repeat(items[0], 10).ToList();
+		File.WriteAllBytes(Path.Combine(folder, "item_h_11"), SingleScene.Item("H_11"));
+		var last = new Item { id = "H_11", kind = eItemCollation.hair };
+		LoadingStyle.Instance.StartCoroutine(last.load_obj());
+		Assert.True(Player.RunUntil(() => LoadingStyle.using_item_list.Count == 11, 10));
+		Assert.True(last.obj);
 	}
 
 	[Fact]

@@ -58,7 +58,7 @@ public class Item {
 		
 		case eStyleCollation.ver:		
 			ver = new Version ();
-			ver.ver = float.Parse(p_value);
+			ver.ver = float.Parse(p_value, System.Globalization.CultureInfo.InvariantCulture);
 			break;
 		case eStyleCollation.id:
 			id = p_value;

@@ -30,10 +30,12 @@ public class Items : MonoBehaviour
 		var _error = _www.error;
 		if (_error != null){
 			Debug.LogError ("WWW download " + _url + " had an error:" + _error);
+			_www.Dispose ();
 			yield break; 
 		}
 		
 		var _data = _www.text;
+		_www.Dispose ();
 		ParseItemList (p_styleName , _data);
 		// Hashtable.Add throws when the style is downloaded a second time; ParseItemList has
 		// already run by then.

@@ -30,6 +30,7 @@ public class LoadingStyle : MonoBehaviour {
 			
 			System.IO.StreamReader sr = new System.IO.StreamReader(T_path);
 			_data = sr.ReadToEnd().Replace("\r" , string.Empty);
+			sr.Close ();
 		}
 		else {
 			WWW _www = new WWW (T_path);	
@@ -38,11 +39,13 @@ public class LoadingStyle : MonoBehaviour {
 			if (_error != null)
 			{
 				msg.error ("WWW download " + T_path + " had an error:" + _error);
+				_www.Dispose ();
 				yield break;
 			}
 			
 			msg.log ("load file:" + T_path);
 			_data = _www.text.Replace("\r" , string.Empty) ;
+			_www.Dispose ();
 		}
 
 		set_code (_data);
@@ -108,7 +111,7 @@ public class LoadingStyle : MonoBehaviour {
 		WWW www;
 		AssetBundle bundle;
 		if (StyleDatabase.isOffline){
-			www = new WWW ("file://" + T_path);
+			using(www = new WWW ("file://" + T_path)){
 			yield return www;
 			
 			if (string.IsNullOrEmpty(www.error)) {
@@ -118,6 +121,7 @@ public class LoadingStyle : MonoBehaviour {
 				yield break;
 			}
 			bundle = (AssetBundle)www.assetBundle;
+			}
 		}
 		else {
 			// The item's version is truncated to an int for the cache, so a change below 1 does
@@ -138,7 +142,7 @@ public class LoadingStyle : MonoBehaviour {
 		// The prefab inside the bundle must be named "pref_" followed by the item id.
 		Object[] T_obj = bundle.LoadAssetWithSubAssets ("pref_" + in_item.id);
 		yield return T_obj;
-		if (T_obj == null){
+		if (T_obj == null || T_obj.Length == 0){
 			msg.error ("load item bundle faile: pref_" + in_item.id);
 			yield break;
 		}
@@ -148,9 +152,10 @@ public class LoadingStyle : MonoBehaviour {
 		using_item_list.Add (in_item);
 		// Keeps at most ten loaded item bundles: each pass unloads the first one among the first
 		// ten that is not currently worn, including its loaded objects. If all of the first ten
-		// are worn, nothing is removed and this loop never ends.
-		while (using_item_list.Count > using_item_len){
-			for (int f = 0 ; f < using_item_len ; f ++){
+		// are worn, nothing is removed and the loop ends with the list over ten.
+		int f = 0;
+		while (using_item_list.Count > using_item_len && f < using_item_len){
+			for (f = 0 ; f < using_item_len ; f ++){
 				Item T_item = using_item_list[f];
 				if (T_item.id != BrileRa.AvatarTools.wear_id_list[(int)T_item.kind]){
 					T_item.asset_bundle.Unload (true);
@@ -191,8 +196,9 @@ public class LoadingStyle : MonoBehaviour {
 		ver = new Version ();
 		data_list.Clear ();
 		foreach (string line in code) {
-			// Each line is routed by its first character, so an empty line, such as the one after
-			// a trailing newline, throws here.
+			// Each line is routed by its first character; an empty line, such as the one after
+			// a trailing newline, is skipped.
+			if (line.Length == 0) continue;
 			switch (line[0]){
 			case '$':
 				temp = line.Split("\t"[0]);

@@ -32,6 +32,7 @@ public class Style  {
 				
 				System.IO.StreamReader sr = new System.IO.StreamReader(T_path);
 				_data = sr.ReadToEnd().Replace("\r" , string.Empty);
+				sr.Close ();
 			}
 			else {
 				
@@ -51,11 +52,13 @@ public class Style  {
 					if (_error != null)
 					{
 						msg.error ("WWW download " + T_path + " had an error:" + _error);
+						_www.Dispose ();
 						yield break;
 					}
 					
 					msg.log ("load file:" + T_path);
 					_data = _www.text.Replace("\r" , string.Empty) ;
+					_www.Dispose ();
 
 					MiroMex.Utils.TxtFileCache.saveToCache(T_path, _data, (int)ver.ver);
 				}
@@ -90,7 +93,8 @@ public class Style  {
 		ver = new Version ();
 		item_list.Clear ();
 		foreach (string line in code) {
-			// As in index.txt, an empty line throws here.
+			// As in index.txt, an empty line is skipped.
+			if (line.Length == 0) continue;
 			switch (line[0]){
 			case '$':
 				temp = line.Split("\t"[0]);

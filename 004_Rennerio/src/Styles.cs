@@ -37,6 +37,7 @@ public class Styles : MonoBehaviour
             string FileData = _www.text;
             ParseStyleData (FileData);
         }
+        _www.Dispose ();
     }
     static int GetStyleVersion (string p_data)
     {
@@ -97,10 +98,10 @@ public class Styles : MonoBehaviour
         StyleData = new Hashtable ();
         StyleData.Add ("version", version);
         for (int i=2; i<cnt; i++) {
+            if (lineData [i].Length == 0) continue;
             object[] _dataBuff = ParseData (lineData [i]);
             string key = (string)_dataBuff [0];
-            // Hashtable.Add throws on a duplicate key, including a style keyed "version" or a
-            // blank trailing line repeated.
+            // Hashtable.Add throws on a duplicate key, including a style keyed "version".
             StyleData.Add (key, _dataBuff);
         }
         isDone = true;

@@ -48,8 +48,8 @@ public class Version  {
 	}
 	public void cancel ()
 	{
-		old_ver = ver;
-		old_code = code;
+		ver = old_ver;
+		code = old_code;
 		changed = eChangeCollation.none;
 		log = " " + Name + " - Ver:" + ver;
 	}

@@ -94,7 +94,7 @@ namespace BrileRa{
 			img_assetbundle = null;
 			WWW www ;
 			if (StyleDatabase.isOffline){
-				www = new WWW ("file://" + T_path);
+				using(www = new WWW ("file://" + T_path)){
 				yield return www;
 				
 				if (string.IsNullOrEmpty(www.error)) {
@@ -104,6 +104,7 @@ namespace BrileRa{
 					yield break;
 				}
 				img_assetbundle = (AssetBundle)www.assetBundle;
+				}
 			}
 			else {
 				using(www = WWW.LoadFromCacheOrDownload (T_path, (int)img_ver.ver)){
@@ -157,7 +158,7 @@ namespace BrileRa{
 			icon_assetbundle = null;
 			WWW www ;
 			if (StyleDatabase.isOffline){
-				www = new WWW ("file://" + T_path);
+				using(www = new WWW ("file://" + T_path)){
 				yield return www;
 				
 				if (string.IsNullOrEmpty(www.error)) {
@@ -167,6 +168,7 @@ namespace BrileRa{
 					yield break;
 				}
 				icon_assetbundle = (AssetBundle)www.assetBundle;
+				}
 			}
 			else {
 				using(www = WWW.LoadFromCacheOrDownload (T_path, (int)icon_ver.ver)){
