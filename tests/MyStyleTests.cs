@@ -29,7 +29,7 @@ public class MyStyleTests : StandInTest
 		SingleScene.Offline();
 		DieLog dialog = DialogTests.Dialog();
 		Directory.CreateDirectory(Application.persistentDataPath);
-		string[] hairs = { "1", "2", "3", "lost", "4", "5", "6", "7", "8", "9" };
+		string[] hairs = { "9", "8", "7", "6", "5", "4", "lost", "3", "2", "1" };
 		File.WriteAllText(CharacterSystem.SaveFile, string.Join("\n", hairs.Select(h => Saved(h, h != "lost"))) + "\n");
 		Settings.Reachability = NetworkReachability.NotReachable;
 		scene.Find("Main Camera/Canvas").gameObject.AddComponent<AppStart>();

@@ -90,8 +90,8 @@ namespace BrileRa
 			int len = lists.Length;
 
 
-			// Walks the lines from last to first, so the last saved entry ends up first in
-			// CharList, matching SaveAsCharacter adding new entries at the front.
+			// Walks the lines from last to first, each entry going to the front, so CharList keeps
+			// the saved newest-first order, matching SaveAsCharacter adding new entries at the front.
 			for (int f = len - 1 ; f >= 0 ; f--)
 			{
 				string list = lists [f];
@@ -105,7 +105,7 @@ namespace BrileRa
 				// Only entries with an icon are kept, so a saved entry whose photo no longer loads
 				// is dropped from the list.
 				if (a.icon != null)
-					CharList.AddLast (a);
+					CharList.AddFirst (a);
 			}
 
 			// Seeds the photo counter with the number of characters loaded.
