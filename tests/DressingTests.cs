@@ -21,7 +21,7 @@ public class DressingTests : StandInTest
 	[Fact]
 	public void TheFifthTapOnTheLogoDressesANewFigureWhoseStripsChangeIt()
 	{
-		SingleScene.Fresh(typeof(StyleManager));
+		SingleScene.Fresh(typeof(StyleManager), typeof(Items));
 		StyleManager.Initial();
 		Transform scene = SingleScene.Build();
 		Player.Frame();
@@ -69,6 +69,17 @@ public class DressingTests : StandInTest
 		Assert.True(Player.RunUntil(() => head.Find("Hair") == null && head.Find("Hair_new") != null, 5));
 		hairs.GetChild(1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 		Assert.True(Player.RunUntil(() => head.Find("Hair_new") == null, 5));
+		// A strip filled from a list of ids: a cell shows the item's thumbnail and a tap dresses the item.
+		Items.ParseItemList("Summer", "#\nname:Summer look\n#\n1\tS_F_1\tDress\tLight\t1\tFemale\t0");
+		Sprite thumb = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+		Assets.Register("Thumbnail/S_F_1_T", thumb);
+		Piece("SUIT/Prefab/pref_S_F_1", "S_F_1_0: MeshRenderer");
+		Transform suits = films.Find("DressButtonCtrl");
+		int cells = suits.childCount;
+		LoadData.Instance.DoUpDateFilm(new[] { "#id", "S_F_1" }, Film_kind.Body);
+		Assert.Same(thumb, suits.GetChild(cells + 1).Find("Image").GetComponent<UnityEngine.UI.Image>().sprite);
+		suits.GetChild(cells + 1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Assert.True(Player.RunUntil(() => body.Find("S_F_1_0") != null, 5));
 
 		AvatarTools.ChangeEmote(12);
 		Assert.Equal(12, body.Find("Head").GetComponent<Animator>().GetInteger("face"));
@@ -85,9 +96,13 @@ public class DressingTests : StandInTest
 		SingleScene.StartApp(scene);
 		Piece("SUIT/Prefab/pref_A_1", "A_1_0: MeshRenderer");
 		CharacterSystem.CreateCharacter();
+		Assets.Register("AnimationClip/M_B_0000", new AnimationClip { name = "M_B_0000" });
 		AvatarTest avatar = scene.Find("Main Camera/mod").GetComponent<AvatarTest>();
 		avatar.OriginalBody(0, "A_1", "H_Q3_Hr_none", "B_Q3_Acc_none", "M_F_0000");
 		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.isDone && LoadData.isDone, 30));
+		// The figure takes the motions of its sex and those marked for both.
+		Assert.Equal(new[] { "M_B_0000", "M_F_0000", "M_F_0001" }, AvatarTools.m_NowCharacterMotion.Select(c => c.name));
+		Assert.NotNull(AvatarTools.m_Anim["M_B_0000"]);
 		// Its motion buttons step through its motion list (M_F_0000, M_F_0001) and wrap at the end.
 		avatar.m_Anim = AvatarTools.m_Anim;
 		foreach (string motion in new[] { "M_F_0001", "M_F_0000" })

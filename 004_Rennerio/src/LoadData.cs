@@ -496,9 +496,14 @@ public class LoadData : MonoBehaviour
 		//メガネだったらメガネ情報
 		fb.kind = p_kind;
 		string file = string.Empty;
-		// Only Color and Emote store a payload for the click handler.
+		// Color, Emote and the item kinds store a payload for the click handler.
 		switch(p_kind)
 		{
+		case Film_kind.Hair:
+		case Film_kind.Glass:
+		case Film_kind.Body:
+			fb.assetName = p_id; file = "Thumbnail/" + p_id + "_T";
+			break;
 		case Film_kind.Color:
 			fb.color =  p_color ; file = string.Empty;
 			break;

@@ -203,9 +203,9 @@ namespace BrileRa
             m_NowCharacterMotion.Clear();
             foreach (AnimationClip _ac in m_Animations)
             {
-                // Clip names carry a sex letter at index 2 (F, M or B); names shorter than three
-                // characters make Substring throw.
-                if (_ac.name.Substring(2, 1) == _sex_char[p_sex])
+                // Clip names carry a sex letter at index 2 (F, M or B for both); names shorter than
+                // three characters make Substring throw.
+                if (_ac.name.Substring(2, 1) == _sex_char[p_sex] || _ac.name.Substring(2, 1) == _sex_char[2])
                 {
                     AddMaleAnimation(_ac);
                     m_NowCharacterMotion.Add(_ac);
