@@ -145,9 +145,9 @@ public class GetCharacterPhoto : MonoBehaviour
     public static Sprite Texture2DtoSprite(Texture2D p_from)
     {
         if (p_from == null) return null;
-        // The rect spans Screen.width by Screen.height from the texture's bottom-left corner, and
-        // the pivot sits at that corner.
-        Sprite _sprite = Sprite.Create(p_from, new Rect(0, 0, Screen.width, Screen.height), new Vector2(0, 0));
+        // The rect spans the whole texture from its bottom-left corner, and the pivot sits at that
+        // corner.
+        Sprite _sprite = Sprite.Create(p_from, new Rect(0, 0, p_from.width, p_from.height), new Vector2(0, 0));
         return _sprite;
     }
 
