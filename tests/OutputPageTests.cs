@@ -53,6 +53,8 @@ public class OutputPageTests : StandInTest
 
 		EventTriggerListener.Get(view.Find("DressingViewPageButtonCtrl/B_Next").gameObject).OnPointerUp(null);
 		Assert.True(Player.RunUntil(() => !UI_Loading.isBusy, 30));
+		// The export page moves the background overlay down to just before the buttons.
+		Assert.Equal(view.Find("DressingViewPageButtonCtrl").GetSiblingIndex() - 1, view.Find("OutputBackground").GetSiblingIndex());
 		live.AfterClick();
 		UI_DressView.Instance.ToVideoOutputPage();
 		Assert.Equal(1, UI_VideoOutPutMode.NowMode);
@@ -84,6 +86,11 @@ public class OutputPageTests : StandInTest
 		Assert.Equal(0, UI_VideoOutPutMode.NowMode);
 		Assert.False(cameraView.activeSelf);
 		Assert.True(view.Find("VideoOutputMode/B_ChangeBG").GetComponent<Button>().enabled && shadow.activeSelf);
+		// Live mode again plays a new webcam and stops the one it left.
+		live.AfterClick();
+		Assert.False(webcam.isPlaying);
+		Assert.True(((WebCamTexture)cameraView.GetComponent<Renderer>().material.mainTexture).isPlaying);
+		view.Find("VideoOutputMode/B_Photo").GetComponent<UI_OutPutMode_Photo>().AfterClick();
 		// The background button picks an album photo; backing out keeps the background.
 		RawImage background = view.Find("OutputBackground/Photo").GetComponent<RawImage>();
 		Texture before = background.texture;
@@ -135,5 +142,11 @@ public class OutputPageTests : StandInTest
 		open.GetTextureSwitch();
 		Player.Frame();
 		Assert.Equal(new Color32(0, 0, 255, 255), open.m_View.GetPixels32()[0]);
+
+		// On a device with one camera a switch keeps showing it.
+		Settings.WebCams = "Front:front:FF0000";
+		open.ChangeCamera();
+		open.ChangeCamera();
+		Assert.True(((WebCamTexture)open.m_CameraView.GetComponent<Renderer>().material.mainTexture).isPlaying);
 	}
 }

@@ -29,8 +29,8 @@ public class CameraOpen : MonoBehaviour {
         // Requires OpenCamera to have run first, or m_NowCamera is null.
         m_NowCamera.Stop();
         m_WebCamId += 1;
-        // Cycles between only two devices; with one camera, index 1 is out of range.
-        if (m_WebCamId >= 2) { m_WebCamId = 0; }
+        // Cycles between at most two devices; with one camera it stays at 0.
+        if (m_WebCamId >= 2 || m_WebCamId >= DName.Length) { m_WebCamId = 0; }
         m_NowCamera = new WebCamTexture(DName[m_WebCamId].name);
         m_CameraView.GetComponent<Renderer>().material.mainTexture = m_NowCamera;
         if (m_WebCamId == 0)
@@ -58,7 +58,8 @@ public class CameraOpen : MonoBehaviour {
     private IEnumerator DoGetTexture()
     {
         yield return new WaitForEndOfFrame();
-        // Copies the current video frame at its native size into a fresh texture.
+        // Copies the current video frame at its native size into a fresh texture; the last one goes.
+        if (m_View != null) { Destroy(m_View); }
         m_View = new Texture2D(m_NowCamera.width, m_NowCamera.height);
         m_View.SetPixels(m_NowCamera.GetPixels());
         m_View.Apply();

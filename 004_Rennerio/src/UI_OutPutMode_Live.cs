@@ -90,7 +90,9 @@ public class UI_OutPutMode_Live : MonoBehaviour {
 		}
 		
 		// m_WebCamId keeps the last chosen device across openings, which lets the user's camera
-		// choice persist.
+		// choice persist. The webcam of an earlier opening still runs: it is stopped first.
+		if(m_NowCamera != null)
+		{m_NowCamera.Stop();}
 		m_NowCamera = new WebCamTexture(_devices[m_WebCamId].name); //建立WebCamTexture實體
 		m_CameraView.GetComponent<Renderer>().material.mainTexture = m_NowCamera; //darwing as a texture
 		m_NowCamera.Play();

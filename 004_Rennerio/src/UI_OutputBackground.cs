@@ -42,7 +42,8 @@ public class UI_OutputBackground : MonoBehaviour {
         CheckDestinationHierarchyIndex();
         print(m_DressingViewPageButtonCtrlIndex);
         // Taking the button control's index pushes that control one slot down, so this overlay
-        // sits just before it.
+        // sits just before it; an overlay above it leaves first, which moves the control up one.
+        if (m_MyGameObject.transform.GetSiblingIndex() < m_DressingViewPageButtonCtrlIndex) m_DressingViewPageButtonCtrlIndex -= 1;
         m_MyGameObject.transform.SetSiblingIndex(m_DressingViewPageButtonCtrlIndex);
          
 
