@@ -15,11 +15,11 @@ public class LoadingScenesTests : StandInTest
 		manager.StartCoroutine(manager.StartSaving());
 		Player.Frame();
 		Assert.True(SceneManager.GetSceneByName("Saving").isLoaded);
-		Assert.False(manager.IsLoading());
+		Assert.True(manager.IsLoading());
 
 		manager.StartCoroutine(manager.EndLoading());
 		manager.StartCoroutine(manager.EndSaving());
-		Assert.True(manager.IsLoading());
+		Assert.False(manager.IsLoading());
 		Assert.False(SceneManager.GetSceneByName("Saving").isLoaded);
 		Assert.Equal("Main", SceneManager.GetActiveScene().name);
 	}

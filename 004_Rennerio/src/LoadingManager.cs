@@ -72,15 +72,15 @@ public class LoadingManager : Singleton<LoadingManager>
 	}
 
 	/// <summary>
-	/// Returns true when no scene named Loading is found and false when one is.
+	/// Returns true when a scene named Loading is found and false when none is.
 	/// </summary>
 	public bool IsLoading()
 	{
 		Scene scene = SceneManager.GetSceneByName("Loading");
 		Debug.Log("scene.name: " + scene.name);
 		if (string.IsNullOrEmpty(scene.name))
-			return true;
-		else
 			return false;
+		else
+			return true;
 	}
 }
