@@ -74,11 +74,13 @@ public class TransformHelpersTests : StandInTest
 		Input.StandInMouseButton(0, true);
 		Player.Frame();
 		Assert.True(Quaternion.identity == character.transform.rotation);
-		// Moving right with the button held: the delta grows from the press point.
+		// Moving right with the button held turns it by the move since the last frame; held still, it stays.
 		Input.mousePosition = new Vector3(Screen.width, Screen.height / 2, 0);
 		Player.Frame();
 		float turned = character.transform.eulerAngles.y;
 		Assert.InRange(turned, 180f, 359.9f);
+		Player.Frame();
+		Assert.Equal(turned, character.transform.eulerAngles.y, 3);
 		collider.gameObject.SetActive(false);
 		Player.Frame();
 		Assert.Equal(turned, character.transform.eulerAngles.y, 3);

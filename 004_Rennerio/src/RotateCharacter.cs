@@ -32,15 +32,15 @@ public class RotateCharacter : MonoBehaviour
 				     _checkhit = true;
 				     if(Input.GetMouseButtonDown(0))
 				     {
-				         // The last position is reset only on the press frame. During a drag it is
-				         // never updated, so the delta grows from the press point rather than from
-				         // the previous frame.
+				         // The last position is reset on the press frame, and to each frame's
+				         // position during a drag, so the delta runs from the previous frame.
 				         m_LastMousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				     }
 				     m_NowMousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				     // The horizontal world movement becomes a Y rotation. Scaled by -0.5 in
 				     // CharacterRotate, a delta of 2 turns the object -1 degree per frame.
 				     m_DeltaPosition = new Vector3(0, (m_NowMousePosition.x - m_LastMousePosition.x),0);
+				     m_LastMousePosition = m_NowMousePosition;
 				     CharacterRotate();
 				}
             }
