@@ -111,6 +111,9 @@ public class SmallScreensTests : StandInTest
 		Assert.False(view.swimStyle1.activeSelf);
 		view.SwitchToMotion1();
 		Assert.True(view.elvisStyle1.activeSelf && !view.elvisStyle.activeSelf);
+		// Choosing the style again goes back to its motion 0.
+		view.SwitchToElvis();
+		Assert.True(view.elvisStyle.activeSelf && !view.elvisStyle1.activeSelf);
 	}
 
 	[Fact]

@@ -23,7 +23,7 @@ public class StyleViewController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Hides both swim objects but enables only the first Elvis object, so switching style always
+	/// Hides both swim objects and shows only the first Elvis object, so switching style always
 	/// resets to motion 0.
 	/// </summary>
 	public void SwitchToElvis () {
@@ -32,6 +32,7 @@ public class StyleViewController : MonoBehaviour {
 		swimStyle1.SetActive (false);
 
 		elvisStyle.SetActive (true);
+		elvisStyle1.SetActive (false);
 
 		stylePanel.SetActive (false);
 
@@ -43,6 +44,7 @@ public class StyleViewController : MonoBehaviour {
 		elvisStyle1.SetActive (false);
 
 		swimStyle.SetActive (true);
+		swimStyle1.SetActive (false);
 
 		stylePanel.SetActive (false);
 
