@@ -49,7 +49,7 @@ public class DieLog : MonoBehaviour
 
         // The fade-out tween is rewound after activation, so the next close starts from full
         // opacity.
-        _textTweenAlpha[IndexFedin].ResetToBeginning();
+        _textTweenAlpha[IndexFedout].ResetToBeginning();
         _tweenCgAlpha[IndexFedout].ResetToBeginning();
     }
     #region OpenDie

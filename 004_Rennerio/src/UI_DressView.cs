@@ -130,8 +130,8 @@ public class UI_DressView : MonoBehaviour
 		}
 		
 		// While the curtain is moving, further clicks are ignored until ReSetm_isCurtainsUping
-		// clears the flag.
-		if(m_isCurtainsUping){ //如果已經在拉簾的動作中，就不執行下列指令
+		// clears the flag; so are clicks while another transition holds the busy lock.
+		if(m_isCurtainsUping || UI_Loading.isBusy){ //如果已經在拉簾的動作中，就不執行下列指令
 			return;
 		}
 		
@@ -354,9 +354,8 @@ public class UI_DressView : MonoBehaviour
 	{
 		if(!isStyleSelectListOnTop){
 		
-		// The out-tween starts at y 65, not at the in-tween's end of y -65, so the list jumps 130
-		// units when it starts rising.
-		DoChangeOut(m_StyleSelectScrollListPos, new Vector3(0,65,3000) ,new Vector3(0,2000,3000));
+		// The out-tween starts at the in-tween's end of y -65.
+		DoChangeOut(m_StyleSelectScrollListPos, new Vector3(0,-65,3000) ,new Vector3(0,2000,3000));
 		}
 		isStyleSelectListOnTop = true;
 	}
