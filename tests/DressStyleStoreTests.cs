@@ -59,6 +59,24 @@ public class DressStyleStoreTests : StandInTest
 		return Object.Instantiate(scene).transform;
 	}
 
+	/// <summary>The dressing screen's parts joined to its controller, as the Dress scene holds them.</summary>
+	static void WireDress(Transform s)
+	{
+		var d = s.GetComponentInChildren<DressController>();
+		d.toolbar = s.Find("Toolbar").gameObject;
+		d.instructionView = s.Find("Instruction").gameObject;
+		d.m_CloseFilmButton = s.Find("CloseFilm").gameObject;
+		d.shareButtonSet = s.Find("Share").gameObject;
+		d.backButton = s.Find("Back").gameObject;
+		d.saveButton = s.Find("Save").gameObject;
+		d.avatarCategoryButton = s.Find("Category").gameObject;
+		d.AvatarCamera = s.Find("Camera").GetComponent<Camera>();
+		d.scrollView = s.Find("Scroll").GetComponent<InfiniteScroll>();
+		d.scrollView.content = (RectTransform)s.Find("Scroll/Content");
+		foreach (LayoutElement view in s.GetComponentsInChildren<LayoutElement>()) view.minWidth = 100;
+		s.GetComponentInChildren<BackgroundController>().backgroundPanel = s.Find("Background").gameObject;
+	}
+
 	static Transform StyleList()
 	{
 		return Scene(new[] { "Main Camera/Canvas/DressingView/StyleSelectScrollList: StyleController, UnityEngine.UI.ScrollRect, UI_StyleSelect_ScrollRect",
@@ -101,22 +119,7 @@ public class DressStyleStoreTests : StandInTest
 		Figure(1, 3);
 		Assets.Register("AnimationClip/M_F_0038", new AnimationClip { name = "M_F_0038" });
 		Assets.Register("UI/K_B_1003", new Texture2D(3, 3));
-		Transform scene = Scene(DressLines, s =>
-		{
-			var d = s.GetComponentInChildren<DressController>();
-			d.toolbar = s.Find("Toolbar").gameObject;
-			d.instructionView = s.Find("Instruction").gameObject;
-			d.m_CloseFilmButton = s.Find("CloseFilm").gameObject;
-			d.shareButtonSet = s.Find("Share").gameObject;
-			d.backButton = s.Find("Back").gameObject;
-			d.saveButton = s.Find("Save").gameObject;
-			d.avatarCategoryButton = s.Find("Category").gameObject;
-			d.AvatarCamera = s.Find("Camera").GetComponent<Camera>();
-			d.scrollView = s.Find("Scroll").GetComponent<InfiniteScroll>();
-			d.scrollView.content = (RectTransform)s.Find("Scroll/Content");
-			foreach (LayoutElement view in s.GetComponentsInChildren<LayoutElement>()) view.minWidth = 100;
-			s.GetComponentInChildren<BackgroundController>().backgroundPanel = s.Find("Background").gameObject;
-		});
+		Transform scene = Scene(DressLines, WireDress);
 		var dress = scene.GetComponentInChildren<DressController>();
 		var scroll = (InfiniteHorizontalScroll)dress.scrollView;
 		Player.Frame();
@@ -144,6 +147,19 @@ public class DressStyleStoreTests : StandInTest
 		Player.Frame();
 		Assert.Equal(3, scene.Find("Background").GetComponent<RawImage>().texture.width);
 		Assert.Equal("K_B_1003", CharacterSystem.MainCharacter.background);
+	}
+
+	[Fact]
+	public void TheDressingScreenOpenedWithoutAFigureBuildsOneAndListsItsItems()
+	{
+		var dress = Scene(DressLines, WireDress).GetComponentInChildren<DressController>();
+		Assert.True(Player.RunUntil(() => Logs.Contains("Log: ProcessUI Done!")));
+		Assert.True(Player.RunUntil(() => GameObject.FindWithTag("Avatar") != null, 60));
+
+		dress.TurnOnAvatarCategoryToolbar();
+		Player.Frames(16);
+		string[] hair = StyleManager.GetAssetNames(CharacterSystem.MainCharacter.gender, AvatarCategory.Hair);
+		Assert.Equal(hair.Take(4), dress.scrollView.content.GetComponentsInChildren<Text>().Select(v => v.text));
 	}
 
 	[Fact]

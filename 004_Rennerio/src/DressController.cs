@@ -119,6 +119,7 @@ class DressController : StateKitLite<Dress> {
         if (spawn == null)
         {
             spawn = new GameObject();
+            spawn.AddComponent<Rennerio.AvatarTouchControl>();
 
             loadAssets = Singleton<DralaTra.LoadAssets>.Instance;
 
@@ -167,8 +168,8 @@ class DressController : StateKitLite<Dress> {
             count = animNameList.Count;
         }
 
-        // spawn needs an AvatarTouchControl component here. A newly created empty Spawn object
-        // gives null and this line throws.
+        // spawn needs an AvatarTouchControl component here. A newly created spawn object is given
+        // one above.
         var ac = spawn.GetComponent<Rennerio.AvatarTouchControl>();
         ac.SetUpAvatarTouchControl(AvatarCamera);
         ac.SetUpAvatarRotate();
@@ -328,7 +329,7 @@ class DressController : StateKitLite<Dress> {
 
     bool isOn = false;
     public void SwitchShareButton() {
-        isOn = !isOn;
+        isOn = !shareButtonSet.activeSelf;
         if (isOn)
             shareButtonSet.SetActive(true);
         else
@@ -496,7 +497,10 @@ class DressController : StateKitLite<Dress> {
     public void NextAnimation(int next)
     {
         // Adding count before the modulo keeps the index non-negative for next = -1. Example with
-        // count 5: (0 - 1 + 5) % 5 = 4. A count of 0 throws a divide-by-zero exception.
+        // count 5: (0 - 1 + 5) % 5 = 4. A count of 0 (no figure yet, or no animations) has nothing
+        // to step through.
+        if (count == 0)
+            return;
         animationIndex = (animationIndex + next + count) % count;
         StartCoroutine(UpdateFigmaAnimationArrayAndPlayByIndex());
     }
