@@ -169,9 +169,9 @@ public class CaptureTests : StandInTest
 		Input.StandInTouches();
 		Player.Frame();
 
-		// Off the figure the finger pans the camera the other way, up to its limit.
+		// Off the figure the finger pans the camera the other way, 6 pixels' worth a frame, up to its limit.
 		Input.StandInTouches(Finger(0, 100, -30, TouchPhase.Moved));
-		Player.Frames(3);
+		Player.Frames(6);
 		Assert.Equal(new Vector3(1, 1, -5), camera.transform.position);
 
 		// Already at its farthest, the camera does not zoom out; zooming in narrows the pan limits.
@@ -184,6 +184,19 @@ public class CaptureTests : StandInTest
 		Player.Frame();
 		Assert.Equal(-4.92f, camera.transform.position.z, 4);
 		Assert.Equal(0.976f, camera.transform.position.x, 4);
+		// Up, the camera stops once past its top, 1.3 above the figure.
+		Input.StandInTouches(new Touch { position = new Vector2(100, 960), deltaPosition = new Vector2(0, -12), phase = TouchPhase.Moved });
+		Player.Frames(3);
+		Assert.Equal(1.4f, camera.transform.position.y, 4);
+
+		// A touch control with the settings it comes with zooms as gently.
+		figure.enabled = false;
+		new GameObject("Other").AddComponent<AvatarTouchControl>().Capture_Camera = camera;
+		Input.StandInTouches(Finger(0, 400, 0, TouchPhase.Began), Finger(1, 680, 0, TouchPhase.Began));
+		Player.Frame();
+		Input.StandInTouches(Finger(0, 300, -100, TouchPhase.Moved), Finger(1, 780, 100, TouchPhase.Moved));
+		Player.Frame();
+		Assert.Equal(-4.84f, camera.transform.position.z, 4);
 	}
 
 	[Fact]

@@ -38,7 +38,7 @@ namespace Rennerio
         [Header("Scale Setting")]
         public float Scale_MaxLimit = 5f;
         public float Scale_MinLimit = 2f;
-        public float Scale_Speed = 0.1f;
+        public float Scale_Speed = 1000f;
 
 
         // Scale Dis
@@ -127,11 +127,11 @@ namespace Rennerio
                         {
                             // Per-frame travel is capped at 6 pixels' worth, so a fast flick pans
                             // no faster than that.
-                            Capture_Camera.transform.position = Capture_Camera.transform.position + new Vector3(-(Input.touches[0].deltaPosition.x < 6 ? Input.touches[0].deltaPosition.x : 6) * Move_Speed * Time.unscaledDeltaTime, 0);
+                            Capture_Camera.transform.position = Capture_Camera.transform.position + new Vector3(-(Input.touches[0].deltaPosition.x > -6 ? Input.touches[0].deltaPosition.x : -6) * Move_Speed * Time.unscaledDeltaTime, 0);
                         }
                         else if (Input.touches[0].deltaPosition.x > 0)
                         {
-                            Capture_Camera.transform.position = Capture_Camera.transform.position + new Vector3(-(Input.touches[0].deltaPosition.x > -6 ? Input.touches[0].deltaPosition.x : -6) * Move_Speed * Time.unscaledDeltaTime, 0);
+                            Capture_Camera.transform.position = Capture_Camera.transform.position + new Vector3(-(Input.touches[0].deltaPosition.x < 6 ? Input.touches[0].deltaPosition.x : 6) * Move_Speed * Time.unscaledDeltaTime, 0);
                         }
                     }
 
@@ -182,8 +182,8 @@ namespace Rennerio
                             return;
                         }
 
-                        // The step is delta / Scale_Speed. With a delta of 80 and a speed of 0.1,
-                        // the camera moves 800 units along z in one frame.
+                        // The step is delta / Scale_Speed. With a delta of 80 and a speed of 1000,
+                        // the camera moves 0.08 units along z in one frame.
                         Capture_Camera.transform.position = Capture_Camera.transform.position + Vector3.forward * Scale_Dis_AfterCalculate / Scale_Speed;
                     }
 
@@ -275,8 +275,8 @@ namespace Rennerio
 
         public void setUpViewOutline(float Position_Limit_X_axis, float Position_Limit_Y_Top, float Position_Limit_Y_Bottom){
             this.Position_Limit_X_axis = Position_Limit_X_axis;
-            this.Position_Limit_Y_Top = Position_Limit_Y_Bottom;
-            this.Position_Limit_Y_Bottom = Position_Limit_Y_Top;
+            this.Position_Limit_Y_Top = Position_Limit_Y_Top;
+            this.Position_Limit_Y_Bottom = Position_Limit_Y_Bottom;
         }
     }
 }
