@@ -70,10 +70,9 @@ public class CaptureTests : StandInTest
 		});
 	}
 
-	[Fact]
-	public void APhotoOfTheFigureOverTheLiveCameraIsShownSavedOnceAndShared()
+	/// <summary>The Photo scene, a frame after it opens.</summary>
+	static Transform PhotoScene()
 	{
-		GameObject spawn = Figure();
 		Transform scene = CameraScene("Photo", "Camera_SDK_UI_Control", "Camera_SDK_ToggleSwitch_TakePhoto", (s, cam, toggle) =>
 		{
 			var ui = s.Find("Controller").GetComponent<Camera_SDK_UI_Control>();
@@ -85,6 +84,14 @@ public class CaptureTests : StandInTest
 			ui.ToggleSwitch_ImageAndLiveCam = toggle;
 		});
 		Player.Frame();
+		return scene;
+	}
+
+	[Fact]
+	public void APhotoOfTheFigureOverTheLiveCameraIsShownSavedOnceAndShared()
+	{
+		GameObject spawn = Figure();
+		Transform scene = PhotoScene();
 		Assert.Equal(new Vector3(0, -1, 2), spawn.transform.position);
 		var liveCam = Camera_SDK_LiveCam.Controller;
 		var toggleSwitch = scene.Find("Canvas/Toggle").GetComponent<Camera_SDK_ToggleSwitch>();
@@ -142,6 +149,19 @@ public class CaptureTests : StandInTest
 		Assert.True(spawn.activeSelf);
 		Assert.DoesNotContain(Logs, l => l.StartsWith("Exception") || l.StartsWith("Error"));
 	}
+	[Fact]
+	public void OnADeviceWithOneCameraTheLiveModeShowsThatCamera()
+	{
+		Settings.WebCams = "Only Camera:back:405060";
+		Figure();
+		var toggleSwitch = PhotoScene().Find("Canvas/Toggle").GetComponent<Camera_SDK_ToggleSwitch>();
+		toggleSwitch.OnDrag(new PointerEventData(null) { delta = new Vector2(3000, 0) });
+		toggleSwitch.OnPointerUp(new PointerEventData(null));
+		var liveCam = Camera_SDK_LiveCam.Controller;
+		Assert.True(Player.RunUntil(() => liveCam.webCamTexture != null && liveCam.webCamTexture.isPlaying && !SceneManager.GetSceneByName("Loading").isLoaded, 120));
+		Assert.Equal(new Color32(0x40, 0x50, 0x60, 255), (Color32)liveCam.webCamTexture.GetPixels()[0]);
+	}
+
 	static Touch Finger(int id, float x, float dx, TouchPhase phase)
 	{
 		return new Touch { fingerId = id, position = new Vector2(x, 960), deltaPosition = new Vector2(dx, 0), phase = phase };

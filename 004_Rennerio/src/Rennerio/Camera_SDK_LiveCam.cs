@@ -129,8 +129,8 @@ namespace Rennerio
             {
                 if (webCamTexture == null)
                 {
-                    // Live mode always opens on the back camera.
-                    StartCoroutine(ChangeCamera(Camera_Side.BackCamera));
+                    // Live mode opens on the back camera, or on device 0 when it is the only one.
+                    StartCoroutine(ChangeCamera(WebCamTexture.devices.Length > 1 ? Camera_Side.BackCamera : Camera_Side.FrontCamera));
                     LiveUse.gameObject.SetActive(true);
 
                     PhotoUse.gameObject.SetActive(false);
@@ -331,13 +331,13 @@ namespace Rennerio
             }
             else if (Camera.main.aspect.CompareTo(0.625f) == 0)
             {
-                LiveUse.rectTransform.sizeDelta = new Vector2(1280, 853);
+                LiveUse.rectTransform.sizeDelta = new Vector2(1280, 800);
                 webCamSetHeight = 720;
                 webCamSetWidth = 1280;
             }
             else if (Camera.main.aspect.CompareTo(0.667f) == 0)
             {
-                LiveUse.rectTransform.sizeDelta = new Vector2(1280, 800);
+                LiveUse.rectTransform.sizeDelta = new Vector2(1280, 853);
                 webCamSetHeight = 720;
                 webCamSetWidth = 1280;
             }
