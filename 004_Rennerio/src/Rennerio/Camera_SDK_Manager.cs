@@ -54,9 +54,9 @@ namespace Rennerio
 			string fileName = FileStemp () + ".jpg";
 			// CreateNew throws if a file with the same name exists, so two saves within the same
 			// second fail on the second one.
-			BinaryWriter binary = new BinaryWriter (File.Open (Save_Path + fileName, FileMode.CreateNew));
-			binary.Write (bytes);
-			binary.Close ();
+			using (BinaryWriter binary = new BinaryWriter (File.Open (Save_Path + fileName, FileMode.CreateNew))) {
+				binary.Write (bytes);
+			}
 			// The media scan makes the new file visible in the gallery before the share sheet
 			// opens.
 			ScanFile (Save_Path + fileName);
@@ -142,9 +142,10 @@ namespace Rennerio
 		{	
 			// Fields are not zero-padded, for example 2-5-7 at 9:03:04 gives "-2-5-7-9-3-4" after
 			// the year, so names carry one-second resolution only.
-			return DateTime.Now.Year + "-" + DateTime.Now.Month
-			+ "-" + DateTime.Now.Day + "-" + DateTime.Now.Hour
-			+ "-" + DateTime.Now.Minute + "-" + DateTime.Now.Second;
+			DateTime now = DateTime.Now;
+			return now.Year + "-" + now.Month
+			+ "-" + now.Day + "-" + now.Hour
+			+ "-" + now.Minute + "-" + now.Second;
 		}
 
 		/* Android 用のライブラリ */
