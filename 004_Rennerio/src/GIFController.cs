@@ -55,8 +55,8 @@ public class GIFController : MonoBehaviour
         string source_file = gifElement.GetGifPath();
         string destination_name = gifElement.GetGifName();
         string destination_path = System.IO.Path.Combine(Android.Util.GetScreenshotsPath(), destination_name);
-        // File.Copy throws if a file with the same name is already in the screenshots folder.
-        System.IO.File.Copy(source_file, destination_path);
+        // A second download of the same GIF overwrites its earlier copy in the screenshots folder.
+        System.IO.File.Copy(source_file, destination_path, true);
         Android.Util.UpdateMediaStore(destination_path);
         Android.Util.ShowLongToast("Check file at " + destination_path);
     }

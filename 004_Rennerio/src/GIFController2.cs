@@ -30,6 +30,7 @@ public class GIFController2 : MonoBehaviour
     int quality = 100;
     float startTime;
     private GameObject avatar;
+    private Texture2D dest;
 
     void Awake()
     {
@@ -119,6 +120,8 @@ public class GIFController2 : MonoBehaviour
 
     void OnDestroy()
     {
+        // The preview texture is HideAndDontSave, so a scene change does not release it.
+        Destroy(dest);
     }
 
     void Update()
@@ -196,7 +199,7 @@ public class GIFController2 : MonoBehaviour
         float startTime = Time.time;
         int index = 0;
 
-        Texture2D dest = CreateTexture2D(frames[0].Width, frames[0].Height);
+        dest = CreateTexture2D(frames[0].Width, frames[0].Height);
         preview.texture = dest;
 
         Debug.Log("start playing");
