@@ -236,9 +236,10 @@ namespace Rennerio
             Camera_SDK_Manager.photoCachePath = photoCachePath;
             // The cache name is derived from a timestamp. Any earlier file with the same name is
             // overwritten.
-            BinaryWriter write = new BinaryWriter(File.Open(photoCachePath, FileMode.Create));
-            write.Write(bytes);
-            write.Close();
+            using (BinaryWriter write = new BinaryWriter(File.Open(photoCachePath, FileMode.Create)))
+            {
+                write.Write(bytes);
+            }
             // The share scene is loaded only after the file is written and closed.
             SceneManager.LoadScene("Sharepage", LoadSceneMode.Single);
         }
