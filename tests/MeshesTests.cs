@@ -45,6 +45,10 @@ public class MeshesTests : StandInTest
 			normals = new Vector3[4], uv = new Vector2[4], triangles = new[] { 0, 1, 2, 0, 2, 3 },
 		};
 		plane.gameObject.AddComponent<MeshRenderer>().sharedMaterials = new[] { skin };
+		// A mesh without uv: its corners are v//vn, and the next mesh's vt indices count only the uv written.
+		GameObject bare = Child(root.transform, "bare").gameObject;
+		bare.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "Bare", vertices = new[] { new Vector3(1, 0, 0), new Vector3(1, 1, 0), new Vector3(2, 0, 0) }, normals = new Vector3[3], triangles = new[] { 0, 1, 2 } };
+		bare.AddComponent<MeshRenderer>().sharedMaterials = new[] { skin };
 		var face = Child(root.transform, "face").gameObject.AddComponent<SkinnedMeshRenderer>();
 		face.sharedMesh = Triangle(new Vector3(1, 0, 0), new Vector3(1, 1, 0), new Vector3(2, 0, 0));
 		face.sharedMesh.AddBlendShapeFrame("smile", 100, new[] { new Vector3(0, 2, 0), Vector3.zero, Vector3.zero }, new Vector3[3], null);
@@ -55,9 +59,9 @@ public class MeshesTests : StandInTest
 		ObjExporter.exportMesh(root, folder, "avatar");
 		string[] obj = File.ReadAllLines(Path.Combine(folder, "avatar.obj"));
 		Assert.Equal("mtllib avatar.mtl", obj[0]);
-		Assert.Equal(new[] { "v -2 0 0", "v -2 1 0", "v -3 1 0", "v -3 0 0", "v -1 1 0" }, obj.Where(l => l.StartsWith("v ")).Take(5));
-		Assert.Equal(new[] { "f 2/2/2 1/1/1 3/3/3", "f 3/3/3 1/1/1 4/4/4", "f 6/6/6 5/5/5 7/7/7" }, obj.Where(l => l.StartsWith("f ")));
-		Assert.Equal(2, obj.Count(l => l == "usemtl Skin_Tone"));
+		Assert.Equal(new[] { "v -2 0 0", "v -2 1 0", "v -3 1 0", "v -3 0 0", "v -1 0 0", "v -1 1 0", "v -2 0 0", "v -1 1 0" }, obj.Where(l => l.StartsWith("v ")).Take(8));
+		Assert.Equal(new[] { "f 2/2/2 1/1/1 3/3/3", "f 3/3/3 1/1/1 4/4/4", "f 6//6 5//5 7//7", "f 9/6/9 8/5/8 10/7/10" }, obj.Where(l => l.StartsWith("f ")));
+		Assert.Equal(3, obj.Count(l => l == "usemtl Skin_Tone"));
 		string mtl = File.ReadAllText(Path.Combine(folder, "avatar.mtl"));
 		Assert.Single(mtl.Split('\n'), l => l == "newmtl Skin_Tone");
 		Assert.Contains("map_Kd Skin_Tone.jpg", mtl);

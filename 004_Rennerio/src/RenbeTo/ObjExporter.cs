@@ -34,7 +34,10 @@ namespace RenbeTo
 			Material[] mats = smr.sharedMaterials;
 			Transform t = smr.gameObject.transform;
 			
-			return MeshToString(m, mats, t, materialList);
+			string s = MeshToString(m, mats, t, materialList);
+			// The baked copy is needed only for this export.
+			Destroy(m);
+			return s;
 		}
 
 		private static string MeshToString(MeshFilter mf, Dictionary<string, ObjMaterial> materialList)
@@ -72,6 +75,11 @@ namespace RenbeTo
 				sb.Append(string.Format("vt {0} {1}\n",v.x,v.y));
 			}
 			
+			// A corner is written v/vt/vn, each index into its own list: a mesh without uv or
+			// normals leaves that part out, and the later meshes' vt and vn count only what was written.
+			string corner = m.uv.Length > 0 ? (m.normals.Length > 0 ? "{0}/{1}/{2}" : "{0}/{1}") : (m.normals.Length > 0 ? "{0}//{2}" : "{0}");
+			int uvShift = uvOffset - vertexOffset, normalShift = normalOffset - vertexOffset;
+			
 			for (int i = 0; i < m.subMeshCount; i++) {
 				sb.Append("\n");
 				// Material i belongs to submesh i.
@@ -101,8 +109,8 @@ namespace RenbeTo
 					int vertIdx = triangles[j + 0]+1 + vertexOffset;
 					// Despite their names, normIdx and uvIdx hold the second and third corner
 					// vertices of the triangle.
-					int normIdx = triangles[j + 1]+1 + normalOffset;
-					int uvIdx = triangles[j + 2]+1 + uvOffset;
+					int normIdx = triangles[j + 1]+1 + vertexOffset;
+					int uvIdx = triangles[j + 2]+1 + vertexOffset;
 					
 					// Triangles whose computed indices repeat are not written.
 					if (vertIdx == normIdx || normIdx == uvIdx || vertIdx == uvIdx)
@@ -110,10 +118,11 @@ namespace RenbeTo
 						continue;
 					}
 					
-					// The first two corners are swapped to reverse winding. Each index is used for
-					// v, vt and vn. Triangle (0,1,2) with zero offsets writes "f 2/2/2 1/1/1
-					// 3/3/3".
-					sb.Append(string.Format("f {1}/{1}/{1} {0}/{0}/{0} {2}/{2}/{2}\n",vertIdx, normIdx, uvIdx));
+					// The first two corners are swapped to reverse winding. Triangle (0,1,2) with
+					// zero offsets writes "f 2/2/2 1/1/1 3/3/3".
+					sb.Append("f ").Append(string.Format(corner, normIdx, normIdx + uvShift, normIdx + normalShift));
+					sb.Append(" ").Append(string.Format(corner, vertIdx, vertIdx + uvShift, vertIdx + normalShift));
+					sb.Append(" ").Append(string.Format(corner, uvIdx, uvIdx + uvShift, uvIdx + normalShift)).Append("\n");
 				}
 			}
 			
