@@ -84,6 +84,7 @@ public class FacesTests : StandInTest
 		smr.gameObject.AddComponent<GalvorioFace>();
 		smr.gameObject.AddComponent<ShowOffset>().avatarId = "7";
 		Player.Frame();
+		smr.GetComponent<GalvorioFace>().SetUserFace();
 		Vector3[] v = smr.sharedMesh.vertices;
 		Assert.Equal(new Vector3(1, -1, 2), v[0]);
 		Assert.Equal(new Vector3(1 - 8071 / 39.37f, -1, 2), v[8071]);

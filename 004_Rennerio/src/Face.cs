@@ -14,7 +14,10 @@ public class Face : MonoBehaviour {
 
 	private void InstantiateMesh()
 	{
-		_amDefaultMesh = (Mesh)Mesh.Instantiate(GetComponent<SkinnedMeshRenderer>().sharedMesh);
+		Mesh shared = GetComponent<SkinnedMeshRenderer>().sharedMesh;
+		// A later call reuses the copy it made, whose vertices are all set again.
+		if(shared != _amDefaultMesh)
+			_amDefaultMesh = (Mesh)Mesh.Instantiate(shared);
 	}
 
 	private void SetAmDefaultFace()

@@ -3,6 +3,8 @@ using UnityEngine;
 public class GalvorioFace : MonoBehaviour {
 
 	private Mesh _defaultMesh;
+	// The mesh the offsets are added to: the renderer's mesh before this component put its copy there.
+	private Mesh _originalMesh;
 	private Vector3[] GalvorioVertexOffset = new Vector3[VertexOffset.VertexCount];
 	private Vector3[] tempVertex = new Vector3[VertexOffset.VertexCount];
 	private VertexOffset vertexOffset;
@@ -15,7 +17,12 @@ public class GalvorioFace : MonoBehaviour {
 	
 	private void InstantiateMesh()
 	{
-		_defaultMesh = (Mesh)Mesh.Instantiate(GetComponent<SkinnedMeshRenderer>().sharedMesh);
+		Mesh shared = GetComponent<SkinnedMeshRenderer>().sharedMesh;
+		if(shared != _defaultMesh)
+		{
+			_originalMesh = shared;
+			_defaultMesh = (Mesh)Mesh.Instantiate(shared);
+		}
 	}
 	
 	private void SetGalvorioFace()
@@ -24,7 +31,7 @@ public class GalvorioFace : MonoBehaviour {
 		{
 			vertexOffset = GetComponent<VertexOffset>();
 		}
-		tempVertex = _defaultMesh.vertices;
+		tempVertex = _originalMesh.vertices;
 		GalvorioVertexOffset = vertexOffset.GetVertexOffset (0);
 		for(int i=0; i<GalvorioVertexOffset.Length; i++) {
 			tempVertex[i] += GalvorioVertexOffset[i];
