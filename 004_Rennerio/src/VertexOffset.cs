@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 
 public class VertexOffset : MonoBehaviour {
 	public static readonly int VertexCount = 8072;
@@ -79,36 +80,36 @@ public class VertexOffset : MonoBehaviour {
 		{
 			fullFileName = avatarId + ".txt";
 		}
-		StreamReader sr = new StreamReader(fullFileName);
-		
-		//data in unity coordinate
-		//for simplification, the index of face also construct here
-		for(int i=1;i<TargetLine;i++)
+		using (StreamReader sr = new StreamReader(fullFileName))
 		{
-			string nextLine = sr.ReadLine();
-		}
-		
-		for(int i=0;i<FaceCount;i++)
-		{
-			for(int j=0;j<VertexCount;j++)
+			//data in unity coordinate
+			//for simplification, the index of face also construct here
+			for(int i=1;i<TargetLine;i++)
 			{
-				string vertexLine = sr.ReadLine();
-				string[] vertexOneLine = vertexLine.Split(' ');
-				for(int k=0;k<3;k++)
-				{
-					//Galvorio z and y are reverse. Need to negative because left-hand
-					if(k==0)
-						v3.x = -float.Parse(vertexOneLine[k])/39.37f;
-					else if(k==1)
-						v3.z = (float.Parse(vertexOneLine[k]))/39.37f;
-					else if(k==2)
-						v3.y = -(float.Parse(vertexOneLine[k]))/39.37f;
-				}
-				v[j] = v3;
+				string nextLine = sr.ReadLine();
 			}
-			TranslateIndex(i,v);
+		
+			for(int i=0;i<FaceCount;i++)
+			{
+				for(int j=0;j<VertexCount;j++)
+				{
+					string vertexLine = sr.ReadLine();
+					string[] vertexOneLine = vertexLine.Split(' ');
+					for(int k=0;k<3;k++)
+					{
+						//Galvorio z and y are reverse. Need to negative because left-hand
+						if(k==0)
+							v3.x = -float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture)/39.37f;
+						else if(k==1)
+							v3.z = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture))/39.37f;
+						else if(k==2)
+							v3.y = -(float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture))/39.37f;
+					}
+					v[j] = v3;
+				}
+				TranslateIndex(i,v);
+			}
 		}
-		sr.Close();
 	}
 
 	public Vector3[] GetVertexOffset(int index)
