@@ -4,6 +4,7 @@ using System.Text;
 using System.Collections.Generic;
 
 using System.IO;
+using System.Globalization;
 
 namespace RenbeTo
 {
@@ -58,7 +59,7 @@ namespace RenbeTo
 				
 				//This is sort of ugly - inverting x-component since we're in
 				//a different coordinate system than "everyone" is "used to".
-				sb.Append(string.Format("v {0} {1} {2}\n",-wv.x,wv.y,wv.z));
+				sb.Append(string.Format(CultureInfo.InvariantCulture, "v {0} {1} {2}\n",-wv.x,wv.y,wv.z));
 			}
 			sb.Append("\n");
 			
@@ -66,13 +67,13 @@ namespace RenbeTo
 				Vector3 wv = transform.TransformDirection(nv);
 				
 				// Normals are mirrored on x like the positions, so the two stay consistent.
-				sb.Append(string.Format("vn {0} {1} {2}\n",-wv.x,wv.y,wv.z));
+				sb.Append(string.Format(CultureInfo.InvariantCulture, "vn {0} {1} {2}\n",-wv.x,wv.y,wv.z));
 			}
 			sb.Append("\n");
 			
 			foreach(Vector3 v in m.uv)
 			{
-				sb.Append(string.Format("vt {0} {1}\n",v.x,v.y));
+				sb.Append(string.Format(CultureInfo.InvariantCulture, "vt {0} {1}\n",v.x,v.y));
 			}
 			
 			// A corner is written v/vt/vn, each index into its own list: a mesh without uv or
