@@ -98,11 +98,14 @@ public class MeshesTests : StandInTest
 		Transform head = Child(Child(hips, "Spine"), "Head");
 		head.position = new Vector3(0, 1.6f, 0);
 
-		GameObject clothing = Assets.Prefab("clothes", new[] { "A_Q3_F_S_0003_0: SkinnedMeshRenderer", "Hips/Spine" });
+		GameObject clothing = Assets.Prefab("clothes", new[] { "A_Q3_F_S_0003_0: SkinnedMeshRenderer", "A_Q3_F_S_0003_0/Trim: SkinnedMeshRenderer", "Hips/Spine" });
 		var shirt = clothing.GetComponentInChildren<SkinnedMeshRenderer>(true);
 		Transform clothHips = clothing.transform.Find("Hips");
 		shirt.bones = new[] { clothHips, clothHips.Find("Spine") };
 		shirt.sharedMesh = Triangle(Vector3.zero, Vector3.up, Vector3.right);
+		var trim = clothing.transform.Find("A_Q3_F_S_0003_0/Trim").GetComponent<SkinnedMeshRenderer>();
+		trim.bones = new[] { clothHips };
+		trim.sharedMesh = Triangle(Vector3.zero, Vector3.up, Vector3.left);
 		GameObject hair = Assets.Prefab("hair", new[] { "Hips/Spine/Hair: MeshRenderer" });
 
 		var stitch = new GameObject("stitch").AddComponent<CharacterStitch>();
@@ -115,6 +118,10 @@ public class MeshesTests : StandInTest
 		var worn = avatar.transform.Find("A_Q3_F_S_0003_0").GetComponent<SkinnedMeshRenderer>();
 		Assert.Equal(new[] { hips, hips.Find("Spine") }, worn.bones);
 		Assert.Same(shirt.sharedMesh, worn.sharedMesh);
+		// A second renderer in the piece is worn too, on its own object.
+		var wornTrim = worn.transform.Find("Trim").GetComponent<SkinnedMeshRenderer>();
+		Assert.Equal(new[] { hips }, wornTrim.bones);
+		Assert.Same(trim.sharedMesh, wornTrim.sharedMesh);
 		Assert.Null(GameObject.Find("clothes(Clone)"));
 		Transform hairNode = head.Find("Hair");
 		Assert.Equal(180f, hairNode.eulerAngles.z, 3);

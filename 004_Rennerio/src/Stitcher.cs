@@ -36,7 +36,8 @@ public class Stitcher
 
 	/// <summary>
 	/// Builds a new container under targetAvatar that copies sourceClothing's local pose.
-	/// sourceClothing itself is left unchanged, and its renderers are rebuilt in the container.
+	/// sourceClothing itself is left unchanged, and its renderers are rebuilt in the container: the one on
+	/// sourceClothing on the container itself, each other one on a child named and posed as its object.
 	/// </summary>
 	public GameObject Stitch (GameObject sourceClothing, GameObject targetAvatar, Transform bones)
 	{
@@ -44,7 +45,9 @@ public class Stitcher
 		SkinnedMeshRenderer[] renderers = sourceClothing.GetComponentsInChildren<SkinnedMeshRenderer> ();
 		GameObject container = AddChild (sourceClothing, targetAvatar.transform);
 		foreach (SkinnedMeshRenderer source in renderers) {
-			SkinnedMeshRenderer newSkinnedMeshRenderer = AddSkinnedMeshRenderer (source, container);
+			// An object holds one renderer, so a renderer below sourceClothing gets a child of the container.
+			GameObject holder = source.gameObject == sourceClothing ? container : AddChild (source.gameObject, container.transform);
+			SkinnedMeshRenderer newSkinnedMeshRenderer = AddSkinnedMeshRenderer (source, holder);
 			// Bones are matched to the avatar skeleton by name. Order is kept so that bone weights
 			// still index the same slots.
 			newSkinnedMeshRenderer.bones = TranslateTransforms (source.bones, transformCatalog);

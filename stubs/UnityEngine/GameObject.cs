@@ -77,6 +77,13 @@ namespace UnityEngine
 		{
 			if (typeof(Transform).IsAssignableFrom(type))
 				return type.IsInstanceOfType(m_Transform) ? m_Transform : m_Transform.ReplaceWith(type);
+			Component renderer = typeof(Renderer).IsAssignableFrom(type) ? GetComponent(typeof(Renderer)) : null;
+			if (renderer != null)
+			{
+				// An object holds one renderer: Unity refuses a second one.
+				Debug.LogError("Can't add component '" + type.Name + "' to " + name + " because it conflicts with the existing '" + renderer.GetType().Name + "' derived component!");
+				return null;
+			}
 			var c = (Component)Activator.CreateInstance(type, true);
 			AddComponentInstance(c);
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
