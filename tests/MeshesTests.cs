@@ -129,7 +129,7 @@ public class MeshesTests : StandInTest
 	}
 
 	[Fact]
-	public void CharacterCustomizationCombinesTheSourceMeshesOneSubmeshEach()
+	public void CharacterCustomizationCombinesEachSourceSubmeshWithItsMaterial()
 	{
 		var source = new GameObject("source");
 		foreach (string part in new[] { "Top", "Shoes" })
@@ -138,16 +138,22 @@ public class MeshesTests : StandInTest
 			smr.sharedMesh = Triangle(Vector3.zero, Vector3.up, Vector3.right);
 			smr.sharedMaterials = new[] { new Material(Shader.Find("Standard")) { name = part } };
 		}
+		// The top has a lining: a second submesh with its own material.
+		var top = source.transform.Find("Top").GetComponent<SkinnedMeshRenderer>();
+		top.sharedMesh.subMeshCount = 2;
+		top.sharedMesh.SetTriangles(new[] { 2, 1, 0 }, 1);
+		top.sharedMaterials = new[] { top.sharedMaterial, new Material(Shader.Find("Standard")) { name = "Lining" } };
 		var custom = new GameObject("custom").AddComponent<CharacterCustomization>();
 		custom.source = source.transform;
 		custom.target = new GameObject("target").transform;
 		Player.Frame();
 
 		var combined = custom.target.GetComponent<SkinnedMeshRenderer>();
-		Assert.Equal(6, combined.sharedMesh.vertexCount);
-		Assert.Equal(2, combined.sharedMesh.subMeshCount);
-		Assert.Equal(new[] { 3, 4, 5 }, combined.sharedMesh.GetTriangles(1));
-		Assert.Equal(new[] { "Top (Instance)", "Shoes (Instance)" }, combined.sharedMaterials.Select(m => m.name));
+		Assert.Equal(9, combined.sharedMesh.vertexCount);
+		Assert.Equal(3, combined.sharedMesh.subMeshCount);
+		Assert.Equal(new[] { 5, 4, 3 }, combined.sharedMesh.GetTriangles(1));
+		Assert.Equal(new[] { 6, 7, 8 }, combined.sharedMesh.GetTriangles(2));
+		Assert.Equal(new[] { "Top (Instance)", "Lining (Instance)", "Shoes (Instance)" }, combined.sharedMaterials.Select(m => m.name));
 	}
 
 	[Fact]

@@ -31,10 +31,16 @@ public class CharacterCustomization : MonoBehaviour {
 		{
 			SkinnedMeshRenderer smr3 = new SkinnedMeshRenderer();
 			smr3 = meshPair.Value;
-			CombineInstance ci = new CombineInstance();
-            ci.mesh = smr3.sharedMesh;
-            materials.AddRange(smr3.materials);
-            combineInstances.Add(ci);
+			Material[] mats = smr3.materials;
+			// One entry per material, with the submesh it draws (the last one draws any extra materials).
+			for(int sub = 0; sub < mats.Length; sub++)
+			{
+				CombineInstance ci = new CombineInstance();
+				ci.mesh = smr3.sharedMesh;
+				ci.subMeshIndex = sub < smr3.sharedMesh.subMeshCount ? sub : smr3.sharedMesh.subMeshCount - 1;
+				combineInstances.Add(ci);
+			}
+            materials.AddRange(mats);
 		}
 		
 		smr.sharedMesh = new Mesh();
