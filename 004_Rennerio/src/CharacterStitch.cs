@@ -24,10 +24,8 @@ public class CharacterStitch : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		// A missing clothing prefab returns early, which also skips the hair.
-		if(clothing == null) {
-			return;
-		}
+		// A missing clothing prefab skips only the clothing; the hair is still stitched.
+		if(clothing != null) {
 			clothing = Instantiate(clothing) as GameObject;
 			
 			Transform[] transforms = clothing.GetComponentsInChildren<Transform>();
@@ -51,6 +49,7 @@ public class CharacterStitch : MonoBehaviour {
             }
 			// Once stitching is done, the temporary clothing instance is destroyed.
 			Destroy(clothing);
+		}
 		
 		if(hair == null) {
 			return;

@@ -46,7 +46,7 @@ public class MeshStitcher
     {
         TransformCatalog transformCatalog = new TransformCatalog(bones);
         MeshRenderer hair = sourceHair.GetComponentInChildren<MeshRenderer>();
-        string test_sourceHair = hair.transform.parent.name;
+        string test_sourceHair = hair.transform.parent != null ? hair.transform.parent.name : null;
         Debug.Log(test_sourceHair);
         Debug.Log(hair.transform.parent);
         Transform neckjoint = DictionaryExtensions.Find(transformCatalog, "Head");
