@@ -45,6 +45,10 @@ public class MeshesTests : StandInTest
 			normals = new Vector3[4], uv = new Vector2[4], triangles = new[] { 0, 1, 2, 0, 2, 3 },
 		};
 		plane.gameObject.AddComponent<MeshRenderer>().sharedMaterials = new[] { skin };
+		// A mesh without uv: its corners are v//vn, and the next mesh's vt indices count only the uv written.
+		GameObject bare = Child(root.transform, "bare").gameObject;
+		bare.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = "Bare", vertices = new[] { new Vector3(1, 0, 0), new Vector3(1, 1, 0), new Vector3(2, 0, 0) }, normals = new Vector3[3], triangles = new[] { 0, 1, 2 } };
+		bare.AddComponent<MeshRenderer>().sharedMaterials = new[] { skin };
 		var face = Child(root.transform, "face").gameObject.AddComponent<SkinnedMeshRenderer>();
 		face.sharedMesh = Triangle(new Vector3(1, 0, 0), new Vector3(1, 1, 0), new Vector3(2, 0, 0));
 		face.sharedMesh.AddBlendShapeFrame("smile", 100, new[] { new Vector3(0, 2, 0), Vector3.zero, Vector3.zero }, new Vector3[3], null);
@@ -55,9 +59,9 @@ public class MeshesTests : StandInTest
 		ObjExporter.exportMesh(root, folder, "avatar");
 		string[] obj = File.ReadAllLines(Path.Combine(folder, "avatar.obj"));
 		Assert.Equal("mtllib avatar.mtl", obj[0]);
-		Assert.Equal(new[] { "v -2 0 0", "v -2 1 0", "v -3 1 0", "v -3 0 0", "v -1 1 0" }, obj.Where(l => l.StartsWith("v ")).Take(5));
-		Assert.Equal(new[] { "f 2/2/2 1/1/1 3/3/3", "f 3/3/3 1/1/1 4/4/4", "f 6/6/6 5/5/5 7/7/7" }, obj.Where(l => l.StartsWith("f ")));
-		Assert.Equal(2, obj.Count(l => l == "usemtl Skin_Tone"));
+		Assert.Equal(new[] { "v -2 0 0", "v -2 1 0", "v -3 1 0", "v -3 0 0", "v -1 0 0", "v -1 1 0", "v -2 0 0", "v -1 1 0" }, obj.Where(l => l.StartsWith("v ")).Take(8));
+		Assert.Equal(new[] { "f 2/2/2 1/1/1 3/3/3", "f 3/3/3 1/1/1 4/4/4", "f 6//6 5//5 7//7", "f 9/6/9 8/5/8 10/7/10" }, obj.Where(l => l.StartsWith("f ")));
+		Assert.Equal(3, obj.Count(l => l == "usemtl Skin_Tone"));
 		string mtl = File.ReadAllText(Path.Combine(folder, "avatar.mtl"));
 		Assert.Single(mtl.Split('\n'), l => l == "newmtl Skin_Tone");
 		Assert.Contains("map_Kd Skin_Tone.jpg", mtl);
@@ -94,11 +98,14 @@ public class MeshesTests : StandInTest
 		Transform head = Child(Child(hips, "Spine"), "Head");
 		head.position = new Vector3(0, 1.6f, 0);
 
-		GameObject clothing = Assets.Prefab("clothes", new[] { "A_Q3_F_S_0003_0: SkinnedMeshRenderer", "Hips/Spine" });
+		GameObject clothing = Assets.Prefab("clothes", new[] { "A_Q3_F_S_0003_0: SkinnedMeshRenderer", "A_Q3_F_S_0003_0/Trim: SkinnedMeshRenderer", "Hips/Spine" });
 		var shirt = clothing.GetComponentInChildren<SkinnedMeshRenderer>(true);
 		Transform clothHips = clothing.transform.Find("Hips");
 		shirt.bones = new[] { clothHips, clothHips.Find("Spine") };
 		shirt.sharedMesh = Triangle(Vector3.zero, Vector3.up, Vector3.right);
+		var trim = clothing.transform.Find("A_Q3_F_S_0003_0/Trim").GetComponent<SkinnedMeshRenderer>();
+		trim.bones = new[] { clothHips };
+		trim.sharedMesh = Triangle(Vector3.zero, Vector3.up, Vector3.left);
 		GameObject hair = Assets.Prefab("hair", new[] { "Hips/Spine/Hair: MeshRenderer" });
 
 		var stitch = new GameObject("stitch").AddComponent<CharacterStitch>();
@@ -111,6 +118,10 @@ public class MeshesTests : StandInTest
 		var worn = avatar.transform.Find("A_Q3_F_S_0003_0").GetComponent<SkinnedMeshRenderer>();
 		Assert.Equal(new[] { hips, hips.Find("Spine") }, worn.bones);
 		Assert.Same(shirt.sharedMesh, worn.sharedMesh);
+		// A second renderer in the piece is worn too, on its own object.
+		var wornTrim = worn.transform.Find("Trim").GetComponent<SkinnedMeshRenderer>();
+		Assert.Equal(new[] { hips }, wornTrim.bones);
+		Assert.Same(trim.sharedMesh, wornTrim.sharedMesh);
 		Assert.Null(GameObject.Find("clothes(Clone)"));
 		Transform hairNode = head.Find("Hair");
 		Assert.Equal(180f, hairNode.eulerAngles.z, 3);
@@ -118,7 +129,7 @@ public class MeshesTests : StandInTest
 	}
 
 	[Fact]
-	public void CharacterCustomizationCombinesTheSourceMeshesOneSubmeshEach()
+	public void CharacterCustomizationCombinesEachSourceSubmeshWithItsMaterial()
 	{
 		var source = new GameObject("source");
 		foreach (string part in new[] { "Top", "Shoes" })
@@ -127,16 +138,22 @@ public class MeshesTests : StandInTest
 			smr.sharedMesh = Triangle(Vector3.zero, Vector3.up, Vector3.right);
 			smr.sharedMaterials = new[] { new Material(Shader.Find("Standard")) { name = part } };
 		}
+		// The top has a lining: a second submesh with its own material.
+		var top = source.transform.Find("Top").GetComponent<SkinnedMeshRenderer>();
+		top.sharedMesh.subMeshCount = 2;
+		top.sharedMesh.SetTriangles(new[] { 2, 1, 0 }, 1);
+		top.sharedMaterials = new[] { top.sharedMaterial, new Material(Shader.Find("Standard")) { name = "Lining" } };
 		var custom = new GameObject("custom").AddComponent<CharacterCustomization>();
 		custom.source = source.transform;
 		custom.target = new GameObject("target").transform;
 		Player.Frame();
 
 		var combined = custom.target.GetComponent<SkinnedMeshRenderer>();
-		Assert.Equal(6, combined.sharedMesh.vertexCount);
-		Assert.Equal(2, combined.sharedMesh.subMeshCount);
-		Assert.Equal(new[] { 3, 4, 5 }, combined.sharedMesh.GetTriangles(1));
-		Assert.Equal(new[] { "Top (Instance)", "Shoes (Instance)" }, combined.sharedMaterials.Select(m => m.name));
+		Assert.Equal(9, combined.sharedMesh.vertexCount);
+		Assert.Equal(3, combined.sharedMesh.subMeshCount);
+		Assert.Equal(new[] { 5, 4, 3 }, combined.sharedMesh.GetTriangles(1));
+		Assert.Equal(new[] { 6, 7, 8 }, combined.sharedMesh.GetTriangles(2));
+		Assert.Equal(new[] { "Top (Instance)", "Lining (Instance)", "Shoes (Instance)" }, combined.sharedMaterials.Select(m => m.name));
 	}
 
 	[Fact]
