@@ -86,42 +86,43 @@ public class RefInfo : MonoBehaviour {
 
 		using (StreamReader sr = new StreamReader(fullFileName))
 		{
-			//data in unity coordinate
-			//for simplification, the index of face also construct here
-			for(int i=1;i<TargetLine;i++)
-			{
-				string nextLine = sr.ReadLine();
-			}
 
-			//there are 16 faces
-			for(int i=0;i<FaceCount;i++)
+		//data in unity coordinate
+		//for simplification, the index of face also construct here
+		for(int i=1;i<TargetLine;i++)
+		{
+			string nextLine = sr.ReadLine();
+		}
+
+		//there are 16 faces
+		for(int i=0;i<FaceCount;i++)
+		{
+			string faceIndex = sr.ReadLine();
+			//total number of the vertices is 959
+			for(int j=0;j<VertexCount;j++)
 			{
-				string faceIndex = sr.ReadLine();
-				//total number of the vertices is 959
-				for(int j=0;j<VertexCount;j++)
+				string vertexLine = sr.ReadLine();
+				string[] vertexOneLine = vertexLine.Split(' ');
+				for(int k=0;k<6;k++)
 				{
-					string vertexLine = sr.ReadLine();
-					string[] vertexOneLine = vertexLine.Split(' ');
-					for(int k=0;k<6;k++)
-					{
-						if(k==0)
-							v3.x = -float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture)/39.37f;
-						else if(k==1)
-							v3.y = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture))/39.37f;
-						else if(k==2)
-							v3.z = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture))/39.37f;
-						else if(k==3)
-							v3_2.x = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture));
-						else if(k==4)
-							v3_2.y = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture));
-						else if(k==5)
-							v3_2.z = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture));
-					}
-					v[j] = v3;
-					n[j] = v3_2;
+					if(k==0)
+						v3.x = -float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture)/39.37f;
+					else if(k==1)
+						v3.y = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture))/39.37f;
+					else if(k==2)
+						v3.z = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture))/39.37f;
+					else if(k==3)
+						v3_2.x = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture));
+					else if(k==4)
+						v3_2.y = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture));
+					else if(k==5)
+						v3_2.z = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture));
 				}
-				TranslateIndex(i,v,n);
+				v[j] = v3;
+				n[j] = v3_2;
 			}
+			TranslateIndex(i,v,n);
+		}
 		}
 	}
 

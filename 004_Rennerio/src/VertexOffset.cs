@@ -82,33 +82,34 @@ public class VertexOffset : MonoBehaviour {
 		}
 		using (StreamReader sr = new StreamReader(fullFileName))
 		{
-			//data in unity coordinate
-			//for simplification, the index of face also construct here
-			for(int i=1;i<TargetLine;i++)
-			{
-				string nextLine = sr.ReadLine();
-			}
 		
-			for(int i=0;i<FaceCount;i++)
+		//data in unity coordinate
+		//for simplification, the index of face also construct here
+		for(int i=1;i<TargetLine;i++)
+		{
+			string nextLine = sr.ReadLine();
+		}
+		
+		for(int i=0;i<FaceCount;i++)
+		{
+			for(int j=0;j<VertexCount;j++)
 			{
-				for(int j=0;j<VertexCount;j++)
+				string vertexLine = sr.ReadLine();
+				string[] vertexOneLine = vertexLine.Split(' ');
+				for(int k=0;k<3;k++)
 				{
-					string vertexLine = sr.ReadLine();
-					string[] vertexOneLine = vertexLine.Split(' ');
-					for(int k=0;k<3;k++)
-					{
-						//Galvorio z and y are reverse. Need to negative because left-hand
-						if(k==0)
-							v3.x = -float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture)/39.37f;
-						else if(k==1)
-							v3.z = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture))/39.37f;
-						else if(k==2)
-							v3.y = -(float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture))/39.37f;
-					}
-					v[j] = v3;
+					//Galvorio z and y are reverse. Need to negative because left-hand
+					if(k==0)
+						v3.x = -float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture)/39.37f;
+					else if(k==1)
+						v3.z = (float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture))/39.37f;
+					else if(k==2)
+						v3.y = -(float.Parse(vertexOneLine[k], CultureInfo.InvariantCulture))/39.37f;
 				}
-				TranslateIndex(i,v);
+				v[j] = v3;
 			}
+			TranslateIndex(i,v);
+		}
 		}
 	}
 
