@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using Android;
 using co.renbeto.paipai_galvorio;
 using DralaTra;
@@ -117,7 +118,19 @@ public class CharactersTests : StandInTest
 		GameObject figure = AvatarTools.Instance.GetMainBody();
 		Assert.NotNull(figure.transform.Find("Body/A_Q3_F_S_3002_1"));
 		Assert.Equal(100f, figure.transform.Find("Head").GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(1));
+
+		// Another app's 3D file whose character file holds another type gives no character.
+		string other = Settings.DevicePath("/sdcard/other");
+		ScanInto(other);
+		using (var file = File.Create(Path.Combine(other, "character"))) new BinaryFormatter().Serialize(file, new Stranger());
+		FilePacker.StandInPack(other, (int)Gender.Female, (int)CharacterManager.Scene.Source.MODIFIED_AFTER_SCAN, 1, "/sdcard/DCIM/3D/other.3d");
+		Singleton<CharacterManager>.Instance.OnNewIntent("/sdcard/DCIM/3D/other.3d");
+		Player.Frames(60);
+		Assert.Null(CharacterSystem.MainCharacter);
 	}
+
+	[System.Serializable]
+	class Stranger : Character { }
 
 	[Fact]
 	public void AFigureIsBuiltWithTheDefaultItemsTheScannedFaceAndTheHairFittedToIt()

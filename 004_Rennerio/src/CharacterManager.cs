@@ -1,5 +1,6 @@
 using System.Collections;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,6 +18,22 @@ public class CharacterManager : Singleton <CharacterManager>
     public class Scene
     {
         public enum Source { INITIAL, MODIFIED_AFTER_SCAN }
+    }
+
+    /// <summary>
+    /// A 3D file may come from another app: its character file brings back only the types
+    /// SaveCharacter writes into it, a Character and its Gender fields.
+    /// </summary>
+    sealed class CharacterFileBinder : SerializationBinder
+    {
+        public override System.Type BindToType(string assemblyName, string typeName)
+        {
+            if (typeName == typeof(Character).FullName || typeName == typeof(Gender).FullName)
+            {
+                return typeof(Character).Assembly.GetType(typeName);
+            }
+            throw new SerializationException("Not a type of a character file: " + typeName);
+        }
     }
 
     protected CharacterManager()
@@ -72,15 +89,17 @@ public class CharacterManager : Singleton <CharacterManager>
         Debug.Log("source: " + source);
         if (source == (int)Scene.Source.MODIFIED_AFTER_SCAN)
         {
-            FileStream readStream = new FileStream(characterFilePath, FileMode.OpenOrCreate);
-            BinaryFormatter bFormatter = new BinaryFormatter();
-            Character tempCharacter = (Character)bFormatter.Deserialize(readStream);
+            Character tempCharacter;
+            using (FileStream readStream = new FileStream(characterFilePath, FileMode.Open))
+            {
+                BinaryFormatter bFormatter = new BinaryFormatter();
+                bFormatter.Binder = new CharacterFileBinder();
+                tempCharacter = (Character)bFormatter.Deserialize(readStream);
+            }
             CharacterSystem.MainCharacter = tempCharacter;
             CharacterSystem.MainCharacter.tDFileId = tDFile.GetId();
             
             yield return StartCoroutine(AvatarTools.CreateOriginalBodyWithCharacter(tempCharacter));
-
-            readStream.Close();
 
             Debug.Log("Recreate Modified Character !");
         }
