@@ -37,7 +37,9 @@ public class EncryptedAssetsTests : StandInTest
 	[Fact]
 	public void DownloadsCachesDecryptsAndLoadsABundle()
 	{
-		byte[] encrypted = EncryptionAndDecryption.Encrypt(Bundle("K_bg_01.png", new Texture2D(3, 2).EncodeToPNG()));
+		byte[] bundle = Bundle("K_bg_01.png", new Texture2D(3, 2).EncodeToPNG());
+		byte[] encrypted = EncryptionAndDecryption.Encrypt(bundle);
+		Assert.Equal(bundle, EncryptionAndDecryption.Decrypt(encrypted));
 		cdn.Files["/Android/k_bg_01"] = encrypted;
 		loader.StartCoroutine(loader.DecryptAndLoadAsset("k_bg_01", "K_bg_01", false, true));
 		Assert.True(Player.RunUntil(() => loader.GetDecryptedAsset() != null, 300));

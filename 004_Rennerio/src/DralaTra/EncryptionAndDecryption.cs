@@ -69,8 +69,12 @@ namespace DralaTra
             byte[] temp = new byte[encrypted.Length];
             MemoryStream msDecrypt = new MemoryStream(encrypted);
             CryptoStream csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read);
-            // The output buffer is the ciphertext length, and only a single Read is made.
-            csDecrypt.Read(temp, 0, temp.Length);
+            // The output buffer is the ciphertext length, which the plaintext never exceeds. Reads
+            // go on until the stream ends, and the buffer is cut to what was read.
+            int read = 0, count;
+            while ((count = csDecrypt.Read(temp, read, temp.Length - read)) > 0)
+                read += count;
+            System.Array.Resize(ref temp, read);
             return temp;
         }
     }
