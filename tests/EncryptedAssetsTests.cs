@@ -1,6 +1,8 @@
+using System.Collections;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using DralaTra;
 using UnityEngine;
@@ -45,6 +47,7 @@ public class EncryptedAssetsTests : StandInTest
 		Assert.True(Player.RunUntil(() => loader.GetDecryptedAsset() != null, 300));
 		Assert.Equal(3, ((Texture2D)loader.GetDecryptedAsset()).width);
 		Assert.Equal(encrypted, File.ReadAllBytes(Cached("k_bg_01")));
+		Assert.Null(loader.GetLoadedAsset("k_bg_02", "K_bg_02"));
 	}
 
 	[Fact]
@@ -85,5 +88,10 @@ public class EncryptedAssetsTests : StandInTest
 		Assert.Contains(Logs, l => l.StartsWith("Log: [device] dialog: " + Message.ALERT + " | " + Message.OLINE_CHECK));
 		Player.Frame();
 		Assert.Equal("Log: [device] toast: Okay!", Logs.Last());
+		// A preload that got no bundle ends without a missing-key exception.
+		var preload = typeof(LoadAssets).GetMethod("PreloadandDecryptAsset", BindingFlags.NonPublic | BindingFlags.Instance);
+		loader.StartCoroutine((IEnumerator)preload.Invoke(loader, new object[] { "k_bg_05", "K_bg_05", null }));
+		Player.Frames(2);
+		Assert.DoesNotContain(Logs, l => l.StartsWith("Exception: "));
 	}
 }

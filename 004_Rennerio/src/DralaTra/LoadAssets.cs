@@ -10,7 +10,7 @@ namespace DralaTra
     public class LoadAssets : Singleton<LoadAssets>
     {
         public const string AssetBundlesOutputPath = "/AssetBundles/";
-        public const string serverAssetBundleURL = "http://content-cdn.example/";
+        public const string serverAssetBundleURL = "https://content-cdn.example/";
 
         Dictionary<string, AssetBundle> loadedBundleDict = new Dictionary<string, AssetBundle>();
 
@@ -228,9 +228,10 @@ namespace DralaTra
             {
                 AssetBundle bundle = loadedBundleDict[assetBundleName];
                 tempObject = bundle.LoadAsset(assetName);
+                return tempObject;
             }
 
-            return tempObject;
+            return null;
         }
 
         public Object GetDecryptedAsset()
@@ -242,7 +243,7 @@ namespace DralaTra
         {
             yield return StartCoroutine(DecryptAsset(assetBundleName));
 
-            if (loadedBundleDict[assetBundleName] != null && completionHandler != null)
+            if (loadedBundleDict.ContainsKey(assetBundleName) && loadedBundleDict[assetBundleName] != null && completionHandler != null)
             {
                 downloadedBundleCounter++;
                 if (downloadedBundleCounter == 3)
@@ -319,6 +320,10 @@ namespace DralaTra
                         }
                     }
                 }
+
+                // Another call for the same bundle may have loaded it while this one waited.
+                if (loadedBundleDict.ContainsKey(assetBundleName))
+                    yield break;
 
                 byte[] decryptedData = EncryptionAndDecryption.Decrypt(encryptedData);            
                 AssetBundle bundle = AssetBundle.LoadFromMemory(decryptedData);
