@@ -59,6 +59,16 @@ public class StylePacksTests : StandInTest
 	}
 
 	[Fact]
+	public void APackWhoseScopeHasTheDefaultBitShowsItsItemsInTheDefaultStyleAndItsOwn()
+	{
+		Assets.Register("IAP_information", new TextAsset("Packs:\n  - { Name: p, OnSale: 1, Free: 0, FavoriteSuit: 0, StyleMask: 2, ScopeMask: 3, AvailabilityMask: 2, Items: [H_Q3_F_Hr_7601] }\n"));
+		Start(Gender.Female, "p");
+		Assert.Contains("H_Q3_F_Hr_7601", StyleManager.GetAssetNames(Gender.Female, AvatarCategory.Hair));
+		StyleManager.CurrentStyle = "p";
+		Assert.Equal(new[] { "H_Q3_F_Hr_7601" }, StyleManager.GetAssetNames(Gender.Female, AvatarCategory.Hair));
+	}
+
+	[Fact]
 	public void CategoryAndGenderComeFromTheIdsParts()
 	{
 		var cases = new[]

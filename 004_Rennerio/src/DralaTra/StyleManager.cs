@@ -128,7 +128,7 @@ namespace DralaTra
             if (item_category == AvatarCategory.Background && bundleName.StartsWith("mhx")) {
                 return PACK_SCOPE_MASKS["mhx_m_01"] | PACK_SCOPE_MASKS["mhx_f_01"];
             }
-            return PACK_SCOPE_MASKS[bundleName] + 1u;
+            return PACK_SCOPE_MASKS[bundleName] | 1u;
         }
 
         public static uint GetAvailabilityMask()
