@@ -156,6 +156,14 @@ public class CharactersTests : StandInTest
 		Assert.True(AvatarTools.m_Anim.isPlaying);
 		Assert.NotNull(AvatarTools.m_Anim["M_F_0000"]);
 		Assert.Equal(1, PlayerPrefs.GetInt("IsNewFigma"));
+
+		// A base body rebuilt with the suit clicked last wears it.
+		AvatarTools.Instance.StartCoroutine(AvatarTools.Instance.ChangeItemByID("A_Q3_F_S_3002"));
+		Player.Frames(2);
+		CharacterSystem.MainCharacter.isDone = false;
+		AvatarTools.OriginalBody((int)Gender.Female, "A_Q3_F_S_3002", "H_Q3_F_Hr_7500", "B_Q3_B_Acc_none", "M_F_0000");
+		Assert.True(Player.RunUntil(() => CharacterSystem.MainCharacter.isDone));
+		Assert.NotNull(AvatarTools.Instance.GetMainBody().transform.Find("Body/A_Q3_F_S_3002_1"));
 	}
 
 	[Fact]

@@ -177,6 +177,8 @@ namespace BrileRa
             Target_arr[2] = m_ObjOriginalBody.transform;
             Target_arr[0] = m_ObjOriginalBody.transform.FindChild("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
             Target_arr[1] = m_ObjOriginalBody.transform.FindChild("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
+            // The new body wears none of its parts yet, so the item pressed last loads too.
+            prePressButtonName = null;
             yield return StartCoroutine(ChangeItem("Resources", p_body, Film_kind.Body));
             yield return StartCoroutine(ChangeItem("Resources", p_hair, Film_kind.Hair));
             yield return StartCoroutine(ChangeItem("Resources", p_acc, Film_kind.Glass));

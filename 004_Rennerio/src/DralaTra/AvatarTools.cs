@@ -321,6 +321,9 @@ namespace DralaTra{
             for (int i = 0; i < 3; ++i)
                 Debug.Log("assetBundleName[" + i + "]: " + assetBundleName[i]);
 
+            // The new base body wears none of its parts yet, so the item clicked last loads too.
+            ResetPrePressButtonName();
+
             // 載入此人身體
             yield return new WaitForEndOfFrame();
             yield return StartCoroutine(ChangeItem(assetBundleName[0], p_body, Film_kind.Body));
