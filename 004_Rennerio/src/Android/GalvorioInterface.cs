@@ -223,7 +223,10 @@ namespace Android
 				AndroidJavaObject thumbnail = activity.Call<AndroidJavaObject>("getThumbnail", id, path);
 				bool hasBytes = thumbnail.Call<bool>("hasBytes");
 				if (!hasBytes)
+				{
+					thumbnail.Dispose();
 					return null;
+				}
 				byte[] bytes = thumbnail.Call<byte[]>("getBytes");
 				thumbnail.Dispose();
 				// The 2x2 size is only a starting point, because LoadImage resizes the texture to
