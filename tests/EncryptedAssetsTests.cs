@@ -1,6 +1,8 @@
+using System.Collections;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using DralaTra;
 using UnityEngine;
@@ -37,12 +39,15 @@ public class EncryptedAssetsTests : StandInTest
 	[Fact]
 	public void DownloadsCachesDecryptsAndLoadsABundle()
 	{
-		byte[] encrypted = EncryptionAndDecryption.Encrypt(Bundle("K_bg_01.png", new Texture2D(3, 2).EncodeToPNG()));
+		byte[] bundle = Bundle("K_bg_01.png", new Texture2D(3, 2).EncodeToPNG());
+		byte[] encrypted = EncryptionAndDecryption.Encrypt(bundle);
+		Assert.Equal(bundle, EncryptionAndDecryption.Decrypt(encrypted));
 		cdn.Files["/Android/k_bg_01"] = encrypted;
 		loader.StartCoroutine(loader.DecryptAndLoadAsset("k_bg_01", "K_bg_01", false, true));
 		Assert.True(Player.RunUntil(() => loader.GetDecryptedAsset() != null, 300));
 		Assert.Equal(3, ((Texture2D)loader.GetDecryptedAsset()).width);
 		Assert.Equal(encrypted, File.ReadAllBytes(Cached("k_bg_01")));
+		Assert.Null(loader.GetLoadedAsset("k_bg_02", "K_bg_02"));
 	}
 
 	[Fact]
@@ -83,5 +88,10 @@ public class EncryptedAssetsTests : StandInTest
 		Assert.Contains(Logs, l => l.StartsWith("Log: [device] dialog: " + Message.ALERT + " | " + Message.OLINE_CHECK));
 		Player.Frame();
 		Assert.Equal("Log: [device] toast: Okay!", Logs.Last());
+		// A preload that got no bundle ends without a missing-key exception.
+		var preload = typeof(LoadAssets).GetMethod("PreloadandDecryptAsset", BindingFlags.NonPublic | BindingFlags.Instance);
+		loader.StartCoroutine((IEnumerator)preload.Invoke(loader, new object[] { "k_bg_05", "K_bg_05", null }));
+		Player.Frames(2);
+		Assert.DoesNotContain(Logs, l => l.StartsWith("Exception: "));
 	}
 }
