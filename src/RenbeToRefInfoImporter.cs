@@ -19,9 +19,9 @@ public class RenbeToRefInfoImporter : MonoBehaviour
 {
 	public virtual void ImportFileFromPath(object filePath)
 	{
-		string streamReader = ((TextAsset)Resources.Load(filePath as string, typeof(TextAsset))).ToString();
+		string text = ((TextAsset)Resources.Load(filePath as string, typeof(TextAsset))).ToString();
 
-		MeshStruct refInfo = ParseRefInfo(streamReader);
+		MeshStruct refInfo = ParseRefInfo(text);
 		SetupRefInfoToMesh(refInfo);
 	}
 
@@ -114,9 +114,9 @@ public class RenbeToRefInfoImporter : MonoBehaviour
 
 	public virtual void SetupRefInfoToMesh(object refInfo)
 	{
-		Mesh mesh = ((SkinnedMeshRenderer)GetComponent(typeof(SkinnedMeshRenderer))).sharedMesh as Mesh;
+		Mesh mesh = ((SkinnedMeshRenderer)GetComponent(typeof(SkinnedMeshRenderer))).sharedMesh;
 		// The copy is what gets edited and assigned, so the shared mesh asset stays unchanged.
-		Mesh mesh_new = UnityEngine.Object.Instantiate(mesh) as Mesh;
+		Mesh mesh_new = UnityEngine.Object.Instantiate(mesh);
 		MeshStruct refMesh = refInfo as MeshStruct;
 		Vector3[] vertices = mesh_new.vertices;
 			Vector3[] normals = mesh_new.normals;
