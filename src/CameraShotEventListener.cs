@@ -173,9 +173,9 @@ public class CameraShotEventListener : MonoBehaviour
     /// <summary>
     /// Loads the saved photo asynchronously and raises onImageLoad with the resulting texture.
     /// </summary>
-    IEnumerator LoadImage(string s)
+    IEnumerator LoadImage(string imagePath)
     {
-        string path = "file://" + s;
+        string path = "file://" + imagePath;
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             path = path.Replace(" ", "%20");
@@ -191,7 +191,7 @@ public class CameraShotEventListener : MonoBehaviour
         {
             if (onImageLoadInvoker != null)
             {
-                onImageLoadInvoker(s, w.texture);
+                onImageLoadInvoker(imagePath, w.texture);
             }
         }
         else if (onErrorInvoker != null)
