@@ -69,7 +69,7 @@ public class GetCharacterPhoto : MonoBehaviour
 
         string filename = DoSavePhoto(screenImage);
 
-        object[] re = new object[2];
+        object[] re = new object[Data_Max];
         re[Data_File] = filename;
         // Despite its name, the Data_Sprite slot holds a Texture2D, and callers cast it back to
         // Texture2D.
