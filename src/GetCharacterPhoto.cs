@@ -90,12 +90,12 @@ public class GetCharacterPhoto : MonoBehaviour
         // The name is "Character" + "yyyyMMdd-HHmmss-" + counter + ".png". The static counter
         // starts at 0 each run, so the first file ends in 1, and it keeps saves made within the
         // same second apart.
-        string data = System.DateTime.Now.ToString("yyyyMMdd-HHmmss-");
-        string savePath = TextIO.SaveFolder() + m_CharacterName + data + m_namenumber + ".png";
-        string isFolder = TextIO.haveFolder(savePath);
-        if (isFolder != null)
+        string date = System.DateTime.Now.ToString("yyyyMMdd-HHmmss-");
+        string savePath = TextIO.SaveFolder() + m_CharacterName + date + m_namenumber + ".png";
+        string folder = TextIO.haveFolder(savePath);
+        if (folder != null)
         {
-            TextIO.CreateFolder(isFolder);
+            TextIO.CreateFolder(folder);
         }
         File.WriteAllBytes(savePath, _bytes);
         return savePath;
@@ -108,11 +108,11 @@ public class GetCharacterPhoto : MonoBehaviour
     {
         Character _thisChar = CharacterSystem.MainCharacter;
         object[] re = DoGetCharacterPhoto();
-        Texture2D _pot = (Texture2D)re[Data_Sprite];
+        Texture2D _photo = (Texture2D)re[Data_Sprite];
         string _path = (string)re[Data_File];
         // MainCharacter.charButton must already be set, which DoCreateCharacterButton does.
         RawImage _rawImage = _thisChar.charButton.GetComponent<RawImage>();
-        _rawImage.texture = _pot;
+        _rawImage.texture = _photo;
         print("icon:" + _path);
         _thisChar.iconfile = _path;//儲存成主角的路徑
         print("mainChar:" + _thisChar.iconfile);
