@@ -147,8 +147,7 @@ public class GetCharacterPhoto : MonoBehaviour
         if (p_from == null) return null;
         // The rect spans the whole texture from its bottom-left corner, and the pivot sits at that
         // corner.
-        Sprite _sprite = Sprite.Create(p_from, new Rect(0, 0, p_from.width, p_from.height), new Vector2(0, 0));
-        return _sprite;
+        return Sprite.Create(p_from, new Rect(0, 0, p_from.width, p_from.height), new Vector2(0, 0));
     }
 
     /// <summary>
@@ -156,9 +155,7 @@ public class GetCharacterPhoto : MonoBehaviour
     /// </summary>
     public static Sprite LoadSprite(string p_file)
     {
-        Texture2D _tex = LoadPNG(p_file);
-        Sprite _sprite = Texture2DtoSprite(_tex);
-        return _sprite;
+        return Texture2DtoSprite(LoadPNG(p_file));
     }
 
 }
