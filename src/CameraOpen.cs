@@ -11,11 +11,11 @@ public class CameraOpen : MonoBehaviour {
 
     public void OpenCamera()
     {
-        WebCamDevice[] DName = WebCamTexture.devices;
-        if (DName.Length == 0) { return; }
+        WebCamDevice[] devices = WebCamTexture.devices;
+        if (devices.Length == 0) { return; }
 
         // m_WebCamId starts at 0, so the first device is opened.
-        m_NowCamera = new WebCamTexture(DName[m_WebCamId].name);
+        m_NowCamera = new WebCamTexture(devices[m_WebCamId].name);
         m_CameraView.GetComponent<Renderer>().material.mainTexture = m_NowCamera;
         m_NowCamera.Play();
     }
@@ -23,26 +23,26 @@ public class CameraOpen : MonoBehaviour {
     public void ChangeCamera()
     {
         GameObject camera = GameObject.FindGameObjectWithTag("MainCamera");
-        GameObject[] Screen = GameObject.FindGameObjectsWithTag("Target");
-        WebCamDevice[] DName = WebCamTexture.devices;
+        GameObject[] screens = GameObject.FindGameObjectsWithTag("Target");
+        WebCamDevice[] devices = WebCamTexture.devices;
 
         // Requires OpenCamera to have run first, or m_NowCamera is null.
         m_NowCamera.Stop();
         m_WebCamId += 1;
         // Cycles between at most two devices; with one camera it stays at 0.
-        if (m_WebCamId >= 2 || m_WebCamId >= DName.Length) { m_WebCamId = 0; }
-        m_NowCamera = new WebCamTexture(DName[m_WebCamId].name);
+        if (m_WebCamId >= 2 || m_WebCamId >= devices.Length) { m_WebCamId = 0; }
+        m_NowCamera = new WebCamTexture(devices[m_WebCamId].name);
         m_CameraView.GetComponent<Renderer>().material.mainTexture = m_NowCamera;
         if (m_WebCamId == 0)
         {
             camera.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
-            // The -64 flips the screen horizontally for camera 0; Screen[1] depends on tag search
+            // The -64 flips the screen horizontally for camera 0; screens[1] depends on tag search
             // order.
-            Screen[1].transform.localScale = new Vector3(-64, 1, -48);
+            screens[1].transform.localScale = new Vector3(-64, 1, -48);
         }
         else {
             camera.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
-            Screen[1].transform.localScale = new Vector3(64, 1, -48);
+            screens[1].transform.localScale = new Vector3(64, 1, -48);
         }
         m_NowCamera.Play();
     }
