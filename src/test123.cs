@@ -7,13 +7,13 @@ public class test123 : MonoBehaviour {
 		// Takes the clip from the Animation on the Resources prefab and plays it on this object's
 		// Animation instead.
 		GameObject ani = Resources.Load("animations/M_M_0016prefab") as GameObject;
-		UnityEngine.Animation aniClip = ani.GetComponent<UnityEngine.Animation>();
-		AnimationClip clip = aniClip.clip;
+		UnityEngine.Animation prefabAni = ani.GetComponent<UnityEngine.Animation>();
+		AnimationClip clip = prefabAni.clip;
 	
-		UnityEngine.Animation aniResource = GetComponent<UnityEngine.Animation>();
-		aniResource.Stop();
-		aniResource.clip = clip;
-		aniResource.Play();
+		UnityEngine.Animation myAni = GetComponent<UnityEngine.Animation>();
+		myAni.Stop();
+		myAni.clip = clip;
+		myAni.Play();
 		Debug.Log("Sucesss load animation....");
 	}
 	
@@ -21,10 +21,10 @@ public class test123 : MonoBehaviour {
 	void Update () {
 
 		// Restarts playback whenever it stops, so the clip repeats for as long as this runs.
-		UnityEngine.Animation ani_0 = GetComponent<UnityEngine.Animation>();
-		if (!ani_0.isPlaying)
+		UnityEngine.Animation myAni = GetComponent<UnityEngine.Animation>();
+		if (!myAni.isPlaying)
 		{
-			ani_0.Play();
+			myAni.Play();
 		}
 	
 	}
