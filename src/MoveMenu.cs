@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class MoveMenu : MonoBehaviour {
 	
-	int Ab;
+	int openState;
 	float time = 0;
 	int timeScale = 1;
 	
@@ -34,14 +34,14 @@ public class MoveMenu : MonoBehaviour {
 	{
 		if(time == 0)
 		{
-			if(Ab == 0)
+			if(openState == 0)
 			{
 				toolsCtrlOn = true;
-				Ab = 1;
+				openState = 1;
 			}else
 			{
 				toolsCtrlOff = true;
-				Ab =0;
+				openState =0;
 			}
 		}
 	}
