@@ -17,7 +17,7 @@ public class B_PhotoExport : MonoBehaviour
 		EventTriggerListener.Get(gameObject).onUp = this.OnMouseUP;
 	}
 
-	public void onMouseDown(GameObject p_delta)
+	public void onMouseDown(GameObject p_go)
     {
         if (PressObj == null)
         {
@@ -27,7 +27,7 @@ public class B_PhotoExport : MonoBehaviour
 		PressObj.SetActive(true);
     }
 
-	public void OnMouseUP(GameObject p_delta)
+	public void OnMouseUP(GameObject p_go)
     {
         if (PressObj == null)
         {
