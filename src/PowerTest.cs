@@ -39,8 +39,8 @@ public class PowerTest : MonoBehaviour
 		float _power = power + 1;
 
 		// Closed form of the series above: 2^(power+1) - 1.
-		float fff = Mathf.Pow(2, _power) - 1;
+		float sum = Mathf.Pow(2, _power) - 1;
 
-		Debug.Log("PowerFormula: " + fff);
+		Debug.Log("PowerFormula: " + sum);
 	}
 }
