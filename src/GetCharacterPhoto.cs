@@ -69,7 +69,7 @@ public class GetCharacterPhoto : MonoBehaviour
 
         string filename = DoSavePhoto(screenImage);
 
-        object[] re = new object[2];
+        object[] re = new object[Data_Max];
         re[Data_File] = filename;
         // Despite its name, the Data_Sprite slot holds a Texture2D, and callers cast it back to
         // Texture2D.
@@ -90,12 +90,12 @@ public class GetCharacterPhoto : MonoBehaviour
         // The name is "Character" + "yyyyMMdd-HHmmss-" + counter + ".png". The static counter
         // starts at 0 each run, so the first file ends in 1, and it keeps saves made within the
         // same second apart.
-        string data = System.DateTime.Now.ToString("yyyyMMdd-HHmmss-");
-        string savePath = TextIO.SaveFolder() + m_CharacterName + data + m_namenumber + ".png";
-        string isFolder = TextIO.haveFolder(savePath);
-        if (isFolder != null)
+        string date = System.DateTime.Now.ToString("yyyyMMdd-HHmmss-");
+        string savePath = TextIO.SaveFolder() + m_CharacterName + date + m_namenumber + ".png";
+        string folder = TextIO.haveFolder(savePath);
+        if (folder != null)
         {
-            TextIO.CreateFolder(isFolder);
+            TextIO.CreateFolder(folder);
         }
         File.WriteAllBytes(savePath, _bytes);
         return savePath;
@@ -108,11 +108,11 @@ public class GetCharacterPhoto : MonoBehaviour
     {
         Character _thisChar = CharacterSystem.MainCharacter;
         object[] re = DoGetCharacterPhoto();
-        Texture2D _pot = (Texture2D)re[Data_Sprite];
+        Texture2D _photo = (Texture2D)re[Data_Sprite];
         string _path = (string)re[Data_File];
         // MainCharacter.charButton must already be set, which DoCreateCharacterButton does.
         RawImage _rawImage = _thisChar.charButton.GetComponent<RawImage>();
-        _rawImage.texture = _pot;
+        _rawImage.texture = _photo;
         print("icon:" + _path);
         _thisChar.iconfile = _path;//儲存成主角的路徑
         print("mainChar:" + _thisChar.iconfile);
@@ -147,8 +147,7 @@ public class GetCharacterPhoto : MonoBehaviour
         if (p_from == null) return null;
         // The rect spans the whole texture from its bottom-left corner, and the pivot sits at that
         // corner.
-        Sprite _sprite = Sprite.Create(p_from, new Rect(0, 0, p_from.width, p_from.height), new Vector2(0, 0));
-        return _sprite;
+        return Sprite.Create(p_from, new Rect(0, 0, p_from.width, p_from.height), new Vector2(0, 0));
     }
 
     /// <summary>
@@ -156,9 +155,7 @@ public class GetCharacterPhoto : MonoBehaviour
     /// </summary>
     public static Sprite LoadSprite(string p_file)
     {
-        Texture2D _tex = LoadPNG(p_file);
-        Sprite _sprite = Texture2DtoSprite(_tex);
-        return _sprite;
+        return Texture2DtoSprite(LoadPNG(p_file));
     }
 
 }
