@@ -309,7 +309,7 @@ public class LoadData : MonoBehaviour
 		string assetName = assetID + "_T";
 		string bundleName = "thumbnail_" + assetBundleID;
 		
-		GameObject up = (GameObject)GameObject.Instantiate(m_FilmBase);
+		GameObject up = GameObject.Instantiate(m_FilmBase);
 		up.name = assetName;
 		
 		if(!isStyle)
@@ -341,7 +341,7 @@ public class LoadData : MonoBehaviour
 	{
 		string file = "Thumbnail/" + assetName;	//ファイル名を化成するんやでえ
 		
-		GameObject up = (GameObject)GameObject.Instantiate(m_FilmBase);
+		GameObject up = GameObject.Instantiate(m_FilmBase);
 		string[] Kesu = {"_T"};
 		// Keeps the text before the first "_T". "H_Q3_Hr_none_T" becomes "H_Q3_Hr_none", and an
 		// earlier "_T" would cut the name there.
@@ -389,7 +389,7 @@ public class LoadData : MonoBehaviour
 
 		// Created before the kind check, so the default branch has to destroy it to leave no stray
 		// cell.
-		GameObject up = (GameObject)GameObject.Instantiate(m_FilmBase);
+		GameObject up = GameObject.Instantiate(m_FilmBase);
 
 		Film_kind fkind;
 
@@ -487,7 +487,7 @@ public class LoadData : MonoBehaviour
 		}
 
 		
-		GameObject up = (GameObject)GameObject.Instantiate(m_FilmBase);
+		GameObject up = GameObject.Instantiate(m_FilmBase);
 		
 		up.transform.SetParent(FilmGrid[(int)p_kind]);		//アクセスしたい移住が収納されている親を指定してあげましょう
 		up.transform.localScale = new Vector3(1f,1f,1f);	//フィルムのサイズって一定なの？
@@ -535,7 +535,7 @@ public class LoadData : MonoBehaviour
 	
 	private GameObject EmptyFilm(Film_kind p_type, Color32 p_color)
 	{
-		GameObject up = (GameObject)GameObject.Instantiate(m_FilmBase);
+		GameObject up = GameObject.Instantiate(m_FilmBase);
 		
 		up.transform.SetParent(FilmGrid[(int)p_type]);		//アクセスしたい移住が収納されている親を指定してあげましょう
 		up.transform.localScale = new Vector3(1,1,1);	//フィルムのサイズって一定なの？
@@ -556,7 +556,7 @@ public class LoadData : MonoBehaviour
 	/// </summary>
 	private void FilmTail(Film_kind p_type)
 	{
-		GameObject up = (GameObject)GameObject.Instantiate(m_FilmTail);
+		GameObject up = GameObject.Instantiate(m_FilmTail);
 		
 		up.transform.SetParent(FilmGrid[(int)p_type]);		//アクセスしたい移住が収納されている親を指定してあげましょう
 		up.transform.localScale = new Vector3(1,1,1);	//フィルムのサイズって一定なの？

@@ -34,7 +34,7 @@ public class UI_NowShowing : MonoBehaviour {
 	public void CreateButton(StyleData p_data)
 	{
 		// The new button gets no parent here; its placement is left to the button's own setup.
-		GameObject go = Instantiate(m_StyleButton) as GameObject;
+		GameObject go = Instantiate(m_StyleButton);
 		
 		Pref_StyleButton sb = go.GetComponent<Pref_StyleButton>();
 		

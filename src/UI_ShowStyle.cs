@@ -53,7 +53,7 @@ public class UI_ShowStyle : MonoBehaviour
         }
         foreach (Item w_Item in m_Data.style.item_list)
         {
-            GameObject obj = GameObject.Instantiate(pref_ItemButton) as GameObject;
+            GameObject obj = GameObject.Instantiate(pref_ItemButton);
             Pref_ItemButton component = obj.GetComponent<Pref_ItemButton>();
             component.SetItemData(w_Item);
             component.InitItemButton();

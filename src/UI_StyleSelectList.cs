@@ -52,7 +52,7 @@ public class UI_StyleSelectList : MonoBehaviour
 
 	public void CreateButton(StyleData p_data)
 	{
-		GameObject obj = GameObject.Instantiate(m_StyleSelectButton) as GameObject;
+		GameObject obj = GameObject.Instantiate(m_StyleSelectButton);
         Pref_StyleSelectButton component = obj.GetComponent<Pref_StyleSelectButton>();
         component.SetData(p_data);
         component.Init();
