@@ -89,14 +89,10 @@ public class LoadData : MonoBehaviour
 	
 	static public void ClearFilm(Film_kind p_type)
 	{
-		Transform[] fg = Instance.FilmGrid;
-		
-		Transform fil = fg[(int)p_type];
+		Transform fil = Instance.FilmGrid[(int)p_type];
 		//Destroy
 		
-		int count = fil.childCount;
-		
-		for(int Cut = count-1; Cut >= 0; Cut--){
+		for(int Cut = fil.childCount-1; Cut >= 0; Cut--){
 			Transform ob = fil.GetChild(Cut);
 			// Destroy takes effect at the end of the frame, so the old buttons still count as
 			// children until then.
@@ -191,26 +187,20 @@ public class LoadData : MonoBehaviour
 		if(gender == (int)eGenderType.boy){	//男の处理
 			if(p_type == Film_kind.Hair){	//头发
 				//IDと名前を取得しスタイルをげとって画像を表示していく
-				Dictionary<string, string> temp = StyleManager.GetAllStyleDictionary(Gender.Male, AvatarCategory.Hair);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetAllStyleDictionary(Gender.Male, AvatarCategory.Hair).GetEnumerator();
 				
 				while(e.MoveNext()){
 					// Value and key are passed in that order: bundle ID first, asset ID second.
 					CreateFilm(e.Current.Value, e.Current.Key, p_type);
 				}
 			}else if(p_type == Film_kind.Body){//衣装
-				Dictionary<string, string> temp = StyleManager.GetAllStyleDictionary(Gender.Male, AvatarCategory.Suit);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetAllStyleDictionary(Gender.Male, AvatarCategory.Suit).GetEnumerator();
 				
 				while(e.MoveNext()){
 					CreateFilm(e.Current.Value, e.Current.Key, p_type);
 				}
 			}else if(p_type == Film_kind.Glass){//アクセ
-				Dictionary<string, string> temp = StyleManager.GetAllStyleDictionary(Gender.Male, AvatarCategory.Acc);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetAllStyleDictionary(Gender.Male, AvatarCategory.Acc).GetEnumerator();
 				
 				while(e.MoveNext()){
 					CreateFilm(e.Current.Value, e.Current.Key, p_type);
@@ -218,26 +208,20 @@ public class LoadData : MonoBehaviour
 			}
 			else if(p_type == Film_kind.Style){//マイスタイル
 				
-				Dictionary<string, string> temp = StyleManager.GetCurrentStyleDictionary(Gender.Male, AvatarCategory.Hair);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetCurrentStyleDictionary(Gender.Male, AvatarCategory.Hair).GetEnumerator();
 				
 				while(e.MoveNext()){
 					// isStyle puts the button in the Style strip while kind stays Hair.
 					CreateFilm(e.Current.Value, e.Current.Key, Film_kind.Hair, true);
 				}
 				
-				Dictionary<string, string> temps = StyleManager.GetCurrentStyleDictionary(Gender.Male, AvatarCategory.Suit);
-				
-				Dictionary<string, string>.Enumerator es = temps.GetEnumerator();
+				Dictionary<string, string>.Enumerator es = StyleManager.GetCurrentStyleDictionary(Gender.Male, AvatarCategory.Suit).GetEnumerator();
 				
 				while(es.MoveNext()){
 					CreateFilm(es.Current.Value, es.Current.Key, Film_kind.Body, true);
 				}
 				
-				Dictionary<string, string> tempss = StyleManager.GetCurrentStyleDictionary(Gender.Male, AvatarCategory.Acc);
-				
-				Dictionary<string, string>.Enumerator ess = tempss.GetEnumerator();
+				Dictionary<string, string>.Enumerator ess = StyleManager.GetCurrentStyleDictionary(Gender.Male, AvatarCategory.Acc).GetEnumerator();
 				
 				while(ess.MoveNext()){
 					CreateFilm(ess.Current.Value, ess.Current.Key, Film_kind.Glass, true);
@@ -248,25 +232,19 @@ public class LoadData : MonoBehaviour
 		}else if(gender == (int)eGenderType.girl){//女子の处理
 			if(p_type == Film_kind.Hair){	//头发
 				//IDと名前を取得しスタイルをげとって画像を表示していく
-				Dictionary<string, string> temp = StyleManager.GetAllStyleDictionary(Gender.Female, AvatarCategory.Hair);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetAllStyleDictionary(Gender.Female, AvatarCategory.Hair).GetEnumerator();
 				
 				while(e.MoveNext()){
 					CreateFilm(e.Current.Value, e.Current.Key, p_type);
 				}
 			}else if(p_type == Film_kind.Body){//衣装
-				Dictionary<string, string> temp = StyleManager.GetAllStyleDictionary(Gender.Female, AvatarCategory.Suit);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetAllStyleDictionary(Gender.Female, AvatarCategory.Suit).GetEnumerator();
 				
 				while(e.MoveNext()){
 					CreateFilm(e.Current.Value, e.Current.Key, p_type);
 				}
 			}else if(p_type == Film_kind.Glass){//アクセ
-				Dictionary<string, string> temp = StyleManager.GetAllStyleDictionary(Gender.Female, AvatarCategory.Acc);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetAllStyleDictionary(Gender.Female, AvatarCategory.Acc).GetEnumerator();
 				
 				while(e.MoveNext()){
 					CreateFilm(e.Current.Value, e.Current.Key, p_type);
@@ -274,23 +252,17 @@ public class LoadData : MonoBehaviour
 			}
 			else if(p_type == Film_kind.Style){//マイスタイル
 				
-				Dictionary<string, string> temp = StyleManager.GetCurrentStyleDictionary(Gender.Female, AvatarCategory.Hair);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetCurrentStyleDictionary(Gender.Female, AvatarCategory.Hair).GetEnumerator();
 				while(e.MoveNext()){
 					CreateFilm(e.Current.Value, e.Current.Key, Film_kind.Hair, true);
 				}
 				
-				Dictionary<string, string> temps = StyleManager.GetCurrentStyleDictionary(Gender.Female, AvatarCategory.Suit);
-				
-				Dictionary<string, string>.Enumerator es = temps.GetEnumerator();
+				Dictionary<string, string>.Enumerator es = StyleManager.GetCurrentStyleDictionary(Gender.Female, AvatarCategory.Suit).GetEnumerator();
 				while(es.MoveNext()){
 					CreateFilm(es.Current.Value, es.Current.Key, Film_kind.Body, true);
 				}
 				
-				Dictionary<string, string> tempss = StyleManager.GetCurrentStyleDictionary(Gender.Female, AvatarCategory.Acc);
-				
-				Dictionary<string, string>.Enumerator ess = tempss.GetEnumerator();
+				Dictionary<string, string>.Enumerator ess = StyleManager.GetCurrentStyleDictionary(Gender.Female, AvatarCategory.Acc).GetEnumerator();
 				while(ess.MoveNext()){
 					CreateFilm(ess.Current.Value, ess.Current.Key, Film_kind.Glass, true);
 				}
@@ -606,9 +578,7 @@ public class LoadData : MonoBehaviour
 		
 		foreach (string i in p_png)
 		{
-			bool ss = PutImgToFilm(p_type, i);
-			
-			if(ss == false) continue;
+			if(PutImgToFilm(p_type, i) == false) continue;
 			
 			True_count++;	//表示すべき
 		}

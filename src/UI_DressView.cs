@@ -104,8 +104,7 @@ public class UI_DressView : MonoBehaviour
 		//判斷碰撞偵測
 		if(Input.GetMouseButtonDown(0))			//如果有點擊哪一個物件
 		{	
-			Ray _ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-			CheckClick(_ray);
+			CheckClick(Camera.main.ScreenPointToRay(Input.mousePosition));
 		}
 	}
 

@@ -23,9 +23,7 @@ public class UI_NowShowing : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(0.5f);
 		}
-		List<StyleData> m_StyleList = StyleDatabase.GetStyleList();
-		
-		foreach(StyleData _style in m_StyleList)
+		foreach(StyleData _style in StyleDatabase.GetStyleList())
 		{
 			CreateButton(_style);
 		}

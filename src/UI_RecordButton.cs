@@ -31,8 +31,7 @@ public class UI_RecordButton : MonoBehaviour {
     {
         if (Input.GetMouseButtonDown(0))
         {
-            Ray w_Ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-            CheckClick(w_Ray);
+            CheckClick(Camera.main.ScreenPointToRay(Input.mousePosition));
         }
     }
 

@@ -39,9 +39,7 @@ public class UI_StyleSelectList : MonoBehaviour
 
 		int button_len = 1;
 
-		List<StyleData> m_StyleList = StyleDatabase.GetStyleList();
-		
-		foreach (StyleData _style in m_StyleList)
+		foreach (StyleData _style in StyleDatabase.GetStyleList())
 		{
 			CreateButton(_style);
 			button_len++;
