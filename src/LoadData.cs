@@ -450,7 +450,7 @@ public class LoadData : MonoBehaviour
 		if(p_id == "#id") return false;
 
 		//指定した性別と異なる
-		if((int)p_kind <= 2)
+		if(p_kind <= Film_kind.Body)
 		{
 			string Sex =  m_thisGender == eGenderType.girl? "Female" : "Man";
 
