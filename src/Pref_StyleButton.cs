@@ -12,7 +12,7 @@ public class Pref_StyleButton : MonoBehaviour, IPointerUpHandler, IPointerDownHa
     public StyleData m_data;
     Transform myTransform;
     Transform m_ButtonParent;
-    GameObject UI_ShowStyle;
+    GameObject m_ShowStyle;
 
     Image m_PressSprite;
 
@@ -20,7 +20,7 @@ public class Pref_StyleButton : MonoBehaviour, IPointerUpHandler, IPointerDownHa
     {
         myTransform = transform;
         m_ButtonParent = GameObject.Find("Main Camera/Canvas").transform.Find("NowShowing/NowShowingScrollList/Scrollbar/ButtonCtrl");
-        UI_ShowStyle = GameObject.Find("Main Camera/Canvas").transform.Find("ShowStyle").gameObject;
+        m_ShowStyle = GameObject.Find("Main Camera/Canvas").transform.Find("ShowStyle").gameObject;
         // The child name "PressedSpirte" must match the prefab exactly, spelling included.
         m_PressSprite = myTransform.FindChild("PressedSpirte").GetComponent<Image>();
     }
@@ -63,7 +63,7 @@ public class Pref_StyleButton : MonoBehaviour, IPointerUpHandler, IPointerDownHa
     /// </summary>
     public void AfterClick()
     {
-        UI_ShowStyle l_ShowStyleComponent = UI_ShowStyle.GetComponent<UI_ShowStyle>();
+        UI_ShowStyle l_ShowStyleComponent = m_ShowStyle.GetComponent<UI_ShowStyle>();
         l_ShowStyleComponent.SetStyleData(m_data);
         l_ShowStyleComponent.InitStyle();
         //行為控制
