@@ -89,14 +89,10 @@ public class LoadData : MonoBehaviour
 	
 	static public void ClearFilm(Film_kind p_type)
 	{
-		Transform[] fg = Instance.FilmGrid;
-		
-		Transform fil = fg[(int)p_type];
+		Transform fil = Instance.FilmGrid[(int)p_type];
 		//Destroy
 		
-		int count = fil.childCount;
-		
-		for(int Cut = count-1; Cut >= 0; Cut--){
+		for(int Cut = fil.childCount-1; Cut >= 0; Cut--){
 			Transform ob = fil.GetChild(Cut);
 			// Destroy takes effect at the end of the frame, so the old buttons still count as
 			// children until then.
@@ -191,26 +187,20 @@ public class LoadData : MonoBehaviour
 		if(gender == (int)eGenderType.boy){	//男の处理
 			if(p_type == Film_kind.Hair){	//头发
 				//IDと名前を取得しスタイルをげとって画像を表示していく
-				Dictionary<string, string> temp = StyleManager.GetAllStyleDictionary(Gender.Male, AvatarCategory.Hair);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetAllStyleDictionary(Gender.Male, AvatarCategory.Hair).GetEnumerator();
 				
 				while(e.MoveNext()){
 					// Value and key are passed in that order: bundle ID first, asset ID second.
 					CreateFilm(e.Current.Value, e.Current.Key, p_type);
 				}
 			}else if(p_type == Film_kind.Body){//衣装
-				Dictionary<string, string> temp = StyleManager.GetAllStyleDictionary(Gender.Male, AvatarCategory.Suit);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetAllStyleDictionary(Gender.Male, AvatarCategory.Suit).GetEnumerator();
 				
 				while(e.MoveNext()){
 					CreateFilm(e.Current.Value, e.Current.Key, p_type);
 				}
 			}else if(p_type == Film_kind.Glass){//アクセ
-				Dictionary<string, string> temp = StyleManager.GetAllStyleDictionary(Gender.Male, AvatarCategory.Acc);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetAllStyleDictionary(Gender.Male, AvatarCategory.Acc).GetEnumerator();
 				
 				while(e.MoveNext()){
 					CreateFilm(e.Current.Value, e.Current.Key, p_type);
@@ -218,26 +208,20 @@ public class LoadData : MonoBehaviour
 			}
 			else if(p_type == Film_kind.Style){//マイスタイル
 				
-				Dictionary<string, string> temp = StyleManager.GetCurrentStyleDictionary(Gender.Male, AvatarCategory.Hair);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetCurrentStyleDictionary(Gender.Male, AvatarCategory.Hair).GetEnumerator();
 				
 				while(e.MoveNext()){
 					// isStyle puts the button in the Style strip while kind stays Hair.
 					CreateFilm(e.Current.Value, e.Current.Key, Film_kind.Hair, true);
 				}
 				
-				Dictionary<string, string> temps = StyleManager.GetCurrentStyleDictionary(Gender.Male, AvatarCategory.Suit);
-				
-				Dictionary<string, string>.Enumerator es = temps.GetEnumerator();
+				Dictionary<string, string>.Enumerator es = StyleManager.GetCurrentStyleDictionary(Gender.Male, AvatarCategory.Suit).GetEnumerator();
 				
 				while(es.MoveNext()){
 					CreateFilm(es.Current.Value, es.Current.Key, Film_kind.Body, true);
 				}
 				
-				Dictionary<string, string> tempss = StyleManager.GetCurrentStyleDictionary(Gender.Male, AvatarCategory.Acc);
-				
-				Dictionary<string, string>.Enumerator ess = tempss.GetEnumerator();
+				Dictionary<string, string>.Enumerator ess = StyleManager.GetCurrentStyleDictionary(Gender.Male, AvatarCategory.Acc).GetEnumerator();
 				
 				while(ess.MoveNext()){
 					CreateFilm(ess.Current.Value, ess.Current.Key, Film_kind.Glass, true);
@@ -248,25 +232,19 @@ public class LoadData : MonoBehaviour
 		}else if(gender == (int)eGenderType.girl){//女子の处理
 			if(p_type == Film_kind.Hair){	//头发
 				//IDと名前を取得しスタイルをげとって画像を表示していく
-				Dictionary<string, string> temp = StyleManager.GetAllStyleDictionary(Gender.Female, AvatarCategory.Hair);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetAllStyleDictionary(Gender.Female, AvatarCategory.Hair).GetEnumerator();
 				
 				while(e.MoveNext()){
 					CreateFilm(e.Current.Value, e.Current.Key, p_type);
 				}
 			}else if(p_type == Film_kind.Body){//衣装
-				Dictionary<string, string> temp = StyleManager.GetAllStyleDictionary(Gender.Female, AvatarCategory.Suit);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetAllStyleDictionary(Gender.Female, AvatarCategory.Suit).GetEnumerator();
 				
 				while(e.MoveNext()){
 					CreateFilm(e.Current.Value, e.Current.Key, p_type);
 				}
 			}else if(p_type == Film_kind.Glass){//アクセ
-				Dictionary<string, string> temp = StyleManager.GetAllStyleDictionary(Gender.Female, AvatarCategory.Acc);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetAllStyleDictionary(Gender.Female, AvatarCategory.Acc).GetEnumerator();
 				
 				while(e.MoveNext()){
 					CreateFilm(e.Current.Value, e.Current.Key, p_type);
@@ -274,23 +252,17 @@ public class LoadData : MonoBehaviour
 			}
 			else if(p_type == Film_kind.Style){//マイスタイル
 				
-				Dictionary<string, string> temp = StyleManager.GetCurrentStyleDictionary(Gender.Female, AvatarCategory.Hair);
-				
-				Dictionary<string, string>.Enumerator e = temp.GetEnumerator();
+				Dictionary<string, string>.Enumerator e = StyleManager.GetCurrentStyleDictionary(Gender.Female, AvatarCategory.Hair).GetEnumerator();
 				while(e.MoveNext()){
 					CreateFilm(e.Current.Value, e.Current.Key, Film_kind.Hair, true);
 				}
 				
-				Dictionary<string, string> temps = StyleManager.GetCurrentStyleDictionary(Gender.Female, AvatarCategory.Suit);
-				
-				Dictionary<string, string>.Enumerator es = temps.GetEnumerator();
+				Dictionary<string, string>.Enumerator es = StyleManager.GetCurrentStyleDictionary(Gender.Female, AvatarCategory.Suit).GetEnumerator();
 				while(es.MoveNext()){
 					CreateFilm(es.Current.Value, es.Current.Key, Film_kind.Body, true);
 				}
 				
-				Dictionary<string, string> tempss = StyleManager.GetCurrentStyleDictionary(Gender.Female, AvatarCategory.Acc);
-				
-				Dictionary<string, string>.Enumerator ess = tempss.GetEnumerator();
+				Dictionary<string, string>.Enumerator ess = StyleManager.GetCurrentStyleDictionary(Gender.Female, AvatarCategory.Acc).GetEnumerator();
 				while(ess.MoveNext()){
 					CreateFilm(ess.Current.Value, ess.Current.Key, Film_kind.Glass, true);
 				}
@@ -309,7 +281,7 @@ public class LoadData : MonoBehaviour
 		string assetName = assetID + "_T";
 		string bundleName = "thumbnail_" + assetBundleID;
 		
-		GameObject up = (GameObject)GameObject.Instantiate(m_FilmBase);
+		GameObject up = GameObject.Instantiate(m_FilmBase);
 		up.name = assetName;
 		
 		if(!isStyle)
@@ -341,7 +313,7 @@ public class LoadData : MonoBehaviour
 	{
 		string file = "Thumbnail/" + assetName;	//ファイル名を化成するんやでえ
 		
-		GameObject up = (GameObject)GameObject.Instantiate(m_FilmBase);
+		GameObject up = GameObject.Instantiate(m_FilmBase);
 		string[] Kesu = {"_T"};
 		// Keeps the text before the first "_T". "H_Q3_Hr_none_T" becomes "H_Q3_Hr_none", and an
 		// earlier "_T" would cut the name there.
@@ -389,7 +361,7 @@ public class LoadData : MonoBehaviour
 
 		// Created before the kind check, so the default branch has to destroy it to leave no stray
 		// cell.
-		GameObject up = (GameObject)GameObject.Instantiate(m_FilmBase);
+		GameObject up = GameObject.Instantiate(m_FilmBase);
 
 		Film_kind fkind;
 
@@ -478,7 +450,7 @@ public class LoadData : MonoBehaviour
 		if(p_id == "#id") return false;
 
 		//指定した性別と異なる
-		if((int)p_kind <= 2)
+		if(p_kind <= Film_kind.Body)
 		{
 			string Sex =  m_thisGender == eGenderType.girl? "Female" : "Man";
 
@@ -487,7 +459,7 @@ public class LoadData : MonoBehaviour
 		}
 
 		
-		GameObject up = (GameObject)GameObject.Instantiate(m_FilmBase);
+		GameObject up = GameObject.Instantiate(m_FilmBase);
 		
 		up.transform.SetParent(FilmGrid[(int)p_kind]);		//アクセスしたい移住が収納されている親を指定してあげましょう
 		up.transform.localScale = new Vector3(1f,1f,1f);	//フィルムのサイズって一定なの？
@@ -535,7 +507,7 @@ public class LoadData : MonoBehaviour
 	
 	private GameObject EmptyFilm(Film_kind p_type, Color32 p_color)
 	{
-		GameObject up = (GameObject)GameObject.Instantiate(m_FilmBase);
+		GameObject up = GameObject.Instantiate(m_FilmBase);
 		
 		up.transform.SetParent(FilmGrid[(int)p_type]);		//アクセスしたい移住が収納されている親を指定してあげましょう
 		up.transform.localScale = new Vector3(1,1,1);	//フィルムのサイズって一定なの？
@@ -556,7 +528,7 @@ public class LoadData : MonoBehaviour
 	/// </summary>
 	private void FilmTail(Film_kind p_type)
 	{
-		GameObject up = (GameObject)GameObject.Instantiate(m_FilmTail);
+		GameObject up = GameObject.Instantiate(m_FilmTail);
 		
 		up.transform.SetParent(FilmGrid[(int)p_type]);		//アクセスしたい移住が収納されている親を指定してあげましょう
 		up.transform.localScale = new Vector3(1,1,1);	//フィルムのサイズって一定なの？
@@ -606,9 +578,7 @@ public class LoadData : MonoBehaviour
 		
 		foreach (string i in p_png)
 		{
-			bool ss = PutImgToFilm(p_type, i);
-			
-			if(ss == false) continue;
+			if(PutImgToFilm(p_type, i) == false) continue;
 			
 			True_count++;	//表示すべき
 		}

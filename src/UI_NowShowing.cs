@@ -23,9 +23,7 @@ public class UI_NowShowing : MonoBehaviour {
 		{
 			yield return new WaitForSeconds(0.5f);
 		}
-		List<StyleData> m_StyleList = StyleDatabase.GetStyleList();
-		
-		foreach(StyleData _style in m_StyleList)
+		foreach(StyleData _style in StyleDatabase.GetStyleList())
 		{
 			CreateButton(_style);
 		}
@@ -34,7 +32,7 @@ public class UI_NowShowing : MonoBehaviour {
 	public void CreateButton(StyleData p_data)
 	{
 		// The new button gets no parent here; its placement is left to the button's own setup.
-		GameObject go = Instantiate(m_StyleButton) as GameObject;
+		GameObject go = Instantiate(m_StyleButton);
 		
 		Pref_StyleButton sb = go.GetComponent<Pref_StyleButton>();
 		

@@ -39,9 +39,7 @@ public class UI_StyleSelectList : MonoBehaviour
 
 		int button_len = 1;
 
-		List<StyleData> m_StyleList = StyleDatabase.GetStyleList();
-		
-		foreach (StyleData _style in m_StyleList)
+		foreach (StyleData _style in StyleDatabase.GetStyleList())
 		{
 			CreateButton(_style);
 			button_len++;
@@ -52,7 +50,7 @@ public class UI_StyleSelectList : MonoBehaviour
 
 	public void CreateButton(StyleData p_data)
 	{
-		GameObject obj = GameObject.Instantiate(m_StyleSelectButton) as GameObject;
+		GameObject obj = GameObject.Instantiate(m_StyleSelectButton);
         Pref_StyleSelectButton component = obj.GetComponent<Pref_StyleSelectButton>();
         component.SetData(p_data);
         component.Init();
