@@ -107,7 +107,7 @@ public class CharacterManager : Singleton <CharacterManager>
         {
             Singleton<AvatarTools>.Instance.DestroyFigma();
 
-            Gender userGender = (Gender)Gender.Male;
+            Gender userGender = Gender.Male;
 
             if (sex == (int)Gender.Female)
             {

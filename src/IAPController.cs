@@ -137,7 +137,7 @@ public class IAPController : MonoBehaviour
     public void CreateButton(string buttonName)
     {
         // The button is never parented here; StylePackButton.Initial is expected to place it.
-        GameObject tempButton = Instantiate(stylePackButton) as GameObject;
+        GameObject tempButton = Instantiate(stylePackButton);
         tempButton.name = buttonName;
         StylePackButton viewButton = tempButton.GetComponent<StylePackButton>();
 
@@ -147,7 +147,7 @@ public class IAPController : MonoBehaviour
 
     public void CreateTestButton(string number, GameObject prefab)
     {
-        GameObject tempButton = Instantiate(prefab) as GameObject;
+        GameObject tempButton = Instantiate(prefab);
         tempButton.name = "TestButton_" + number;
         StylePackButton viewButton = tempButton.GetComponent<StylePackButton>();
 

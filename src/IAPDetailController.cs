@@ -95,7 +95,7 @@ public class IAPDetailController : MonoBehaviour
                 imageNumber = 1;
             }
             
-            GameObject itembutton = Instantiate(prefItemButton) as GameObject;
+            GameObject itembutton = Instantiate(prefItemButton);
             itembutton.name = item;
             PackItemButton viewButton = itembutton.GetComponent<PackItemButton>();
             viewButton.SetData(item, buttonName);

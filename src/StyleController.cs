@@ -97,7 +97,7 @@ public class StyleController : MonoBehaviour {
     /// Relies on styleSelectButton being loaded in Start. Call it only after that.
     /// </summary>
     public void CreateButton (string buttonName) {
-        GameObject styleButton = (GameObject)Instantiate (styleSelectButton);
+        GameObject styleButton = Instantiate (styleSelectButton);
 
         styleButton.name = buttonName;
 
@@ -108,7 +108,7 @@ public class StyleController : MonoBehaviour {
     }
 
     public void CreateTestButton (string number, GameObject prefab) {
-        GameObject testButton = (GameObject)Instantiate (prefab);
+        GameObject testButton = Instantiate (prefab);
 
         testButton.name = "TestButton_" + number;
 
