@@ -447,9 +447,9 @@ class DressController : StateKitLite<Dress> {
             suitAvatarCategory = AvatarCategory.FavoriteSuit;
 
         // Maps a toolbar index 0 to 5 to AvatarCategory values. c outside that range throws.
-        int[] mapping = { 7, 6, 1, 2, (int)suitAvatarCategory, 4 };
+        AvatarCategory[] mapping = { AvatarCategory.Animation, AvatarCategory.Expression, AvatarCategory.Hair, AvatarCategory.Favorite, suitAvatarCategory, AvatarCategory.Acc };
 
-        var array = StyleManager.GetAssetNames(CharacterSystem.MainCharacter.gender, (AvatarCategory)mapping[c]);
+        var array = StyleManager.GetAssetNames(CharacterSystem.MainCharacter.gender, mapping[c]);
 
         Debug.Log("assetNames.Length: " + array.Length);
 
