@@ -18,7 +18,7 @@ public class CharacterButton : MonoBehaviour
     private float m_ClickTime;
     private bool isDown;
     private float PressTime;
-    private float isPressTime = 1;
+    private float holdThreshold = 1;
 
     private bool m_isExit = true;
     void Awake()
@@ -63,8 +63,8 @@ public class CharacterButton : MonoBehaviour
     {
         // Release time decides between a tap and a hold; a release after leaving the button is
         // dropped in OnClick and OnPress.
-        float LaseTime = Time.time - m_ClickTime;
-        if (LaseTime < isPressTime)
+        float heldTime = Time.time - m_ClickTime;
+        if (heldTime < holdThreshold)
         {
             OnClick();
         }
@@ -117,7 +117,7 @@ public class CharacterButton : MonoBehaviour
     void CheckPress()
     {
         PressTime += Time.deltaTime;
-        if (PressTime < isPressTime)
+        if (PressTime < holdThreshold)
             return;
 
         OnPress();
