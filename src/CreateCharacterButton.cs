@@ -74,10 +74,9 @@ public class CreateCharacterButton : MonoBehaviour
     /// </summary>
     public void initCharacterButton()
     {
-        System.Collections.Generic.LinkedList<BrileRa.Character> charlist = CharacterSystem.CharList;
         // Nothing here removes existing buttons, so each call adds one more button per listed
         // character.
-        foreach (Character _char in charlist)
+        foreach (Character _char in CharacterSystem.CharList)
         {
             DoCreateCharacterButton(_char);
         }
