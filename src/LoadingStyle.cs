@@ -120,7 +120,7 @@ public class LoadingStyle : MonoBehaviour {
 				msg.error ("download " + T_path + " get error:" + www.error);
 				yield break;
 			}
-			bundle = (AssetBundle)www.assetBundle;
+			bundle = www.assetBundle;
 			}
 		}
 		else {
@@ -135,7 +135,7 @@ public class LoadingStyle : MonoBehaviour {
 					msg.error ("download " + T_path + " get error:" + www.error);
 					yield break;
 				}
-			in_item.asset_bundle = (AssetBundle)www.assetBundle;}
+			in_item.asset_bundle = www.assetBundle;}
 			bundle = in_item.asset_bundle;
 		}
 		msg.log ("load item " + in_item.id);
@@ -148,7 +148,7 @@ public class LoadingStyle : MonoBehaviour {
 		}
 		in_item.obj = (GameObject)T_obj[0];
 		yield return in_item.obj;
-		in_item.asset_bundle = (AssetBundle)bundle;
+		in_item.asset_bundle = bundle;
 		using_item_list.Add (in_item);
 		// Keeps at most ten loaded item bundles: each pass unloads the first one among the first
 		// ten that is not currently worn, including its loaded objects. If all of the first ten

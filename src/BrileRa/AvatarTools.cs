@@ -150,7 +150,7 @@ namespace BrileRa
             // p_sex indexes GenderPathType, so only 0 (Eve) and 1 (Adam) are valid here.
             m_OriginalBody = Resources.Load(GenderPathType[p_sex]) as GameObject;
 
-            m_ObjOriginalBody = (GameObject)GameObject.Instantiate(m_OriginalBody);
+            m_ObjOriginalBody = GameObject.Instantiate(m_OriginalBody);
             //把內設的衣服刪掉
             GameObject.Destroy(m_ObjOriginalBody.transform.FindChild("Body").gameObject);
 
@@ -425,7 +425,7 @@ namespace BrileRa
 
             foreach (GameObject f_obj in model.Model_List)
             {
-                GameObject T_obj = (GameObject)GameObject.Instantiate(f_obj);
+                GameObject T_obj = GameObject.Instantiate(f_obj);
                 if (in_item.kind != eItemCollation.suit)
                 {
                     T_obj.name = obj_name_arr[T_index];

@@ -103,7 +103,7 @@ namespace BrileRa{
 					msg.error ("download " + T_path + " get error:" + www.error);
 					yield break;
 				}
-				img_assetbundle = (AssetBundle)www.assetBundle;
+				img_assetbundle = www.assetBundle;
 				}
 			}
 			else {
@@ -116,7 +116,7 @@ namespace BrileRa{
 					msg.error ("download " + T_path + " get error:" + www.error);
 					yield break;
 				}
-				img_assetbundle = (AssetBundle)www.assetBundle;
+				img_assetbundle = www.assetBundle;
 				}
 			}
 			yield return null;
@@ -167,7 +167,7 @@ namespace BrileRa{
 					msg.error ("download " + T_path + " get error:" + www.error);
 					yield break;
 				}
-				icon_assetbundle = (AssetBundle)www.assetBundle;
+				icon_assetbundle = www.assetBundle;
 				}
 			}
 			else {
@@ -180,7 +180,7 @@ namespace BrileRa{
 					msg.error ("download " + T_path + " get error:" + www.error);
 					yield break;
 				}
-				icon_assetbundle = (AssetBundle)www.assetBundle;
+				icon_assetbundle = www.assetBundle;
 				}
 			}
 			yield return null;
