@@ -115,8 +115,7 @@ namespace BrileRa
         /// </summary>
         public Character CopyTo()
         {
-            JSONNode p_node = JSON.Parse(ToString());
-            return new Character(p_node);
+            return new Character(JSON.Parse(ToString()));
         }
 
         public void setFaceTexture()

@@ -30,8 +30,7 @@ namespace BrileRa
 		///<summary>Deserializes the character's JSON values </summary>
 		static Character LoadChar(string p_data)
 		{
-			JSONNode parse = JSON.Parse (p_data);
-			return new Character (parse);
+			return new Character (JSON.Parse (p_data));
 		}
 		
 		///<summary>Serializes all character values into a single string</summary>
@@ -128,9 +127,7 @@ namespace BrileRa
 			// the given position.
 			Character[] chars = new Character[CharList.Count];
 			CharList.CopyTo (chars, 0);
-			Character a = chars [index];
-
-			return a;
+			return chars [index];
 		}
 	
 		///<summary>
