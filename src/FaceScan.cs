@@ -380,11 +380,11 @@ public class FaceScan : MonoBehaviour
     {
         // This depends on a fixed body layout: two children by name and three by index 2 to 4.
         // Slot order follows SkinType.
-        m_PlayerSkinColor[0] = m_PlayerModel.transform.FindChild("Head").GetComponent<Renderer>();
-        m_PlayerSkinColor[1] = m_PlayerModel.transform.FindChild("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/Hair").GetComponent<Renderer>();
-        m_PlayerSkinColor[2] = m_PlayerModel.transform.GetChild(2).GetComponent<Renderer>();
-        m_PlayerSkinColor[3] = m_PlayerModel.transform.GetChild(3).GetComponent<Renderer>();
-        m_PlayerSkinColor[4] = m_PlayerModel.transform.GetChild(4).GetComponent<Renderer>();
+        m_PlayerSkinColor[(int)SkinType.Head] = m_PlayerModel.transform.FindChild("Head").GetComponent<Renderer>();
+        m_PlayerSkinColor[(int)SkinType.Hair] = m_PlayerModel.transform.FindChild("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head/Hair").GetComponent<Renderer>();
+        m_PlayerSkinColor[(int)SkinType.Body] = m_PlayerModel.transform.GetChild(2).GetComponent<Renderer>();
+        m_PlayerSkinColor[(int)SkinType.Leg] = m_PlayerModel.transform.GetChild(3).GetComponent<Renderer>();
+        m_PlayerSkinColor[(int)SkinType.Shoe] = m_PlayerModel.transform.GetChild(4).GetComponent<Renderer>();
     }
 
     /// <summary>
@@ -402,7 +402,7 @@ public class FaceScan : MonoBehaviour
         }
         TakeSkinColor();
         // Only the head renderer, slot 0, gets the loaded 1024x1024 texture.
-        m_PlayerSkinColor[0].material.mainTexture = FaceTexture.LoadTexure(1024, 1024, head);
+        m_PlayerSkinColor[(int)SkinType.Head].material.mainTexture = FaceTexture.LoadTexure(1024, 1024, head);
     }
 
     /// <summary>
