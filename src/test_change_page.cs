@@ -29,7 +29,7 @@ public class test_change_page : MonoBehaviour {
 			CharacterSystem.MainCharacter = himonyan;
 			LoadData.Instance.m_thisGender = gender;
 
-			if ( (int)gender == 0 ) {
+			if ( gender == eGenderType.girl ) {
 				BrileRa.AvatarTools.OriginalBody (0,"A_Q3_F_S_3002", "H_Q3_F_Hr_5000", "B_Q3_F_Acc_0000","M_F_0000",Color.white, 0);
 			}
 			else {

@@ -174,9 +174,9 @@ namespace BrileRa
         {
             // Slots follow the Film_kind order used by FirstRead: body pieces go under the root,
             // hair and glasses both under the head bone.
-            Target_arr[2] = m_ObjOriginalBody.transform;
-            Target_arr[0] = m_ObjOriginalBody.transform.FindChild("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
-            Target_arr[1] = m_ObjOriginalBody.transform.FindChild("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
+            Target_arr[(int)Film_kind.Body] = m_ObjOriginalBody.transform;
+            Target_arr[(int)Film_kind.Hair] = m_ObjOriginalBody.transform.FindChild("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
+            Target_arr[(int)Film_kind.Glass] = m_ObjOriginalBody.transform.FindChild("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
             // The new body wears none of its parts yet, so the item pressed last loads too.
             prePressButtonName = null;
             yield return StartCoroutine(ChangeItem("Resources", p_body, Film_kind.Body));
@@ -207,7 +207,7 @@ namespace BrileRa
             {
                 // Clip names carry a sex letter at index 2 (F, M or B for both); names shorter than
                 // three characters make Substring throw.
-                if (_ac.name.Substring(2, 1) == _sex_char[p_sex] || _ac.name.Substring(2, 1) == _sex_char[2])
+                if (_ac.name.Substring(2, 1) == _sex_char[p_sex] || _ac.name.Substring(2, 1) == _sex_char[(int)eGenderType.both])
                 {
                     AddMaleAnimation(_ac);
                     m_NowCharacterMotion.Add(_ac);
