@@ -209,12 +209,12 @@ namespace BrileRa
                 // three characters make Substring throw.
                 if (_ac.name.Substring(2, 1) == _sex_char[p_sex] || _ac.name.Substring(2, 1) == _sex_char[(int)eGenderType.both])
                 {
-                    AddMaleAnimation(_ac);
+                    AddAnimationClip(_ac);
                     m_NowCharacterMotion.Add(_ac);
                 }
             }
         }
-        private static void AddMaleAnimation(AnimationClip _ac)
+        private static void AddAnimationClip(AnimationClip _ac)
         {
             m_Anim.AddClip(_ac, _ac.name);
         }
