@@ -529,7 +529,7 @@ namespace BrileRa
             ChangeBodyColor(CharacterSystem.MainCharacter.color);
         }
 
-        public static void ChangeBodyColor(Color32 p_bodyBody)
+        public static void ChangeBodyColor(Color32 p_color)
         {
             GameObject target = GetMainBody();
             if (target == null)
@@ -539,20 +539,20 @@ namespace BrileRa
 
             Transform target_tr = target.transform;
 
-            ChangeRendererColor(target_tr.GetChild(BodyIndex_Head).gameObject, p_bodyBody);
+            ChangeRendererColor(target_tr.GetChild(BodyIndex_Head).gameObject, p_color);
 
-            int gender_index;
+            int last_digit;
             foreach (Transform tr_child in target_tr)
             {
                 // Only children whose name ends in a digit are tinted as suit pieces; an empty
                 // name would throw here.
-                if (!int.TryParse((string.Empty + tr_child.name[tr_child.name.Length - 1]), out gender_index))
+                if (!int.TryParse((string.Empty + tr_child.name[tr_child.name.Length - 1]), out last_digit))
                 {
                     continue;
                 }
-                ChangeRendererColor(tr_child.gameObject, p_bodyBody);
+                ChangeRendererColor(tr_child.gameObject, p_color);
             }
-            CharacterSystem.MainCharacter.color = p_bodyBody;
+            CharacterSystem.MainCharacter.color = p_color;
             CharacterSystem.MainCharacter.isSave = false;
         }
         #endregion
