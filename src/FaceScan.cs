@@ -256,13 +256,13 @@ public class FaceScan : MonoBehaviour
         yield return StartCoroutine(Decorating_The_Venue());
 
         OverLoading();
-        hangePage_To_DressView();
+        ChangePage_To_DressView();
     }
 
     /// <summary>
     /// 換視圖
     /// </summary>
-    private void hangePage_To_DressView()
+    private void ChangePage_To_DressView()
     {
         PageManager.ChangePage(ChangePage.viewCtrl[ChangePage.DressingviewPage].name);
         print("Finish downloading and get avatar to change face.");
