@@ -12,7 +12,7 @@ public class AppStart : MonoBehaviour
 
     private Button UIB_Mystyle;
     private Button UIB_Start;
-    private Image UII_Mustyle;
+    private Image UII_Mystyle;
     private Image UII_Start;
     private UTweenColor UIT_Mystyle;
     private UTweenColor UIT_Start;
@@ -38,7 +38,7 @@ public class AppStart : MonoBehaviour
         B_Start = GameObject.Find("Main Camera/Canvas/Main/MainPageButtonCtrl/B_Start").gameObject;
         UIB_Mystyle = B_MyStyle.GetComponent<Button>();
         UIB_Start = B_Start.GetComponent<Button>();
-        UII_Mustyle = B_MyStyle.GetComponent<Image>();
+        UII_Mystyle = B_MyStyle.GetComponent<Image>();
         UII_Start = B_Start.GetComponent<Image>();
         UIT_Mystyle = B_MyStyle.GetComponent<UTweenColor>();
         UIT_Start = B_Start.GetComponent<UTweenColor>();
@@ -87,14 +87,14 @@ public class AppStart : MonoBehaviour
         isEnableButton = p_enable;
         if (p_enable)
         {
-            UII_Mustyle.color = CB_Open;
+            UII_Mystyle.color = CB_Open;
             UII_Start.color = CB_Open;
             UIT_Mystyle.ReSetToStart();
             UIT_Start.ReSetToStart();
         }
         else
         {
-            UII_Mustyle.color = CB_Close;
+            UII_Mystyle.color = CB_Close;
             UII_Start.color = CB_Close;
         }
         UIT_Start.enabled = isEnableButton;
