@@ -150,7 +150,7 @@ namespace BrileRa
             // p_sex indexes GenderPathType, so only 0 (Eve) and 1 (Adam) are valid here.
             m_OriginalBody = Resources.Load(GenderPathType[p_sex]) as GameObject;
 
-            m_ObjOriginalBody = (GameObject)GameObject.Instantiate(m_OriginalBody);
+            m_ObjOriginalBody = GameObject.Instantiate(m_OriginalBody);
             //把內設的衣服刪掉
             GameObject.Destroy(m_ObjOriginalBody.transform.FindChild("Body").gameObject);
 
@@ -174,9 +174,9 @@ namespace BrileRa
         {
             // Slots follow the Film_kind order used by FirstRead: body pieces go under the root,
             // hair and glasses both under the head bone.
-            Target_arr[2] = m_ObjOriginalBody.transform;
-            Target_arr[0] = m_ObjOriginalBody.transform.FindChild("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
-            Target_arr[1] = m_ObjOriginalBody.transform.FindChild("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
+            Target_arr[(int)Film_kind.Body] = m_ObjOriginalBody.transform;
+            Target_arr[(int)Film_kind.Hair] = m_ObjOriginalBody.transform.FindChild("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
+            Target_arr[(int)Film_kind.Glass] = m_ObjOriginalBody.transform.FindChild("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
             // The new body wears none of its parts yet, so the item pressed last loads too.
             prePressButtonName = null;
             yield return StartCoroutine(ChangeItem("Resources", p_body, Film_kind.Body));
@@ -207,14 +207,14 @@ namespace BrileRa
             {
                 // Clip names carry a sex letter at index 2 (F, M or B for both); names shorter than
                 // three characters make Substring throw.
-                if (_ac.name.Substring(2, 1) == _sex_char[p_sex] || _ac.name.Substring(2, 1) == _sex_char[2])
+                if (_ac.name.Substring(2, 1) == _sex_char[p_sex] || _ac.name.Substring(2, 1) == _sex_char[(int)eGenderType.both])
                 {
-                    AddMaleAnimation(_ac);
+                    AddAnimationClip(_ac);
                     m_NowCharacterMotion.Add(_ac);
                 }
             }
         }
-        private static void AddMaleAnimation(AnimationClip _ac)
+        private static void AddAnimationClip(AnimationClip _ac)
         {
             m_Anim.AddClip(_ac, _ac.name);
         }
@@ -425,7 +425,7 @@ namespace BrileRa
 
             foreach (GameObject f_obj in model.Model_List)
             {
-                GameObject T_obj = (GameObject)GameObject.Instantiate(f_obj);
+                GameObject T_obj = GameObject.Instantiate(f_obj);
                 if (in_item.kind != eItemCollation.suit)
                 {
                     T_obj.name = obj_name_arr[T_index];
@@ -529,7 +529,7 @@ namespace BrileRa
             ChangeBodyColor(CharacterSystem.MainCharacter.color);
         }
 
-        public static void ChangeBodyColor(Color32 p_bodyBody)
+        public static void ChangeBodyColor(Color32 p_color)
         {
             GameObject target = GetMainBody();
             if (target == null)
@@ -539,20 +539,20 @@ namespace BrileRa
 
             Transform target_tr = target.transform;
 
-            ChangeRendererColor(target_tr.GetChild(BodyIndex_Head).gameObject, p_bodyBody);
+            ChangeRendererColor(target_tr.GetChild(BodyIndex_Head).gameObject, p_color);
 
-            int gender_index;
+            int last_digit;
             foreach (Transform tr_child in target_tr)
             {
                 // Only children whose name ends in a digit are tinted as suit pieces; an empty
                 // name would throw here.
-                if (!int.TryParse((string.Empty + tr_child.name[tr_child.name.Length - 1]), out gender_index))
+                if (!int.TryParse((string.Empty + tr_child.name[tr_child.name.Length - 1]), out last_digit))
                 {
                     continue;
                 }
-                ChangeRendererColor(tr_child.gameObject, p_bodyBody);
+                ChangeRendererColor(tr_child.gameObject, p_color);
             }
-            CharacterSystem.MainCharacter.color = p_bodyBody;
+            CharacterSystem.MainCharacter.color = p_color;
             CharacterSystem.MainCharacter.isSave = false;
         }
         #endregion
