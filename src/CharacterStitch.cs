@@ -26,7 +26,7 @@ public class CharacterStitch : MonoBehaviour {
 	void Start () {
 		// A missing clothing prefab skips only the clothing; the hair is still stitched.
 		if(clothing != null) {
-			clothing = Instantiate(clothing) as GameObject;
+			clothing = Instantiate(clothing);
 			
 			Transform[] transforms = clothing.GetComponentsInChildren<Transform>();
 
@@ -54,7 +54,7 @@ public class CharacterStitch : MonoBehaviour {
 		if(hair == null) {
 			return;
 		}
-		hair = Instantiate(hair) as GameObject;
+		hair = Instantiate(hair);
 		meshStitcher.Stitch(hair, avatar, bones);
 	}
 }

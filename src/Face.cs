@@ -17,7 +17,7 @@ public class Face : MonoBehaviour {
 		Mesh shared = GetComponent<SkinnedMeshRenderer>().sharedMesh;
 		// A later call reuses the copy it made, whose vertices are all set again.
 		if(shared != _amDefaultMesh)
-			_amDefaultMesh = (Mesh)Mesh.Instantiate(shared);
+			_amDefaultMesh = Mesh.Instantiate(shared);
 	}
 
 	private void SetAmDefaultFace()

@@ -15,8 +15,8 @@ public class FacialAnim : MonoBehaviour {
 	void Start () {
 		// Both copies are made so the shared asset is never edited. The origin copy supplies fresh
 		// start vertices every frame.
-		_originMesh = Instantiate(this.GetComponent<SkinnedMeshRenderer>().sharedMesh) as Mesh;
-		_cloneMesh = Instantiate(this.GetComponent<SkinnedMeshRenderer>().sharedMesh) as Mesh;
+		_originMesh = Instantiate(this.GetComponent<SkinnedMeshRenderer>().sharedMesh);
+		_cloneMesh = Instantiate(this.GetComponent<SkinnedMeshRenderer>().sharedMesh);
 	}
 
 	// Update is called once per frame

@@ -21,7 +21,7 @@ public class GalvorioFace : MonoBehaviour {
 		if(shared != _defaultMesh)
 		{
 			_originalMesh = shared;
-			_defaultMesh = (Mesh)Mesh.Instantiate(shared);
+			_defaultMesh = Mesh.Instantiate(shared);
 		}
 	}
 	

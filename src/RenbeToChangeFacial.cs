@@ -32,8 +32,8 @@ public class RenbeToChangeFacial : MonoBehaviour {
 	public bool loop = true;
 	// Use this for initialization
 	void Start () {
-		_originMesh = Instantiate(srcMesh.sharedMesh) as Mesh;
-		_cloneMesh = Instantiate(srcMesh.sharedMesh) as Mesh;
+		_originMesh = Instantiate(srcMesh.sharedMesh);
+		_cloneMesh = Instantiate(srcMesh.sharedMesh);
 		TextAsset file = Resources.Load(configPath) as TextAsset;
 		// The config maps each expression type to the Resources path of its JSON file. A missing
 		// key leaves that expression out.

@@ -46,8 +46,8 @@ public class RenbeToChangeFacialByBtn : MonoBehaviour {
 		
 		if (_bInit) return;
 
-		_originMesh = Instantiate(sourceSMR.sharedMesh) as Mesh;
-		_cloneMesh = Instantiate(sourceSMR.sharedMesh) as Mesh;
+		_originMesh = Instantiate(sourceSMR.sharedMesh);
+		_cloneMesh = Instantiate(sourceSMR.sharedMesh);
 		
 
 		TextAsset configText = Resources.Load(configPath) as TextAsset;

@@ -6,7 +6,7 @@ public class RenbeToChangeMesh : MonoBehaviour {
 	void Start () {
 		// Swaps in the face model's mesh. The instantiated copy remains in the scene.
 		GameObject newMeshObj = Resources.Load<GameObject>("face_models/Face_BigSmile");
-		newMeshObj = Instantiate(newMeshObj) as GameObject;
+		newMeshObj = Instantiate(newMeshObj);
 		Mesh newMesh = newMeshObj.GetComponent<MeshFilter>().sharedMesh;
 		Debug.Log("Model loaded success.");
 		this.GetComponent<SkinnedMeshRenderer>().sharedMesh = newMesh;

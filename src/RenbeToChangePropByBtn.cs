@@ -68,7 +68,7 @@ public class RenbeToChangePropByBtn : MonoBehaviour {
 					else
 					{
 						GameObject obj = Resources.Load(path) as GameObject;
-						obj = Instantiate(obj) as GameObject;
+						obj = Instantiate(obj);
 						obj.SetActive(false);
 						
 						_objects[key] = new AttachObject(obj, nodeName);
