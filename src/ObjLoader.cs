@@ -22,7 +22,7 @@ public class ObjLoader : MonoBehaviour {
         Debug.Log(path);
         mesh = newMesh.ImportFile(path);
         MeshRenderer meshRenderer =  gameObject.AddComponent<MeshRenderer>();
-        MeshFilter meshFilter = gameObject.AddComponent<MeshFilter>() as MeshFilter;
+        MeshFilter meshFilter = gameObject.AddComponent<MeshFilter>();
         meshFilter.mesh = mesh;
     }
 }

@@ -23,7 +23,7 @@ public class RenbeToChangeAnim : MonoBehaviour {
 	/// clip becomes the active one.
 	/// </summary>
 	void Start () {
-		GameObject cell = (GameObject)Resources.Load("animations/M_F_0001prefab") as GameObject;
+		GameObject cell = (GameObject)Resources.Load("animations/M_F_0001prefab");
 		Animation cellAnim = cell.GetComponent<Animation>();
 		Animation aa = this.GetComponent<Animation>();
 		aa.AddClip(cellAnim.clip, cellAnim.clip.name);
@@ -31,27 +31,27 @@ public class RenbeToChangeAnim : MonoBehaviour {
 		aa.Stop();
 		aa.clip = cellAnim.clip;
 
-		cell = (GameObject)Resources.Load("animations/M_F_5014prefab") as GameObject;
+		cell = (GameObject)Resources.Load("animations/M_F_5014prefab");
 		cellAnim = cell.GetComponent<Animation>();
 		aa.AddClip(cellAnim.clip, cellAnim.clip.name);
 		clipList.Add(cellAnim.clip);
 
-		cell = (GameObject)Resources.Load("animations/M_F_5015prefab") as GameObject;
+		cell = (GameObject)Resources.Load("animations/M_F_5015prefab");
 		cellAnim = cell.GetComponent<Animation>();
 		aa.AddClip(cellAnim.clip, cellAnim.clip.name);
 		clipList.Add(cellAnim.clip);
 
-		cell = (GameObject)Resources.Load("animations/M_M_0009prefab") as GameObject;
+		cell = (GameObject)Resources.Load("animations/M_M_0009prefab");
 		cellAnim = cell.GetComponent<Animation>();
 		aa.AddClip(cellAnim.clip, cellAnim.clip.name);
 		clipList.Add(cellAnim.clip);
 
-		cell = (GameObject)Resources.Load("animations/M_M_0016prefab") as GameObject;
+		cell = (GameObject)Resources.Load("animations/M_M_0016prefab");
 		cellAnim = cell.GetComponent<Animation>();
 		aa.AddClip(cellAnim.clip, cellAnim.clip.name);
 		clipList.Add(cellAnim.clip);
 
-		cell = (GameObject)Resources.Load("animations/M_M_5008prefab") as GameObject;
+		cell = (GameObject)Resources.Load("animations/M_M_5008prefab");
 		cellAnim = cell.GetComponent<Animation>();
 		aa.AddClip(cellAnim.clip, cellAnim.clip.name);
 		clipList.Add(cellAnim.clip);

@@ -52,7 +52,7 @@ public class RenbeToChangeAnimByBtn : MonoBehaviour {
 
                 if (button.name == key) 
 				{
-                    ((UnityEngine.UI.Button)button.GetComponent<UnityEngine.UI.Button>()).onClick.AddListener(() => {ClickEventReceiver(buttonArray[i].name);});
+                    button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => {ClickEventReceiver(buttonArray[i].name);});
 
                     break;
                 }

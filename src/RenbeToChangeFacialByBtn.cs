@@ -58,7 +58,7 @@ public class RenbeToChangeFacialByBtn : MonoBehaviour {
 		for (int i = 0; i < buttonArray.Length; i++) 
 		{
 			UnityEngine.UI.Button button = buttonArray[i];
-			((UnityEngine.UI.Button)button.GetComponent<UnityEngine.UI.Button>()).onClick.AddListener(() => {ClickEventReceiver(button.name);});
+			button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => {ClickEventReceiver(button.name);});
 		}
 		
         _bInit = true;

@@ -74,7 +74,7 @@ public class RenbeToChangePropByBtn : MonoBehaviour {
 						_objects[key] = new AttachObject(obj, nodeName);
 					}
 					
-					((UnityEngine.UI.Button)button.GetComponent<UnityEngine.UI.Button>()).onClick.AddListener(() => {ClickEventReceiver(buttonArray[i].name);});
+					button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => {ClickEventReceiver(buttonArray[i].name);});
 					
 					break;
 				}

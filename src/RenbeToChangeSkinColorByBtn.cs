@@ -43,7 +43,7 @@ public class RenbeToChangeSkinColorByBtn : MonoBehaviour {
 
 					_colorDict[key] = new Color(jn1.AsFloat, jn2.AsFloat, jn3.AsFloat, jn4.AsFloat);
 					
-					((UnityEngine.UI.Button)button.GetComponent<UnityEngine.UI.Button>()).onClick.AddListener(() => {ClickEventReceiver(buttonArray[i]);});
+					button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => {ClickEventReceiver(buttonArray[i]);});
 					
 					break;
 				}
