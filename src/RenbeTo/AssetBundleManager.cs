@@ -105,8 +105,7 @@ namespace RenbeTo
                 }
                 print("Download ver:" + version+",url:" + url);
                 AssetBundleRef abRef = new AssetBundleRef(url, version);
-                AssetBundle _assetBundle = www.assetBundle;
-                abRef.assetBundle = _assetBundle;
+                abRef.assetBundle = www.assetBundle;
 
 
                 // Checked again because another download of the same key may have finished while

@@ -305,8 +305,7 @@ namespace Rennerio
             // The image height is fixed at 1280 and the width follows its aspect. A 3000×4000
             // photo gives 1280 × 3000 / 4000 = 960.
             int width = height * www.texture.width / www.texture.height;
-            Texture2D Load_texture = www.texture;
-            ReplaceImage(Load_texture, width, height);
+            ReplaceImage(www.texture, width, height);
         }
 
         /// <summary>

@@ -94,8 +94,7 @@ namespace Rennerio
 			string[] filters = new string[]{ "*.mp4" };
 			// Takes the first session directory and the first mp4 in it; throws if either is
 			// absent.
-			string CapScenePath = Directory.GetFiles (Directory.GetDirectories (Application.temporaryCachePath + "/sessions") [0], filters [0]) [0];
-			return  CapScenePath;
+			return Directory.GetFiles (Directory.GetDirectories (Application.temporaryCachePath + "/sessions") [0], filters [0]) [0];
 		}
 
 
