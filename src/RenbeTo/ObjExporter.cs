@@ -107,23 +107,21 @@ namespace RenbeTo
 				
 				for(int j = 0; j < triangles.Length; j+=3) {
 					//Because we inverted the x-component, we also needed to alter the triangle winding.
-					int vertIdx = triangles[j + 0]+1 + vertexOffset;
-					// Despite their names, normIdx and uvIdx hold the second and third corner
-					// vertices of the triangle.
-					int normIdx = triangles[j + 1]+1 + vertexOffset;
-					int uvIdx = triangles[j + 2]+1 + vertexOffset;
+					int firstIdx = triangles[j + 0]+1 + vertexOffset;
+					int secondIdx = triangles[j + 1]+1 + vertexOffset;
+					int thirdIdx = triangles[j + 2]+1 + vertexOffset;
 					
 					// Triangles whose computed indices repeat are not written.
-					if (vertIdx == normIdx || normIdx == uvIdx || vertIdx == uvIdx)
+					if (firstIdx == secondIdx || secondIdx == thirdIdx || firstIdx == thirdIdx)
 					{
 						continue;
 					}
 					
 					// The first two corners are swapped to reverse winding. Triangle (0,1,2) with
 					// zero offsets writes "f 2/2/2 1/1/1 3/3/3".
-					sb.Append("f ").Append(string.Format(corner, normIdx, normIdx + uvShift, normIdx + normalShift));
-					sb.Append(" ").Append(string.Format(corner, vertIdx, vertIdx + uvShift, vertIdx + normalShift));
-					sb.Append(" ").Append(string.Format(corner, uvIdx, uvIdx + uvShift, uvIdx + normalShift)).Append("\n");
+					sb.Append("f ").Append(string.Format(corner, secondIdx, secondIdx + uvShift, secondIdx + normalShift));
+					sb.Append(" ").Append(string.Format(corner, firstIdx, firstIdx + uvShift, firstIdx + normalShift));
+					sb.Append(" ").Append(string.Format(corner, thirdIdx, thirdIdx + uvShift, thirdIdx + normalShift)).Append("\n");
 				}
 			}
 			
