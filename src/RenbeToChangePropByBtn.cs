@@ -108,9 +108,9 @@ public class RenbeToChangePropByBtn : MonoBehaviour {
 		}
 
 
-		Transform tShip = obj.GetComponent<Transform>();
+		Transform tProp = obj.GetComponent<Transform>();
 		
-		if (attachModel!=null&&tShip!=null) 
+		if (attachModel!=null&&tProp!=null) 
 		{
 			Transform[] bones = attachModel.bones;
 			
@@ -125,23 +125,23 @@ public class RenbeToChangePropByBtn : MonoBehaviour {
 					Transform skinBone = bones[i];
 					// The local transform is saved before reparenting and applied again after, so
 					// the prefab's offset is read relative to the bone.
-					Vector3 pos = new Vector3 (tShip.localPosition.x,
-					                           tShip.localPosition.y,
-					                           tShip.localPosition.z);
+					Vector3 pos = new Vector3 (tProp.localPosition.x,
+					                           tProp.localPosition.y,
+					                           tProp.localPosition.z);
 					
-					Vector3 rot = new Vector3 (tShip.localEulerAngles.x,
-					                           tShip.localEulerAngles.y,
-					                           tShip.localEulerAngles.z);
+					Vector3 rot = new Vector3 (tProp.localEulerAngles.x,
+					                           tProp.localEulerAngles.y,
+					                           tProp.localEulerAngles.z);
 					
-					Vector3 scale = new Vector3 (tShip.localScale.x,
-					                             tShip.localScale.y,
-					                             tShip.localScale.z);
+					Vector3 scale = new Vector3 (tProp.localScale.x,
+					                             tProp.localScale.y,
+					                             tProp.localScale.z);
 					
-					tShip.parent = skinBone;
+					tProp.parent = skinBone;
 					
-					tShip.localPosition = pos;
-					tShip.localEulerAngles = rot;
-					tShip.localScale = scale;
+					tProp.localPosition = pos;
+					tProp.localEulerAngles = rot;
+					tProp.localScale = scale;
 					
 					break;
 				}
