@@ -8,19 +8,19 @@ public class ObjLoader : MonoBehaviour {
     };
 
     void Start () {
-        LoadObjFromStreamingAssets();
+        LoadObjFromPersistentData();
     }
     
-    void LoadObjFromStreamingAssets()
+    void LoadObjFromPersistentData()
     {
 
         Mesh mesh  = new Mesh();
-        ObjImporter newMesh = new ObjImporter();
+        ObjImporter importer = new ObjImporter();
         // The .obj file is read from persistentDataPath, so it must already exist there. cyIndex
         // must be a valid index into cyArray.
         string path = Application.persistentDataPath + "/" + cyArray[cyIndex] + ".obj";
         Debug.Log(path);
-        mesh = newMesh.ImportFile(path);
+        mesh = importer.ImportFile(path);
         MeshRenderer meshRenderer =  gameObject.AddComponent<MeshRenderer>();
         MeshFilter meshFilter = gameObject.AddComponent<MeshFilter>();
         meshFilter.mesh = mesh;
