@@ -110,7 +110,7 @@ namespace Rennerio
                 int CameraR;
                 // The enum order is used as the device index: FrontCamera is device 0 and
                 // BackCamera is device 1.
-                if ((int)currentCamera == 0)
+                if (currentCamera == Camera_Side.FrontCamera)
                 {
                     CameraR = 1;
                 }
