@@ -46,8 +46,8 @@ public class RenbeToChangeFacialByBtn : MonoBehaviour {
 		
 		if (_bInit) return;
 
-		_originMesh = Instantiate(sourceSMR.sharedMesh) as Mesh;
-		_cloneMesh = Instantiate(sourceSMR.sharedMesh) as Mesh;
+		_originMesh = Instantiate(sourceSMR.sharedMesh);
+		_cloneMesh = Instantiate(sourceSMR.sharedMesh);
 		
 
 		TextAsset configText = Resources.Load(configPath) as TextAsset;
@@ -58,7 +58,7 @@ public class RenbeToChangeFacialByBtn : MonoBehaviour {
 		for (int i = 0; i < buttonArray.Length; i++) 
 		{
 			UnityEngine.UI.Button button = buttonArray[i];
-			((UnityEngine.UI.Button)button.GetComponent<UnityEngine.UI.Button>()).onClick.AddListener(() => {ClickEventReceiver(button.name);});
+			button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => {ClickEventReceiver(button.name);});
 		}
 		
         _bInit = true;
