@@ -246,7 +246,7 @@ namespace DralaTra{
 
             // p_sex selects the prefab path through GenderPathType, so only 0 and 1 are valid.
             m_OriginalBody = Resources.Load(GenderPathType[p_sex]) as GameObject;
-            m_ObjOriginalBody = (GameObject)GameObject.Instantiate(m_OriginalBody);
+            m_ObjOriginalBody = GameObject.Instantiate(m_OriginalBody);
 
             body = m_ObjOriginalBody.transform.FindChild("Body").gameObject;
             if (body != null)

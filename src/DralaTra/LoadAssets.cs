@@ -151,7 +151,7 @@ namespace DralaTra
             GameObject prefab = request.GetAsset<GameObject>();
 
             if (prefab != null)
-                prefabInstatiated = Instantiate(prefab) as GameObject;
+                prefabInstatiated = Instantiate(prefab);
 
             // Calculate and display the elapsed time.
             float elapsedTime = Time.realtimeSinceStartup - startTime;
