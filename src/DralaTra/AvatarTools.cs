@@ -505,16 +505,13 @@ namespace DralaTra{
         public IEnumerator ChangeItemByID(string id) {
             AvatarCategory avatarCategory = StyleManager.GetAvatarCategoryFromID(id);
             if (avatarCategory == AvatarCategory.Hair) {
-                Film_kind kind = Film_kind.Hair;
-                yield return StartCoroutine(ChangeItem(id, id, kind));
+                yield return StartCoroutine(ChangeItem(id, id, Film_kind.Hair));
             }
             else if (avatarCategory == AvatarCategory.Suit) {
-                Film_kind kind = Film_kind.Body;
-                yield return StartCoroutine(ChangeItem(id, id, kind));
+                yield return StartCoroutine(ChangeItem(id, id, Film_kind.Body));
             }
             else if (avatarCategory == AvatarCategory.Acc) {
-                Film_kind kind = Film_kind.Glass;
-                yield return StartCoroutine(ChangeItem(id, id, kind));
+                yield return StartCoroutine(ChangeItem(id, id, Film_kind.Glass));
             }
             else {
                 Debug.Log("This ID is not a changeable avatar category!");
@@ -790,8 +787,7 @@ namespace DralaTra{
 				return null;
 			}
 
-			GameObject _mob = spawn.GetChild (0).gameObject;
-			return _mob;
+			return spawn.GetChild (0).gameObject;
 		}
 
 		private static void ChangeRendererColor(GameObject _ob){
@@ -968,8 +964,7 @@ namespace DralaTra{
         }
 
 		public GameObject GetAvatarPart(string avatarPartName){
-			GameObject ob = m_ObjOriginalBody.transform.FindChild (avatarPartName).gameObject;
-			return ob;
+			return m_ObjOriginalBody.transform.FindChild (avatarPartName).gameObject;
 		}
 
         public GameObject GetHair() {

@@ -215,8 +215,7 @@ namespace DralaTra
             if (index < 0) return null;
 
             Character[] characters = CharList.ToArray();
-            Character loadCharacter = characters[index];
-            return loadCharacter;
+            return characters[index];
         }
     }
 }

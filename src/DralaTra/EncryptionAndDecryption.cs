@@ -53,8 +53,7 @@ namespace DralaTra
             CryptoStream csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write);
             csEncrypt.Write(binData, 0, binData.Length);
             csEncrypt.FlushFinalBlock();
-            byte[] encrypted = msEncrypt.ToArray();
-            return encrypted;
+            return msEncrypt.ToArray();
         }
 
         public static byte[] Decrypt(byte[] binData)

@@ -71,8 +71,7 @@ namespace DralaTra
                 {
                     var hash = loadedManifest.GetAssetBundleHash(bundle).ToString();
                     serverManifestBundleHashDict.Add(bundle, hash);
-                    string str = bundle + " " + hash;
-                    serverManifestBundleHashList.Add(str);
+                    serverManifestBundleHashList.Add(bundle + " " + hash);
                 }
             }
             else

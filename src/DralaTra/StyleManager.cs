@@ -387,8 +387,7 @@ namespace DralaTra
                     return femaleSuitDictFavorite.Keys.ToArray();
                 }
             }
-            string[]  empty_result = new string[0];
-            return empty_result;
+            return new string[0];
         }
 
         public static void ClearDictionary(Gender gender, AvatarCategory avatarPart)
