@@ -307,9 +307,9 @@ namespace DralaTra{
 		}
 
         private IEnumerator FirstRead(string p_body, string p_hair, string p_acc, string p_animation, int p_sex, string p_emote, bool firstCreate) {
-            Target_arr[2] = m_ObjOriginalBody.transform;
-			Target_arr[0] = m_ObjOriginalBody.transform.FindChild ("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
-			Target_arr[1] = m_ObjOriginalBody.transform.FindChild ("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
+            Target_arr[(int)Film_kind.Body] = m_ObjOriginalBody.transform;
+			Target_arr[(int)Film_kind.Hair] = m_ObjOriginalBody.transform.FindChild ("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
+			Target_arr[(int)Film_kind.Glass] = m_ObjOriginalBody.transform.FindChild ("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
 
             string[] assetBundleName = { p_body, p_hair, p_acc };
             // On first creation all three parts are loaded from Resources, never from downloaded
@@ -852,7 +852,7 @@ namespace DralaTra{
 
             // Relies on a fixed child order under the avatar root: child 0 takes the flat colour
             // here, and child 2 takes the scanned body texture in ChangeBodyColorWithTexture.
-            Transform _BodyCollection = _Hips.GetChild(0);
+            Transform _BodyCollection = _Hips.GetChild(BodyIndex_Head);
             ChangeRendererColor(_BodyCollection.gameObject, p_bodyBody);
             foreach (Transform _it in _Hips) {
                 int T_N;
