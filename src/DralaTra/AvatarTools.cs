@@ -842,27 +842,27 @@ namespace DralaTra{
             ChangeBodyColor(CharacterSystem.MainCharacter.color);
         }
 
-		public static void ChangeBodyColor(Color32 p_bodyBody){
+		public static void ChangeBodyColor(Color32 p_color){
 			GameObject _Body = Singleton<AvatarTools>.Instance.GetMainBody();
             if (_Body == null) {
 				return;
 			}
 
-			Transform _Hips = _Body.transform;
+			Transform _Root = _Body.transform;
 
             // Relies on a fixed child order under the avatar root: child 0 takes the flat colour
             // here, and child 2 takes the scanned body texture in ChangeBodyColorWithTexture.
-            Transform _BodyCollection = _Hips.GetChild(BodyIndex_Head);
-            ChangeRendererColor(_BodyCollection.gameObject, p_bodyBody);
-            foreach (Transform _it in _Hips) {
+            Transform _Head = _Root.GetChild(BodyIndex_Head);
+            ChangeRendererColor(_Head.gameObject, p_color);
+            foreach (Transform _it in _Root) {
                 int T_N;
                 if (int.TryParse(string.Empty + _it.name[_it.name.Length - 1], out T_N)) {
-                    ChangeRendererColor(_it.gameObject, p_bodyBody);
+                    ChangeRendererColor(_it.gameObject, p_color);
                 }
             }
 
             // Marks the character as changed so it is saved again.
-            CharacterSystem.MainCharacter.color = p_bodyBody;
+            CharacterSystem.MainCharacter.color = p_color;
             CharacterSystem.MainCharacter.isSave = false;
         }
 
@@ -880,9 +880,9 @@ namespace DralaTra{
             string textureFullPath = Path.Combine(dralatraFilePath, "seg3DBody/body_0.jpg");
             Debug.Log(textureFullPath);
             Texture2D texture = FaceTexture.LoadTexure(1024, 1024, textureFullPath);
-            Transform _Hips = _Body.transform;
+            Transform _Root = _Body.transform;
 
-            Transform _BodyCollection = _Hips.GetChild(2);
+            Transform _BodyCollection = _Root.GetChild(2);
             Debug.Log("bodyCollection.name: " + _BodyCollection.name);
 
             int T_N;
