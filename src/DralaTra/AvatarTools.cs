@@ -405,13 +405,13 @@ namespace DralaTra{
 		/// <param name="p_ob"></param>
 		private static void PrintModelMaterial(GameObject p_ob){
 			SkinnedMeshRenderer[] _mesh = p_ob.GetComponentsInChildren<SkinnedMeshRenderer>();
-			string _aa = p_ob.name + ":\n";
+			string _text = p_ob.name + ":\n";
 			foreach (SkinnedMeshRenderer _m in _mesh){
 				foreach (Material _m2 in _m.materials){
-					_aa += _m2.name + ",";
+					_text += _m2.name + ",";
 				}
 			}
-			ShowLog.Log(_aa);
+			ShowLog.Log(_text);
 		}
 
 		public static void fix_shader(GameObject in_obj){
@@ -441,11 +441,11 @@ namespace DralaTra{
 		public static void fix_shader(Material in_mate){
 			int i, len;
 			bool is_new = true;
-			string tmp = in_mate.shader.name;
+			string shaderName = in_mate.shader.name;
 
 			len = Shader_name_list.Count;
 			for (i = 0; i < len; i++){// 尋找是否有已紀錄的 Shader
-				if (tmp == Shader_name_list[i]){// 名稱一樣
+				if (shaderName == Shader_name_list[i]){// 名稱一樣
 					is_new = false;
 					if (Shader_list[i]){
 						in_mate.shader = Shader_list[i]; // 設定為紀錄的 Shader
@@ -455,7 +455,7 @@ namespace DralaTra{
 			}
 			// A name that Shader.Find cannot resolve is not recorded, so it is searched for again
 			// on every later material that uses it.
-			if (is_new && Singleton<AvatarTools>.Instance.Add_shader (tmp)){
+			if (is_new && Singleton<AvatarTools>.Instance.Add_shader (shaderName)){
 				in_mate.shader = Shader_list[len]; // 設定為紀錄的 Shader
 			}
 		}
@@ -615,8 +615,8 @@ namespace DralaTra{
                         meshSuit.Add(find_obj);
                         continue;
                     }
-                    int T_N;
-                    if (int.TryParse(string.Empty + find_obj.name[find_obj.name.Length - 1], out T_N)) {
+                    int digit;
+                    if (int.TryParse(string.Empty + find_obj.name[find_obj.name.Length - 1], out digit)) {
                         meshSuit.Add(find_obj);
                     }
                 }
@@ -745,8 +745,8 @@ namespace DralaTra{
                 // hair is still destroyed.
                 if (File.Exists(hairDest)) {
                     Mesh _mesh = new Mesh();
-                    ObjImporter newMesh = new ObjImporter();
-                    _mesh = newMesh.ImportFile(hairDest);
+                    ObjImporter importer = new ObjImporter();
+                    _mesh = importer.ImportFile(hairDest);
 
                     MeshFilter mf = mesh.GetComponent<MeshFilter>();
                     mf.mesh = _mesh;
@@ -855,8 +855,8 @@ namespace DralaTra{
             Transform _Head = _Root.GetChild(BodyIndex_Head);
             ChangeRendererColor(_Head.gameObject, p_color);
             foreach (Transform _it in _Root) {
-                int T_N;
-                if (int.TryParse(string.Empty + _it.name[_it.name.Length - 1], out T_N)) {
+                int digit;
+                if (int.TryParse(string.Empty + _it.name[_it.name.Length - 1], out digit)) {
                     ChangeRendererColor(_it.gameObject, p_color);
                 }
             }
@@ -885,9 +885,9 @@ namespace DralaTra{
             Transform _BodyCollection = _Root.GetChild(2);
             Debug.Log("bodyCollection.name: " + _BodyCollection.name);
 
-            int T_N;
+            int digit;
             foreach (Transform _it in _BodyCollection) {
-                if (int.TryParse(string.Empty + _it.name[_it.name.Length - 1], out T_N)) {
+                if (int.TryParse(string.Empty + _it.name[_it.name.Length - 1], out digit)) {
                     ChangeRendererColorWithTexture(_it.gameObject, texture);
                 }
             }
