@@ -26,7 +26,7 @@ namespace DralaTra
         /// Private Fields
         GameObject prefabInstatiated;
         static int downloadedBundleCounter;
-        Object tempObject;
+        Object loadedAsset;
 
         protected LoadAssets()
         {
@@ -226,8 +226,8 @@ namespace DralaTra
             if (loadedBundleDict.ContainsKey(assetBundleName))
             {
                 AssetBundle bundle = loadedBundleDict[assetBundleName];
-                tempObject = bundle.LoadAsset(assetName);
-                return tempObject;
+                loadedAsset = bundle.LoadAsset(assetName);
+                return loadedAsset;
             }
 
             return null;
@@ -235,7 +235,7 @@ namespace DralaTra
 
         public Object GetDecryptedAsset()
         {
-            return tempObject;
+            return loadedAsset;
         }
 
         protected IEnumerator PreloadandDecryptAsset(string assetBundleName, string assetName, System.Action completionHandler = null)
@@ -294,7 +294,7 @@ namespace DralaTra
                         if (connectStatus == 0)
                         {
                             yield return StartCoroutine(LoadingManager.Instance.EndLoading());
-                            tempObject = null;
+                            loadedAsset = null;
                             Android.Util.ShowConfirmDialog(Message.ALERT, Message.OLINE_CHECK, Message.OK, "LoadAssets", "OKReceived");
                             Debug.Log("DecryptAsset ShowAlert connectStatus: " + connectStatus);
                             yield break;
@@ -350,7 +350,7 @@ namespace DralaTra
 
                 if (!isInstantiate)
                 {
-                    tempObject = bundle.LoadAsset(assetName);
+                    loadedAsset = bundle.LoadAsset(assetName);
                 }
                 else
                 {
