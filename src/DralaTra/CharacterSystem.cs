@@ -87,11 +87,11 @@ namespace DralaTra
 
         public void setFaceTexture()
         {
-			var filesPath1 = Android.Util.GetFilesPath ();
+			var filesPath = Android.Util.GetFilesPath ();
 			var tdPath = tDFileId.ToString ();
-			var tdPath1 = Path.Combine (filesPath1, tdPath);
+			var tdFolder = Path.Combine (filesPath, tdPath);
 			var destination = Application.persistentDataPath + "/read_output/head_06_0.jpg";
-			destination = Path.Combine (tdPath1, "seg3DHead/head.jpg");
+			destination = Path.Combine (tdFolder, "seg3DHead/head.jpg");
 			if (!File.Exists (destination)) {
 				return;
 			}
@@ -106,11 +106,11 @@ namespace DralaTra
 
 			var filesPath = Android.Util.GetFilesPath ();
 			var tdPath = tDFileId.ToString ();
-			var tdPath1 = Path.Combine (filesPath, tdPath);
+			var tdFolder = Path.Combine (filesPath, tdPath);
 
 			GameObject mBody = AvatarTools.Instance.GetMainBody();
 			VertexOffset vertex = mBody.GetComponentInChildren<VertexOffset>();
-			vertex.LoadByAndroidSDCard (Path.Combine(tdPath1, "head_offset"));
+			vertex.LoadByAndroidSDCard (Path.Combine(tdFolder, "head_offset"));
 			GalvorioFace galvorioFace = mBody.GetComponentInChildren<GalvorioFace>();
 			galvorioFace.SetUserFace();
         }
