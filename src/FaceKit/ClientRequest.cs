@@ -248,13 +248,13 @@ namespace FaceKit
 			int index = 0;
 			foreach(string item in avatarList)
 			{
-				WWW temp = new WWW(item);
-				yield return temp;
-				if (!string.IsNullOrEmpty(temp.error))
+				WWW www = new WWW(item);
+				yield return www;
+				if (!string.IsNullOrEmpty(www.error))
 				{
-					print(temp.error);
-					print(temp.text);
-					JSONNode postResponse = JSON.Parse(temp.text) ?? JSON.Parse("{}");
+					print(www.error);
+					print(www.text);
+					JSONNode postResponse = JSON.Parse(www.text) ?? JSON.Parse("{}");
 					string message = postResponse["message"].Value;
 					int status = postResponse["status"].AsInt;
 					print(message);
@@ -272,7 +272,7 @@ namespace FaceKit
 					//By iOS,we had better to make it jpg.
 					string filePath = Application.persistentDataPath + "/" + avatarID + fileName[index] + ".jpg";
 					print(filePath);
-					Texture2D newTexture = temp.texture;
+					Texture2D newTexture = www.texture;
 					bool bInDataFolder = IsInDataFolder(filePath);
 					if(bInDataFolder)
 					{
