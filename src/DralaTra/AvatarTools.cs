@@ -246,7 +246,7 @@ namespace DralaTra{
 
             // p_sex selects the prefab path through GenderPathType, so only 0 and 1 are valid.
             m_OriginalBody = Resources.Load(GenderPathType[p_sex]) as GameObject;
-            m_ObjOriginalBody = (GameObject)GameObject.Instantiate(m_OriginalBody);
+            m_ObjOriginalBody = GameObject.Instantiate(m_OriginalBody);
 
             body = m_ObjOriginalBody.transform.FindChild("Body").gameObject;
             if (body != null)
@@ -307,9 +307,9 @@ namespace DralaTra{
 		}
 
         private IEnumerator FirstRead(string p_body, string p_hair, string p_acc, string p_animation, int p_sex, string p_emote, bool firstCreate) {
-            Target_arr[2] = m_ObjOriginalBody.transform;
-			Target_arr[0] = m_ObjOriginalBody.transform.FindChild ("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
-			Target_arr[1] = m_ObjOriginalBody.transform.FindChild ("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
+            Target_arr[(int)Film_kind.Body] = m_ObjOriginalBody.transform;
+			Target_arr[(int)Film_kind.Hair] = m_ObjOriginalBody.transform.FindChild ("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
+			Target_arr[(int)Film_kind.Glass] = m_ObjOriginalBody.transform.FindChild ("Hips/Spine/Spine1/Spine2/Spine3/Neck/Neck1/Head");
 
             string[] assetBundleName = { p_body, p_hair, p_acc };
             // On first creation all three parts are loaded from Resources, never from downloaded
@@ -405,13 +405,13 @@ namespace DralaTra{
 		/// <param name="p_ob"></param>
 		private static void PrintModelMaterial(GameObject p_ob){
 			SkinnedMeshRenderer[] _mesh = p_ob.GetComponentsInChildren<SkinnedMeshRenderer>();
-			string _aa = p_ob.name + ":\n";
+			string _text = p_ob.name + ":\n";
 			foreach (SkinnedMeshRenderer _m in _mesh){
 				foreach (Material _m2 in _m.materials){
-					_aa += _m2.name + ",";
+					_text += _m2.name + ",";
 				}
 			}
-			ShowLog.Log(_aa);
+			ShowLog.Log(_text);
 		}
 
 		public static void fix_shader(GameObject in_obj){
@@ -441,11 +441,11 @@ namespace DralaTra{
 		public static void fix_shader(Material in_mate){
 			int i, len;
 			bool is_new = true;
-			string tmp = in_mate.shader.name;
+			string shaderName = in_mate.shader.name;
 
 			len = Shader_name_list.Count;
 			for (i = 0; i < len; i++){// 尋找是否有已紀錄的 Shader
-				if (tmp == Shader_name_list[i]){// 名稱一樣
+				if (shaderName == Shader_name_list[i]){// 名稱一樣
 					is_new = false;
 					if (Shader_list[i]){
 						in_mate.shader = Shader_list[i]; // 設定為紀錄的 Shader
@@ -455,7 +455,7 @@ namespace DralaTra{
 			}
 			// A name that Shader.Find cannot resolve is not recorded, so it is searched for again
 			// on every later material that uses it.
-			if (is_new && Singleton<AvatarTools>.Instance.Add_shader (tmp)){
+			if (is_new && Singleton<AvatarTools>.Instance.Add_shader (shaderName)){
 				in_mate.shader = Shader_list[len]; // 設定為紀錄的 Shader
 			}
 		}
@@ -505,16 +505,13 @@ namespace DralaTra{
         public IEnumerator ChangeItemByID(string id) {
             AvatarCategory avatarCategory = StyleManager.GetAvatarCategoryFromID(id);
             if (avatarCategory == AvatarCategory.Hair) {
-                Film_kind kind = Film_kind.Hair;
-                yield return StartCoroutine(ChangeItem(id, id, kind));
+                yield return StartCoroutine(ChangeItem(id, id, Film_kind.Hair));
             }
             else if (avatarCategory == AvatarCategory.Suit) {
-                Film_kind kind = Film_kind.Body;
-                yield return StartCoroutine(ChangeItem(id, id, kind));
+                yield return StartCoroutine(ChangeItem(id, id, Film_kind.Body));
             }
             else if (avatarCategory == AvatarCategory.Acc) {
-                Film_kind kind = Film_kind.Glass;
-                yield return StartCoroutine(ChangeItem(id, id, kind));
+                yield return StartCoroutine(ChangeItem(id, id, Film_kind.Glass));
             }
             else {
                 Debug.Log("This ID is not a changeable avatar category!");
@@ -618,8 +615,8 @@ namespace DralaTra{
                         meshSuit.Add(find_obj);
                         continue;
                     }
-                    int T_N;
-                    if (int.TryParse(string.Empty + find_obj.name[find_obj.name.Length - 1], out T_N)) {
+                    int digit;
+                    if (int.TryParse(string.Empty + find_obj.name[find_obj.name.Length - 1], out digit)) {
                         meshSuit.Add(find_obj);
                     }
                 }
@@ -748,8 +745,8 @@ namespace DralaTra{
                 // hair is still destroyed.
                 if (File.Exists(hairDest)) {
                     Mesh _mesh = new Mesh();
-                    ObjImporter newMesh = new ObjImporter();
-                    _mesh = newMesh.ImportFile(hairDest);
+                    ObjImporter importer = new ObjImporter();
+                    _mesh = importer.ImportFile(hairDest);
 
                     MeshFilter mf = mesh.GetComponent<MeshFilter>();
                     mf.mesh = _mesh;
@@ -790,8 +787,7 @@ namespace DralaTra{
 				return null;
 			}
 
-			GameObject _mob = spawn.GetChild (0).gameObject;
-			return _mob;
+			return spawn.GetChild (0).gameObject;
 		}
 
 		private static void ChangeRendererColor(GameObject _ob){
@@ -846,27 +842,27 @@ namespace DralaTra{
             ChangeBodyColor(CharacterSystem.MainCharacter.color);
         }
 
-		public static void ChangeBodyColor(Color32 p_bodyBody){
+		public static void ChangeBodyColor(Color32 p_color){
 			GameObject _Body = Singleton<AvatarTools>.Instance.GetMainBody();
             if (_Body == null) {
 				return;
 			}
 
-			Transform _Hips = _Body.transform;
+			Transform _Root = _Body.transform;
 
             // Relies on a fixed child order under the avatar root: child 0 takes the flat colour
             // here, and child 2 takes the scanned body texture in ChangeBodyColorWithTexture.
-            Transform _BodyCollection = _Hips.GetChild(0);
-            ChangeRendererColor(_BodyCollection.gameObject, p_bodyBody);
-            foreach (Transform _it in _Hips) {
-                int T_N;
-                if (int.TryParse(string.Empty + _it.name[_it.name.Length - 1], out T_N)) {
-                    ChangeRendererColor(_it.gameObject, p_bodyBody);
+            Transform _Head = _Root.GetChild(BodyIndex_Head);
+            ChangeRendererColor(_Head.gameObject, p_color);
+            foreach (Transform _it in _Root) {
+                int digit;
+                if (int.TryParse(string.Empty + _it.name[_it.name.Length - 1], out digit)) {
+                    ChangeRendererColor(_it.gameObject, p_color);
                 }
             }
 
             // Marks the character as changed so it is saved again.
-            CharacterSystem.MainCharacter.color = p_bodyBody;
+            CharacterSystem.MainCharacter.color = p_color;
             CharacterSystem.MainCharacter.isSave = false;
         }
 
@@ -884,14 +880,14 @@ namespace DralaTra{
             string textureFullPath = Path.Combine(dralatraFilePath, "seg3DBody/body_0.jpg");
             Debug.Log(textureFullPath);
             Texture2D texture = FaceTexture.LoadTexure(1024, 1024, textureFullPath);
-            Transform _Hips = _Body.transform;
+            Transform _Root = _Body.transform;
 
-            Transform _BodyCollection = _Hips.GetChild(2);
+            Transform _BodyCollection = _Root.GetChild(2);
             Debug.Log("bodyCollection.name: " + _BodyCollection.name);
 
-            int T_N;
+            int digit;
             foreach (Transform _it in _BodyCollection) {
-                if (int.TryParse(string.Empty + _it.name[_it.name.Length - 1], out T_N)) {
+                if (int.TryParse(string.Empty + _it.name[_it.name.Length - 1], out digit)) {
                     ChangeRendererColorWithTexture(_it.gameObject, texture);
                 }
             }
@@ -968,8 +964,7 @@ namespace DralaTra{
         }
 
 		public GameObject GetAvatarPart(string avatarPartName){
-			GameObject ob = m_ObjOriginalBody.transform.FindChild (avatarPartName).gameObject;
-			return ob;
+			return m_ObjOriginalBody.transform.FindChild (avatarPartName).gameObject;
 		}
 
         public GameObject GetHair() {

@@ -26,7 +26,7 @@ namespace DralaTra
         /// Private Fields
         GameObject prefabInstatiated;
         static int downloadedBundleCounter;
-        Object tempObject;
+        Object loadedAsset;
 
         protected LoadAssets()
         {
@@ -71,8 +71,7 @@ namespace DralaTra
                 {
                     var hash = loadedManifest.GetAssetBundleHash(bundle).ToString();
                     serverManifestBundleHashDict.Add(bundle, hash);
-                    string str = bundle + " " + hash;
-                    serverManifestBundleHashList.Add(str);
+                    serverManifestBundleHashList.Add(bundle + " " + hash);
                 }
             }
             else
@@ -151,7 +150,7 @@ namespace DralaTra
             GameObject prefab = request.GetAsset<GameObject>();
 
             if (prefab != null)
-                prefabInstatiated = Instantiate(prefab) as GameObject;
+                prefabInstatiated = Instantiate(prefab);
 
             // Calculate and display the elapsed time.
             float elapsedTime = Time.realtimeSinceStartup - startTime;
@@ -227,8 +226,8 @@ namespace DralaTra
             if (loadedBundleDict.ContainsKey(assetBundleName))
             {
                 AssetBundle bundle = loadedBundleDict[assetBundleName];
-                tempObject = bundle.LoadAsset(assetName);
-                return tempObject;
+                loadedAsset = bundle.LoadAsset(assetName);
+                return loadedAsset;
             }
 
             return null;
@@ -236,7 +235,7 @@ namespace DralaTra
 
         public Object GetDecryptedAsset()
         {
-            return tempObject;
+            return loadedAsset;
         }
 
         protected IEnumerator PreloadandDecryptAsset(string assetBundleName, string assetName, System.Action completionHandler = null)
@@ -295,7 +294,7 @@ namespace DralaTra
                         if (connectStatus == 0)
                         {
                             yield return StartCoroutine(LoadingManager.Instance.EndLoading());
-                            tempObject = null;
+                            loadedAsset = null;
                             Android.Util.ShowConfirmDialog(Message.ALERT, Message.OLINE_CHECK, Message.OK, "LoadAssets", "OKReceived");
                             Debug.Log("DecryptAsset ShowAlert connectStatus: " + connectStatus);
                             yield break;
@@ -351,7 +350,7 @@ namespace DralaTra
 
                 if (!isInstantiate)
                 {
-                    tempObject = bundle.LoadAsset(assetName);
+                    loadedAsset = bundle.LoadAsset(assetName);
                 }
                 else
                 {
