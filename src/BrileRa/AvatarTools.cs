@@ -541,12 +541,12 @@ namespace BrileRa
 
             ChangeRendererColor(target_tr.GetChild(BodyIndex_Head).gameObject, p_color);
 
-            int last_digit;
+            int digit;
             foreach (Transform tr_child in target_tr)
             {
                 // Only children whose name ends in a digit are tinted as suit pieces; an empty
                 // name would throw here.
-                if (!int.TryParse((string.Empty + tr_child.name[tr_child.name.Length - 1]), out last_digit))
+                if (!int.TryParse((string.Empty + tr_child.name[tr_child.name.Length - 1]), out digit))
                 {
                     continue;
                 }
@@ -707,11 +707,11 @@ namespace BrileRa
                     // Isolate the styles from the prefab.
                     foreach (Transform find_obj in prefabInstatiated.transform)
                     {
-                        int T_N;
+                        int digit;
 
                         // Same rule as ChangeBodyColor: a child ending in a digit counts as a suit
                         // piece.
-                        if (int.TryParse((string.Empty + find_obj.name[find_obj.name.Length - 1]), out T_N))
+                        if (int.TryParse((string.Empty + find_obj.name[find_obj.name.Length - 1]), out digit))
                         {
                             meshSuit.Add(find_obj);
                         }
